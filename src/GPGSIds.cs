@@ -1,0 +1,12 @@
+/// <summary>
+/// Values are const, so callers embed them at compile time; rebuild after edits.
+/// </summary>
+public static class GPGSIds
+{
+    public const string achievement_test5 = "ACHIEVEMENT_TEST5_ID";
+    public const string leaderboard_leaderboard = "LEADERBOARD_ID";
+    public const string achievement_test1 = "ACHIEVEMENT_TEST1_ID";
+    public const string achievement_test2 = "ACHIEVEMENT_TEST2_ID";
+    public const string achievement_test3 = "ACHIEVEMENT_TEST3_ID";
+    public const string achievement_test4 = "ACHIEVEMENT_TEST4_ID";
+}

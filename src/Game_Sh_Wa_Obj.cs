@@ -1,0 +1,102 @@
+using Assets.All_Scripts;
+using DG.Tweening;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Game_Sh_Wa_Obj : MonoBehaviour
+{
+    [SerializeField]
+    private Scrollbar Shoot_or_Wait;
+    [SerializeField]
+    private Text text_wait;
+    [SerializeField]
+    private Image image_wait;
+
+    float b;
+    bool status_acces_fire = false;
+    public void Start_Status(bool st)
+    {
+        Debug.Log("Создался новый обект для ожидания ");
+        Set_Task_Wait(st);
+    }
+    public void Set_Task_Wait(bool ver)
+    {
+        if (ver) // Прицельный выстрел
+        {
+            text_wait.text = "Fire";
+            image_wait.color = Color.green;
+            status_acces_fire = true;
+        }
+        else 
+        {
+            text_wait.text = "Wait";
+            image_wait.color = Color.red;
+            status_acces_fire = false;
+        }
+        StartCoroutine(Wait(ver));
+    }
+    IEnumerator Wait(bool st)
+    {
+        float time = 0;
+
+        if (st)
+        {
+            time = 4f;
+
+        }else 
+        {
+            time = 5f;
+        }
+
+        Debug.Log("hhijtimer" + time);
+        float coroutine_time = (time) / 100;
+        for (int i = 0; i < 100; i++)
+        {
+            yield return new WaitForSeconds(coroutine_time);
+
+            b = Shoot_or_Wait.size;
+            if ((b += 0.01f) != 1)
+            {
+                Shoot_or_Wait.size += 0.01f;
+            }
+            else
+            {
+                Shoot_or_Wait.size = 1;
+                break;
+            }
+        }
+        if (status_acces_fire)
+        {
+            if (Shoot_or_Wait.size >= 0.99f)
+            {
+                if (Status_Scene.Inst.status_first_shot_after_dead)
+                {
+                    Debug.Log("Отправил сообщение из обекта который должен будет удален смене");
+                }
+            }
+        }
+        b = 0;
+        Shoot_or_Wait.size = 0;
+        status_acces_fire = false;
+        Destroy_this_obj();
+    }
+    public void Destroy_this_obj()
+    {
+        Debug.Log("  ---- 3  ---- Образец удален");
+        Destroy(gameObject);
+    }
+    void OnEnable()
+    {
+        Game_Send_Massage_Controller.Kill_all_arrow += Kill_arrow;
+    }
+    void OnDisable()
+    {
+        Game_Send_Massage_Controller.Kill_all_arrow -= Kill_arrow;
+    }
+    void Kill_arrow()
+    {
+        Destroy_this_obj();
+    }
+}

@@ -1,0 +1,7 @@
+namespace UniArmy
+{
+    public class LevelsManager : Manager
+    {
+
+    }
+}
