@@ -393,7 +393,7 @@ namespace UnityEngine
             foreach (var mb in Scripts()) if (!mb.destroyed) Call(mb, message, args);
         }
 
-        internal static void Quit()
+        public static void Quit()
         {
             if (QuitRequested) return;
             QuitRequested = true;
