@@ -1,4 +1,5 @@
 // The scene registry: each scene the code loads, by the name it loads it under, and its builder.
+// Each part of the game adds its scenes and its share of the shared scenes through its own partial method.
 using UnityEngine;
 
 public static partial class Scenes
@@ -7,5 +8,14 @@ public static partial class Scenes
     {
         Engine.RegisterScene(Host.LoadingScene, Loading);
         Engine.RegisterScene("[3]MainScene", MainScene);
+        Register7();
+        Register9();
+        Register10();
+        Register11();
     }
+
+    static partial void Register7();
+    static partial void Register9();
+    static partial void Register10();
+    static partial void Register11();
 }

@@ -1,0 +1,37 @@
+// Each test launches the game as the host does, with its own PlayerPrefs and saved-games files.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    protected readonly StringWriter Output = new StringWriter();
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(dir, "playerprefs.txt"));
+        Environment.SetEnvironmentVariable("SAVEDGAMES_FILE", Path.Combine(dir, "savedgames.txt"));
+        UnityEngine.Debug.Quiet = true;
+        Host.Out = Output;
+    }
+
+    protected void Launch(string scene = null) { Host.Launch(scene); }
+
+    /// <summary>Typed host commands, one a line.</summary>
+    protected void Run(params string[] commands) { foreach (var c in commands) Host.Command(c); }
+
+    protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+    protected static GameObject Find(string name) { return Host.FindActive(name); }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        try { Directory.Delete(dir, true); } catch (IOException) { }
+    }
+}
