@@ -46,8 +46,8 @@ public class Banners_Controller : MonoBehaviour {
 		{
 			if (Status_Purchase.Instance.Get_Status_Admob_Purchased ())
 			{
-				if (GlobalVariables.status_show_tutorial_scene == true) {
-					GlobalVariables.status_show_tutorial_scene = false;
+				if (GlobalVariables.StatusShowTutorialScene == true) {
+					GlobalVariables.StatusShowTutorialScene = false;
 				}
 				else {
 					Start_Admob.Instance.ShowInter_time();
@@ -63,8 +63,8 @@ public class Banners_Controller : MonoBehaviour {
 				Debug.Log ("Запрос из баннера контролерра - 3 минуты ");
 				Status_Scene.Inst.count_load_level1_scene = 0f;
 
-				if (GlobalVariables.status_show_tutorial_scene == true) {
-					GlobalVariables.status_show_tutorial_scene = false;
+				if (GlobalVariables.StatusShowTutorialScene == true) {
+					GlobalVariables.StatusShowTutorialScene = false;
 				}
 				else {
 					Start_Admob.Instance.ShowInter_time();
@@ -75,8 +75,8 @@ public class Banners_Controller : MonoBehaviour {
 
 		if (SceneManager.GetActiveScene ().name == "Two_Player_On_A_One_Screen" && Status_Purchase.Instance.Get_Status_Admob_Purchased ()) 
 		{
-			if (GlobalVariables.status_show_tutorial_scene == true) {
-				GlobalVariables.status_show_tutorial_scene = false;
+			if (GlobalVariables.StatusShowTutorialScene == true) {
+				GlobalVariables.StatusShowTutorialScene = false;
 			}
 			else {
 				Start_Admob.Instance.ShowInter_time();

@@ -35,7 +35,7 @@ public class Bonus_K : MonoBehaviour
         DropBonus(other.transform.parent.GetComponent<Arrrow_Controller_K>().PlayerName());
 
         Instantiate(bonus_particles, transform.position, transform.rotation);
-        if (GlobalVariables.sound) { AudioSource.PlayClipAtPoint(bonus_sound, transform.position); }
+        if (GlobalVariables.Sound) { AudioSource.PlayClipAtPoint(bonus_sound, transform.position); }
         gameObject.SetActive(false);
     }
 

@@ -82,7 +82,7 @@ public class Bow_Shield_K : MonoBehaviour
 		Invoke("Test", 0.2f);
 
 
-        if (GlobalVariables.sound)
+        if (GlobalVariables.Sound)
         {
             AudioSource.PlayClipAtPoint(impact_sounds[Random.Range(0, impact_sounds.Length)], Vector3.zero);
         }

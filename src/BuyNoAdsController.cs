@@ -1,4 +1,5 @@
 using UnityEngine;
+using UniArmy;
 
 public class BuyNoAdsController : MonoBehaviour
 {

@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
+using UniArmy;
 
 public class DailyReward : MonoBehaviour
 {

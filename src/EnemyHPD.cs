@@ -215,7 +215,7 @@ public class EnemyHPD : MonoBehaviour
 	
 	public void PlayImpactSound(int type)
 	{		
-		if(GlobalVariables.sound == false)
+		if(GlobalVariables.Sound == false)
 			return;
 		
 		if(type == 1) // critical point
@@ -468,7 +468,7 @@ public class EnemyHPD : MonoBehaviour
 	
 	private void PlayDeadSounds()
 	{		
-		if(GlobalVariables.sound == false)
+		if(GlobalVariables.Sound == false)
 			return;
 	
 		AudioSource.PlayClipAtPoint(dead_sounds[Random.Range(0, dead_sounds.Length)], Vector3.zero);

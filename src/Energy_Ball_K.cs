@@ -60,7 +60,7 @@ public class Energy_Ball_K : MonoBehaviour
 
 
 
-		if (GlobalVariables.sound)
+		if (GlobalVariables.Sound)
 		{
 			AudioSource.PlayClipAtPoint(impact_sounds[Random.Range(0, impact_sounds.Length)], Vector3.zero);
 		}

@@ -69,7 +69,7 @@ public class Energy_Shield_K : MonoBehaviour {
 
     private void CollideWithArrow(Collider2D other)
 	{
-		if (GlobalVariables.sound)
+		if (GlobalVariables.Sound)
 		{
 			AudioSource.PlayClipAtPoint(impact_sounds[Random.Range(0, impact_sounds.Length)], Vector3.zero);
 		}

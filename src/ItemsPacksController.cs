@@ -4,6 +4,7 @@ using System.Linq;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
+using UniArmy;
 
 public class ItemsPacksController : MonoBehaviour
 {

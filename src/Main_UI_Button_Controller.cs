@@ -38,7 +38,7 @@ public class Main_UI_Button_Controller : MonoBehaviour {
 
         Settings_panel.SetActive(true);
 
-        if (GlobalVariables.invitation)
+        if (GlobalVariables.Invitation)
         {
             Button_Show_invi.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
             Button_Create_inv.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
@@ -209,7 +209,7 @@ public class Main_UI_Button_Controller : MonoBehaviour {
     //--invit
     public void Button_Click_Create_invitation()
     {
-        if (GlobalVariables.invitation)
+        if (GlobalVariables.Invitation)
         {
             Status_Scene.Inst.status_order_invitation = true;
             Status_Scene.Inst.status_create_inv_native_rezult = true;
@@ -222,7 +222,7 @@ public class Main_UI_Button_Controller : MonoBehaviour {
 
     public void Button_Click_Show_invitation()
     {
-        if (GlobalVariables.invitation)
+        if (GlobalVariables.Invitation)
         {
             Status_Scene.Inst.status_order_invitation = true;
             Status_Scene.Inst.status_create_inv_native_rezult = true;

@@ -231,7 +231,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // запускаем инвайтов, чтобы начать игру с определенным игроком
     public void StartMatchMaking_Create_invitation() // Создать приглашение
     {
-        if (GlobalVariables.invitation)
+        if (GlobalVariables.Invitation)
         {
             Debug.Log("<<<<<<<<<<<<<<<<<< ЗАПУСК службы сватовства   -ПРИГЛАШАЛКА- ( StartMatchMaking_Create_invitation ) >>>>>>>>>>>>>>>>>>");
             PlayGamesPlatform.Instance.RealTime.CreateWithInvitationScreen(minimumOpponents, maximumOpponents, gameVariation, this);
@@ -243,7 +243,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Пришлашение для открытия диалога приглошений
     public void Show_invitation()
     {
-        if (GlobalVariables.invitation)
+        if (GlobalVariables.Invitation)
         {
             PlayGamesPlatform.Instance.RealTime.AcceptFromInbox(this);
         }
@@ -252,7 +252,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Попало приглашение если приглашение входящее
     public void OnInvitationReceived(Invitation invitation, bool shouldAutoAccept)
     {
-        if (GlobalVariables.invitation)
+        if (GlobalVariables.Invitation)
         {
             Debug.Log("<<<<<<<<<<<<<< ЭСТЬ ПРИГЛАШЕНИЕ ( OnInvitationReceived ) >>>>>>>>>>>>>>>");
 
@@ -313,7 +313,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Показываем панель с приглошения мы приняли
     public void AcceptInvitation_Click_Play()
     {
-        if (GlobalVariables.invitation)
+        if (GlobalVariables.Invitation)
         {
             PlayGamesPlatform.Instance.RealTime.AcceptInvitation(mIncomingInvitation.InvitationId, this);
         }
@@ -322,7 +322,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Отмена приглашения входящего, показываем панель Отмены 
     public void AcceptInvitation_Click_Cancel()
     {
-        if (GlobalVariables.invitation)
+        if (GlobalVariables.Invitation)
         {
 
             Debug.Log("<<<<<<<<<<<<    ОТМЕНИЛ ЗАПРОС ПРИГЛАШЕНИЯ!!! 00000 >>>>>>>>>>>>>");
@@ -794,9 +794,9 @@ public class MultiplayerController : RealTimeMultiplayerListener
     //---------------------------------- ПРИНЯТЬ ВСЕ ПРИГЛАШЕНИЯ ----------------------------
     public void Get_All_Invitations()
     {
-        Debug.Log("----- Status GlobalVariables.invitation ->" + GlobalVariables.invitation + " Status stat_call_Get_All_Invitations ->" + stat_call_Get_All_Invitations);
+        Debug.Log("----- Status GlobalVariables.Invitation ->" + GlobalVariables.Invitation + " Status stat_call_Get_All_Invitations ->" + stat_call_Get_All_Invitations);
 
-        if (GlobalVariables.invitation && stat_call_Get_All_Invitations)
+        if (GlobalVariables.Invitation && stat_call_Get_All_Invitations)
         {
 
 

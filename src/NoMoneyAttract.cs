@@ -1,5 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
+using UniArmy;
 
 public class NoMoneyAttract : MonoBehaviour
 {

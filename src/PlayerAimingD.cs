@@ -288,7 +288,7 @@ public class PlayerAimingD : MonoBehaviour
         bulletInstance.GetComponent<Rigidbody2D>().AddForce(force);
 
 
-        if (GlobalVariables.sound) { AudioSource.PlayClipAtPoint(lunching_arrow_sound[Random.Range(0, lunching_arrow_sound.Length)], Vector3.zero); }
+        if (GlobalVariables.Sound) { AudioSource.PlayClipAtPoint(lunching_arrow_sound[Random.Range(0, lunching_arrow_sound.Length)], Vector3.zero); }
 
 
         // Weapon 5 fires a spread of three: the main arrow plus two pushed 400 up and 400 down.
@@ -333,7 +333,7 @@ public class PlayerAimingD : MonoBehaviour
         bulletInstance.GetComponent<Rigidbody2D>().AddForce(force);
 
 
-        if (GlobalVariables.sound) { AudioSource.PlayClipAtPoint(power_arrow_sound, Vector3.zero); }
+        if (GlobalVariables.Sound) { AudioSource.PlayClipAtPoint(power_arrow_sound, Vector3.zero); }
 
 
         //Чорная стрела

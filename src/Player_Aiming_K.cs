@@ -185,7 +185,7 @@ public class Player_Aiming_K : MonoBehaviour
         Vector2 totalForce = (directionVector * vDistance.magnitude * power);
         tmp.GetComponent<Rigidbody2D>().AddForce((totalForce));
 
-        if (GlobalVariables.sound)
+        if (GlobalVariables.Sound)
             AudioSource.PlayClipAtPoint(lunching_arrow_sound[Random.Range(0, lunching_arrow_sound.Length)], Vector3.zero);
     }
 

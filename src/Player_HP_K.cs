@@ -54,7 +54,7 @@ public class Player_HP_K : MonoBehaviour
             Instantiate(heal_Particle, transform.position, heal_Particle.transform.rotation);
             hp = 4;
 
-            if (GlobalVariables.sound)
+            if (GlobalVariables.Sound)
                 AudioSource.PlayClipAtPoint(heal_sound, Vector3.zero);
 
             Transform[] myObjects = GetComponentsInChildren<Transform>();
@@ -91,7 +91,7 @@ public class Player_HP_K : MonoBehaviour
 
     public void PlayImpactSound(int type)
     {
-        if (GlobalVariables.sound)
+        if (GlobalVariables.Sound)
         {
             if (type == 1)
                 AudioSource.PlayClipAtPoint(head_shot_sound, Vector3.zero);

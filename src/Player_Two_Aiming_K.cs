@@ -181,7 +181,7 @@ public class Player_Two_Aiming_K : MonoBehaviour
         // to 6 * 852 = 5112.
         tmp.GetComponent<Rigidbody2D>().AddForce(-(totalForce));
 
-        if (GlobalVariables.sound)
+        if (GlobalVariables.Sound)
             AudioSource.PlayClipAtPoint(lunching_arrow_sound[Random.Range(0, lunching_arrow_sound.Length)], Vector3.zero);
     }
 

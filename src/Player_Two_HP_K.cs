@@ -62,7 +62,7 @@ public class Player_Two_HP_K : MonoBehaviour
             Instantiate(heal_Particle, transform.position, heal_Particle.transform.rotation);
             hp = 4;
 
-            if (GlobalVariables.sound)
+            if (GlobalVariables.Sound)
             {
                 AudioSource.PlayClipAtPoint(heal_sound, Vector3.zero);
             }
@@ -96,7 +96,7 @@ public class Player_Two_HP_K : MonoBehaviour
 
     public void PlayImpactSound(int type)
     {
-        if (GlobalVariables.sound)
+        if (GlobalVariables.Sound)
         {
             if (type == 1)
             {

@@ -208,7 +208,7 @@ public class SpearAiming : MonoBehaviour {
 		
 		spearInstance.GetComponent<Rigidbody2D>().AddForce(force);		
 		
-		if(GlobalVariables.sound)
+		if(GlobalVariables.Sound)
 		{
 			AudioSource.PlayClipAtPoint(lunching_arrow_sound[Random.Range(0, lunching_arrow_sound.Length)], Vector3.zero);	
 		}

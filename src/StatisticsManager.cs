@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using UniArmy;
+using Managers;
 
 public class StatisticsManager : Manager
 {

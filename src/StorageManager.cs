@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
+using UniArmy;
 
 public partial class StorageManager : Manager
 {
@@ -22,7 +24,7 @@ public partial class StorageManager : Manager
 
     private static string JoinKeyValue<T1, T2>(KeyValuePair<T1, T2> kv)
 	{
-		return kv.Key + "&" + kv.Value;
+		return Escape(kv.Key) + "&" + Escape(kv.Value);
 	}
 
     public override void Init()
@@ -151,7 +153,7 @@ public partial class StorageManager : Manager
 		return string.Empty;
 	}
 
-	private static Dictionary<T1, T2> DeserializeDictionary<T1, T2>(string str)
+	internal static Dictionary<T1, T2> DeserializeDictionary<T1, T2>(string str)
 	{
 		Dictionary<T1, T2> dictionary = new Dictionary<T1, T2>();
 		if (string.IsNullOrEmpty(str))
@@ -162,6 +164,8 @@ public partial class StorageManager : Manager
 		for (int i = 0; i < array.Length; i++)
 		{
 			string[] array2 = array[i].Split("&"[0]);
+			array2[0] = Uri.UnescapeDataString(array2[0]);
+			array2[1] = Uri.UnescapeDataString(array2[1]);
 			if (dictionary.GetType() == typeof(Dictionary<string, int>))
 			{
 				dictionary.Add((T1)((object)array2[0]), (T2)((object)int.Parse(array2[1])));
@@ -172,7 +176,7 @@ public partial class StorageManager : Manager
 			}
 			if (dictionary.GetType() == typeof(Dictionary<string, float>))
 			{
-				dictionary.Add((T1)((object)array2[0]), (T2)((object)float.Parse(array2[1])));
+				dictionary.Add((T1)((object)array2[0]), (T2)((object)float.Parse(array2[1], CultureInfo.InvariantCulture)));
 			}
 		}
 		return dictionary;

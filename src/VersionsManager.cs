@@ -4,6 +4,8 @@ using System.Collections;
 using Action = System.Action;
 using IEnumerator = System.Collections.IEnumerator;
 using Version = System.Version;
+using UniArmy;
+using Managers;
 
 public class VersionsManager : Manager
 {

@@ -5,6 +5,7 @@ using Popups;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Weapons;
+using UniArmy;
 
 
 namespace Managers

@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using DataBase;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using UniArmy;
 
 
 namespace Managers

@@ -3,6 +3,7 @@ using Popups;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.GameCenter;
 using UnityEngine.SocialPlatforms.Impl;
+using UniArmy;
 
 namespace Managers
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DataBase;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UniArmy;
 
 namespace Managers
 {

@@ -3,6 +3,7 @@ namespace UniArmy
     using System.Collections.Generic;
     using System.Linq;
     using UnityEngine;
+    using Managers;
 
     public class ItemsManager : Manager
     {

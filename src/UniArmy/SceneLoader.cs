@@ -1,6 +1,7 @@
 namespace UniArmy
 {
     using UnityEngine.SceneManagement;
+    using Managers;
 
     public static class SceneLoader
     {
