@@ -53,6 +53,11 @@ public class PlayerWeaponController : MonoBehaviour {
         axe
     }
 
+    // CurrentWeapon's name for the bow.
+    public static class WeaponTypes {
+        public const weapons_type First = weapons_type.bow;
+    }
+
     private void Start () {
         player_aiming_bow = GetComponent <PlayerAimingBow> ();
         player_aiming_spear = GetComponent <PlayerAimingSpear> ();
