@@ -76,9 +76,9 @@ public class BowShield : MonoBehaviour {
 
         if (is_reflects_arrows) {
             Instantiate(collition_effect_2, other.transform.position, other.transform.rotation);
-            // The trigger belongs to a child of the arrow, so the parent holds the Rigidbody2D and
-            // is the object destroyed.
-            other_rgb = other.transform.parent.GetComponent<Rigidbody2D>();
+            // An area arrow's trigger belongs to a child, so its parent holds the Rigidbody2D and
+            // is the object destroyed; a plain arrow is its own.
+            other_rgb = (other.transform.parent != null ? other.transform.parent : other.transform).GetComponent<Rigidbody2D>();
             // The reflected arrow reverses direction at 90–110% of its speed and keeps its
             // "e_arrow" tag.
             other_rgb.velocity = -other_rgb.velocity * Random.Range(0.9f, 1.1f);
@@ -86,7 +86,7 @@ public class BowShield : MonoBehaviour {
         }
         else {
             Instantiate(collition_effect, other.transform.position, other.transform.rotation);
-            Destroy(other.transform.parent.gameObject);
+            Destroy((other.transform.parent != null ? other.transform.parent : other.transform).gameObject);
         }
 
 

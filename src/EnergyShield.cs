@@ -118,7 +118,7 @@ public class EnergyShield : MonoBehaviour
 		}else{						//если щит имеет отражение стрелы
 			Instantiate(collition_effect_2,other.transform.position,other.transform.rotation);		//создать эффект при соударении
 
-			other_rgb = other.transform.parent.GetComponent<Rigidbody2D>();
+			other_rgb = (other.transform.parent != null ? other.transform.parent : other.transform).GetComponent<Rigidbody2D>();
 			// The arrow's velocity is reversed and its speed scaled by 0.9 to 1.1. For example,
 			// speed 10 comes back at 9 to 11.
 			other_rgb.velocity = -other_rgb.velocity * Random.Range(0.9f, 1.1f);		//отразить скорость стрелы

@@ -316,11 +316,11 @@ public class PlayerAimingShuriken : MonoBehaviour
             Vector3 nextPos = new Vector3 (pStartPosition.x + calcX, pStartPosition.y + calcY, 2);
             trajectoryPoints[i].transform.position = nextPos;
             trajectoryPoints[i].SetActive(true);
-            pos = nextPos;
 
             LayerMask mask = 1 << LayerMask.NameToLayer("Default")|1 << LayerMask.NameToLayer("Enemy")|1 << LayerMask.NameToLayer("Ground");
             
             hit = Physics2D.Linecast(pos, nextPos, mask);
+            pos = nextPos;
             
             if (hit.collider)
             {

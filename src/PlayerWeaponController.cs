@@ -382,7 +382,7 @@ public class PlayerWeaponController : MonoBehaviour {
         }       
         if (current_weapon_type == weapons_type.spear) {
             player_aiming_spear.ShowSpearAfterFreeze ();
-        } else if (current_weapon_type == weapons_type.shuriken) {
+        } else if (current_weapon_type == weapons_type.shuriken || current_weapon_type == weapons_type.axe) {
             player_aiming_shuriken.ShowShurikenAfterFreeze ();
         }
     }

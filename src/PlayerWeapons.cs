@@ -233,6 +233,7 @@ public class PlayerWeapons : MonoBehaviour {
 				if (PlayerInventory.weapon_counts[PlayerInventory.weapon_slots[i]]<0)
                 {
 					PlayerInventory.weapon_counts[PlayerInventory.weapon_slots[i]] = 0;
+					PlayerPrefs.SetInt("weapon_count_" + PlayerInventory.weapon_slots[i], 0);
 					PlayerInventory.weapon_slots[i] = 0;
 				}
 

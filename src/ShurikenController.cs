@@ -221,7 +221,7 @@ public class ShurikenController : MonoBehaviour {
             
             hit_object_rgb = other.transform.GetComponent<Rigidbody2D>();
             rgb.velocity = -rgb.velocity * 0.2f;
-            hit_object_rgb.velocity = -rgb.velocity;
+            hit_object_rgb.velocity = -hit_object_rgb.velocity;
         }
         else if (other.transform.parent != null)
         {
