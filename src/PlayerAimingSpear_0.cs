@@ -1,9 +1,9 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class PlayerAimingSpear : MonoBehaviour {
+public class PlayerAimingSpear_0 : MonoBehaviour {
 
-	public PlayerWeaponController player_weapon_controller;
+	public PlayerWeaponController_0 player_weapon_controller;
 
 	Vector2 directionVector, fingerVector, previous_fingerVector, vDistance, force;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 
-public class PlayerWeaponController : MonoBehaviour {
+public class PlayerWeaponController_0 : MonoBehaviour {
 
 	public AudioClip[] launching_arrow_sound;
 
@@ -15,9 +15,9 @@ public class PlayerWeaponController : MonoBehaviour {
 	bool is_Dead;
 	bool isAiming;
 	Vector2 pos1, pos2;
-	PlayerAimingBow player_aiming_bow;
-	PlayerAimingSpear player_aiming_spear;
-	PlayerAimingShuriken player_aiming_shuriken;
+	PlayerAimingBow_0 player_aiming_bow;
+	PlayerAimingSpear_0 player_aiming_spear;
+	PlayerAimingShuriken_0 player_aiming_shuriken;
 	bool first_weapon_was_saved;
 
 	bool qqq;
@@ -32,9 +32,9 @@ public class PlayerWeaponController : MonoBehaviour {
 	bool is_level1;
 
 	void Start () {
-		player_aiming_bow = GetComponent<PlayerAimingBow>();
-		player_aiming_spear = GetComponent<PlayerAimingSpear>();
-		player_aiming_shuriken = GetComponent<PlayerAimingShuriken>();
+		player_aiming_bow = GetComponent<PlayerAimingBow_0>();
+		player_aiming_spear = GetComponent<PlayerAimingSpear_0>();
+		player_aiming_shuriken = GetComponent<PlayerAimingShuriken_0>();
 		player_aiming_bow.Init();
 		player_aiming_spear.Init();
 		player_aiming_shuriken.Init();
