@@ -10,6 +10,7 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
     public AudioClip[] launching_arrow_sound;
 
     public enum weapons_type { bow = 0, spear = 1, shuriken = 2, axe = 3 }
+    public static class Weapon_Type { public const weapons_type Bow = weapons_type.bow; }
 
     public weapons_type current_weapon_type;
     public weapons_type first_weapons_type;
