@@ -59,6 +59,7 @@ public class CoinsShopController : MonoBehaviour
 
         YouGotWindow.SetActive(false);
         Start_Admob.Instance.Hide_Small_Baner();
+        this.Broadcast(Message.TogglePause);
 
         if (_nextAdTime > DateTime.Now )
         {
@@ -68,6 +69,7 @@ public class CoinsShopController : MonoBehaviour
 
     public void Close()
     {
+        this.Broadcast(Message.TogglePause);
         Destroy(gameObject);
     }
 
@@ -159,7 +161,7 @@ public class CoinsShopController : MonoBehaviour
 
     public void Buy5000000()
     {
-        Unity_PurchaiseIAP.Instance.Buy_500000coins();
+        Unity_PurchaiseIAP.Instance.Buy_5000000coins();
     }
 
     public void BuyNoAds()

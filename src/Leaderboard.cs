@@ -4,7 +4,7 @@ using GooglePlayGames;
 
 public class Leaderboard : MonoBehaviour
 {
-	private const string LEADERBOARD_ID = "LEADERBOARD_ID_PLACEHOLDER";
+	private const string LEADERBOARD_ID = GPGSIds.leaderboard_leaderboard;
 
 	void Start()
 	{
@@ -14,7 +14,7 @@ public class Leaderboard : MonoBehaviour
 
 			if(!GooglePlayGames.PlayGamesPlatform.Instance.localUser.authenticated)
 			{
-					SignIn();
+					SignIn(() => IncludeScoreInLeaderboard(PlayerScore, KoliZat));
 					return;
 			}
 			else
@@ -32,7 +32,7 @@ public class Leaderboard : MonoBehaviour
 			if(!GooglePlayGames.PlayGamesPlatform.Instance.localUser.authenticated)
 			{
 				Debug.Log("--- Нам не удалось подключится к лидерборду  Leaderbord -----");
-					SignIn();
+					SignIn(ShowLeaderboard);
 					return;
 			}
 			else
@@ -44,9 +44,10 @@ public class Leaderboard : MonoBehaviour
 	}
 
 
-	private void SignIn()
+	private void SignIn(System.Action then)
 	{
 		Social.localUser.Authenticate((bool success) => {
+			if (success) then();
 		});
 	}
 

@@ -17,7 +17,7 @@ public class My_NativeShare : MonoBehaviour
     public void ShareScreenshotWithText()
     {
 
-        // Enabled before capture so it appears in the screenshot; nothing here turns it off again.
+        // Enabled before capture so it appears in the screenshot; turned off once the file is written.
         if (watermark != null)
         {
             watermark.SetActive(true);
@@ -91,13 +91,17 @@ public class My_NativeShare : MonoBehaviour
             // A fixed file name means each share overwrites the previous screenshot.
             string filePath = Path.Combine(Application.temporaryCachePath, "ScreenShare.png");
             File.WriteAllBytes(filePath, ss.EncodeToPNG());
+            if (watermark != null)
+            {
+                watermark.SetActive(false);
+            }
 
             //Create intent for action send
             AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
             AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
             intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 
-            AndroidJavaClass fileProviderClass = new AndroidJavaClass("android.support.v4.content.FileProvider");
+            AndroidJavaClass fileProviderClass = new AndroidJavaClass("androidx.core.content.FileProvider");
 
             Debug.Log("File Path:" + filePath);
             //Create file object of the screenshot captured

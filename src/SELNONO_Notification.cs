@@ -125,6 +125,7 @@ public class SELNONO_Notification : MonoBehaviour
 	
 	void PlanningNotification()
 	{
+		Inspection_TimeLeft();
 	}   // END of Metod PlaningNotifi
 
 

@@ -27,6 +27,8 @@ public class SELNONO_ScenesLoader : MonoBehaviour
 
     public void Load_Scene(string scene, bool showInterstitial)
     {
+        if (showInterstitial)
+            Start_Admob.Instance.ShowInter_time();
         SceneManager.LoadScene(scene);
     }
 }

@@ -58,6 +58,9 @@ public class Start_Admob : MonoBehaviour
     public void ShowRewardVideo()
     {
         Debug.Log("[Ads] rewarded video shown, watched and closed");
+        Managers.Interstitial.SetRewardedVideoStart();
+        Managers.Interstitial.SetRewardedVideoRewarded();
+        Managers.Interstitial.SetRewardedVideoClosed();
     }
 
     public static void ShowRewardedVideoWithCallback(MonoBehaviour caller, Action<bool> onDone)

@@ -51,7 +51,7 @@ public class Unity_PurchaiseIAP : MonoBehaviour
     public void Buy_50000_discount_coins() { BuyCoins("coins_50000_discount", 50000); }
     public void Buy_100000coins() { BuyCoins("coins_100000", 100000); }
     public void Buy_250000coins() { BuyCoins("coins_250000", 250000); }
-    public void Buy_500000coins() { BuyCoins("coins_500000", 500000); }
+    public void Buy_5000000coins() { BuyCoins("coins_5000000", 5000000); }
 
     public void Buy_no_ads(Action onSuccess)
     {
@@ -78,7 +78,7 @@ public class Unity_PurchaiseIAP : MonoBehaviour
 
     private void BuyCoins(string sku, int coins)
     {
-        Buy(sku, () => { });
+        Buy(sku, () => Unity_SavedGame.Instance.Buy_CoinsPlayerPref(coins));
     }
 
     private void Buy(string sku, Action onSuccess)

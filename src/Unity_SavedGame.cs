@@ -185,14 +185,13 @@ public class Unity_SavedGame : MonoBehaviour
         {
             Debug.Log("SaveGameLoaded, success=" + status);
 
-            // Get_DATA runs before the pending purchase is committed, so the cloud value is merged
-            // into local coins first.
+            // Get_DATA merges the cloud value into local coins first, then commits the pending
+            // purchase (the buffered total) once.
             Get_DATA(data);
 
             if (is_buy)
             {
                 is_buy = false;
-                Saved_GameInCloud(_sum_forWrite);
             }
         }
         else

@@ -64,6 +64,8 @@ namespace OnePF
 
         static readonly List<string> purchased = new List<string>();
 
+        static OpenIAB() { UnityEngine.Engine.OnReset += () => { TestPaid = false; purchased.Clear(); }; }
+
         public static void mapSku(string sku, string storeName, string storeSku)
         {
             Console.WriteLine("[OpenIAB] sku " + sku + " mapped to " + storeSku + " in " + storeName);

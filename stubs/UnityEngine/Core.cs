@@ -224,18 +224,38 @@ namespace UnityEngine
 
     public static class RemoteSettings
     {
-        public static int GetInt(string key, int defaultValue) { return defaultValue; }
+        // What the remote-config server holds: empty, so every key answers its default. Only a test may fill it.
+        public static readonly Dictionary<string, int> Server = new Dictionary<string, int>();
+
+        static RemoteSettings() { Engine.OnReset += () => Server.Clear(); }
+
+        public static int GetInt(string key, int defaultValue) { int v; return Server.TryGetValue(key, out v) ? v : defaultValue; }
     }
 
+    // No device: each call is printed; an object handed back is a plain one named after the call, a static string field
+    // answers its own name, and no other app is installed (no launch intent).
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        readonly string name;
+        public AndroidJavaObject(string className, params object[] args) { name = className; }
+        public void Call(string methodName, params object[] args) { Call<AndroidJavaObject>(methodName, args); }
+        public T Call<T>(string methodName, params object[] args)
+        {
+            Console.WriteLine("[Android] " + name + "." + methodName + "(" + string.Join(", ", args) + ")");
+            return Answer<T>(methodName);
+        }
+        public T CallStatic<T>(string methodName, params object[] args) { return Call<T>(methodName, args); }
         public T Get<T>(string fieldName) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
         public void Dispose() { }
+        public override string ToString() { return name; }
+
+        static T Answer<T>(string name)
+        {
+            if (typeof(T) == typeof(string)) return (T)(object)name;
+            if (typeof(T) == typeof(AndroidJavaObject) && name != "getLaunchIntentForPackage") return (T)(object)new AndroidJavaObject(name);
+            return default(T);
+        }
     }
     public class AndroidJavaClass : AndroidJavaObject
     {
