@@ -35,7 +35,7 @@ public class Banners_Controller : MonoBehaviour {
 				}
 		}
 
-		if (SceneManager.GetActiveScene ().name == "MainMenu" || SceneManager.GetActiveScene ().name == "level1" || SceneManager.GetActiveScene ().name == "level0" || SceneManager.GetActiveScene ().name == "Two_Player_On_A_One_Screen" || SceneManager.GetActiveScene ().name == "Tutorial") 
+		if (SceneManager.GetActiveScene ().name == "[3]MainScene" || SceneManager.GetActiveScene ().name == "level1" || SceneManager.GetActiveScene ().name == "level0" || SceneManager.GetActiveScene ().name == "Two_Player_On_A_One_Screen" || SceneManager.GetActiveScene ().name == "Tutorial") 
 		{
 			if (Status_Purchase.Instance.Get_Status_Admob_Purchased ()) {
 				Start_Admob.Instance.Hide_Small_Baner ();

@@ -157,7 +157,7 @@ public class My_BillingManager_Controller : MonoBehaviour {
 				// Отключаем рекламу
 				Start_Admob.Instance.DisableAdmob ();
 				Status_Purchase.Instance.Set_Status_Admob_Purchase (false);
-				MainMenu.Instance.Set_Active_No_Ads_Button (false);
+				if (MainMenu.Instance) MainMenu.Instance.Set_Active_No_Ads_Button (false);
 			}
 			else
 			{
@@ -184,7 +184,7 @@ public class My_BillingManager_Controller : MonoBehaviour {
 			// Отключаем рекламу
 			Start_Admob.Instance.DisableAdmob ();
 			Status_Purchase.Instance.Set_Status_Admob_Purchase (false);
-			MainMenu.Instance.Set_Active_No_Ads_Button (false);
+			if (MainMenu.Instance) MainMenu.Instance.Set_Active_No_Ads_Button (false);
 
 			My_GoogleAnalytics.Instance.Buy_ADS ();
 
