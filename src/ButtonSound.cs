@@ -18,13 +18,14 @@ public class ButtonSound : MonoBehaviour
 
     public void PlaySound()
     {
+        if (GlobalVariables.Sound) click_sound.Play();
     }
 
     // Воспроизвести звук кнопки и загрузить сцены
     public void PlaySoundAndLoadScene(string scene_to_load)
     {
         Debug.Log("PlaySoundAndLoadScene");
-        CancelInvoke("LoadScene");
+        StopAllCoroutines();
 
         PlaySound();
 
@@ -72,7 +73,7 @@ public class ButtonSound : MonoBehaviour
     //Воспроизвести звук кнопки и выйти из игры
     public void PlaySoundAndExitGame()
     {
-        CancelInvoke("LoadScene");
+        StopAllCoroutines();
 
         PlaySound();
         // Invoke runs in scaled time, so with timeScale at 0 the quit waits until time resumes.

@@ -11,13 +11,7 @@ public class ExitScriptFromShop : MonoBehaviour
     //----------------
     public ExitScript exit_script;
 
-	void Update()
-    {
-		// Escape also reports the Android back button, so both leave the shop through Back.
-		if (Input.GetKeyDown(KeyCode.Escape))
-            Back();
-    }
-
+	// Escape (the Android back button) reaches Back through the PhysicalBackButton on the shop's back button.
     public void Back ()
     {
         exit_script.enabled = true; // включаем скрипт выхода из игры

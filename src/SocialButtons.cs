@@ -13,7 +13,7 @@ public class SocialButtons : MonoBehaviour
 
     void Start ()
     {
-        if (!app1_bt && !app2_bt && !app3_bt) return;
+        if (!app1_bt && !app2_bt && !app3_bt && !app4_bt) return;
         if (PlayerPrefs.GetInt("TheVikings") == 0 && IsAppInstalled("com.selnono.TheVikings"))
             PlayerPrefs.SetInt("TheVikings", 1);
         if (PlayerPrefs.GetInt("TheCatapult") == 0 && IsAppInstalled("com.selnono.TheCatapult"))

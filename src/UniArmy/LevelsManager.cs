@@ -2,6 +2,10 @@ namespace UniArmy
 {
     public class LevelsManager : Manager
     {
-
+        public override void Init()
+        {
+            base.Init();
+            OnInitComplete();
+        }
     }
 }

@@ -1,0 +1,80 @@
+// Issue 3's share of the services that live across scenes: analytics, music, backdrop, and the managers' chain
+// (UniArmy.ManagersHolderSingleton inits its children one after another, in this order).
+using System.Collections.Generic;
+using Managers;
+using UniArmy;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static partial void Services3()
+    {
+        Build.Add<My_GoogleAnalytics>("My_GoogleAnalytics");
+
+        var music = Build.Obj("BackgroundMusic");
+        music.SetActive(false);
+        var source = music.AddComponent<AudioSource>();
+        source.clip = Clip3("music", 120f);
+        source.loop = true;
+        source.Play(); // play on awake
+        music.AddComponent<BackgroundMusic>().bg_audio_source = source;
+        music.SetActive(true);
+
+        var background = Build.Add<SpriteRenderer>("Background").gameObject.AddComponent<Background>();
+        background.background_sprites = new[] { Sprite3("background_1"), Sprite3("background_2"), Sprite3("background_3"), Sprite3("background_4") };
+
+        var holder = Build.Obj("Managers");
+        holder.SetActive(false);
+        var t = holder.transform;
+        Build.Add<StorageManager>("StorageManager", t);
+        Build.Add<Settings>("Settings", t);
+        Build.Add<VersionsManager>("VersionsManager", t);
+        Build.Add<GSLoginManager>("GSLoginManager", t);
+        Build.Set(Build.Add<PacksManager>("PacksManager", t), "Packs", new List<PackInfo>());
+        var play = Build.Add<AudioSource>("PlaySound", t).gameObject.AddComponent<PlaySound>();
+        Build.Set(play, "ClickSound", Clip3("click", 0.1f));
+        Build.Set(play, "CoinsSound", Clip3("coins", 0.5f));
+        Build.Set(play, "NoCoinsSound", Clip3("no_coins", 0.5f));
+        Build.Add<SoundsManager>("SoundsManager", t);
+        Build.Add<PrefabsManager>("PrefabsManager", t);
+        var popups = Build.Add<PopupsManager>("PopupsManager", t);
+        Build.Set(popups, "CoinsPopup", Engine.Prefab("CoinsPopup"));
+        Build.Set(popups, "HeadshotPopup", Engine.Prefab("HeadshotPopup"));
+        var fade = Build.Add<FadeManager>("FadeManager", t);
+        var fadeCanvas = Build.Ui("FadeCanvas", fade.transform).AddComponent<Canvas>();
+        Build.Set(fade, "Canvas", fadeCanvas);
+        Build.Set(fade, "GunImage", Build.Image("GunImage", fadeCanvas.transform));
+        Build.Set(fade, "GunSprites", new[] { Sprite3("gun") });
+        Build.Add<FocusManager>("FocusManager", t);
+        Build.Add<Interstitial>("Interstitial", t);
+        Build.Add<MultiplayerManager>("MultiplayerManager", t);
+        Build.Add<LevelsManager>("LevelsManager", t);
+        Build.Add<QuestsManager>("QuestsManager", t);
+        Managers4(t);
+        Managers5(t);
+        holder.AddComponent<ManagersHolderSingleton>();
+        holder.SetActive(true);
+    }
+
+    // Issues 4 and 5 give their managers (ItemsManager, PrefabsManager; PacksManager, PopupsManager) their data here,
+    // before the chain starts.
+    static partial void Managers4(Transform managers);
+    static partial void Managers5(Transform managers);
+
+    /// <summary>The SoundEffects object a level holds (blank clips).</summary>
+    public static SoundEffects LevelSounds()
+    {
+        var s = Build.Add<SoundEffects>("SoundEffects");
+        foreach (var f in typeof(SoundEffects).GetFields())
+        {
+            if (f.FieldType == typeof(AudioClip)) f.SetValue(s, Clip3(f.Name, 0.5f));
+            else if (f.FieldType == typeof(AudioClip[])) f.SetValue(s, new[] { Clip3(f.Name + "_1", 0.5f), Clip3(f.Name + "_2", 0.5f) });
+        }
+        return s;
+    }
+
+    // Blank placeholders for a sound and a sprite of the scene files.
+    static AudioClip Clip3(string name, float length) { return new AudioClip { name = name, length = length }; }
+
+    static Sprite Sprite3(string name) { return new Sprite { name = name }; }
+}
