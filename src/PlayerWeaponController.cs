@@ -53,6 +53,11 @@ public class PlayerWeaponController : MonoBehaviour {
         axe
     }
 
+    // CurrentWeapon's name for the bow.
+    public static class WeaponTypes {
+        public const weapons_type First = weapons_type.bow;
+    }
+
     private void Start () {
         player_aiming_bow = GetComponent <PlayerAimingBow> ();
         player_aiming_spear = GetComponent <PlayerAimingSpear> ();
@@ -377,7 +382,7 @@ public class PlayerWeaponController : MonoBehaviour {
         }       
         if (current_weapon_type == weapons_type.spear) {
             player_aiming_spear.ShowSpearAfterFreeze ();
-        } else if (current_weapon_type == weapons_type.shuriken) {
+        } else if (current_weapon_type == weapons_type.shuriken || current_weapon_type == weapons_type.axe) {
             player_aiming_shuriken.ShowShurikenAfterFreeze ();
         }
     }
