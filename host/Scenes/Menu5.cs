@@ -41,6 +41,8 @@ public static partial class Scenes
         Build.Set(noAds, "Holder", holder);
         Build.Set(noAds, "RegularPrice", regular);
         Build.Set(noAds, "DiscountPrice", discount);
+        holder.AddComponent<NoAdsItems>();
+        holder.SetActive(false);
         Build.Button("NoAdsButton", main.transform, noAds.ShowRegular).gameObject.AddComponent<NoAdsItems>();
     }
 

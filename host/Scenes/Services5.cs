@@ -1,5 +1,4 @@
-// Part 5's services that live across scenes: ads, store, purchase status, billing, the banner plate, and the managers
-// of packs, popups and rewarded videos (with the sound player they use).
+// Part 5's services that live across scenes: ads, store, purchase status, billing, the banner plate; the packs' data.
 using System.Collections.Generic;
 using UniArmy;
 using UnityEngine;
@@ -14,21 +13,15 @@ public static partial class Scenes
         Build.Add<My_BillingManager_Controller>("My_BillingManager_Controller");
         var plashka = Build.Add<Plashka_Controller>("Plashka_Controller");
         Build.Set(plashka, "Plashka", Build.Image("Plashka", plashka.transform));
+    }
 
-        // The holder gathers its managers when it wakes, so they come first.
-        var holder = Build.Obj("ManagersHolder");
-        Build.Set(Build.Add<PacksManager>("PacksManager", holder.transform), "Packs", new List<PackInfo>
+    // The packs the item-pack window offers.
+    static partial void Managers5(Transform managers)
+    {
+        Build.Set(managers.GetComponentsInChildren<PacksManager>(true)[0], "Packs", new List<PackInfo>
         {
             new PackInfo { Name = "Hunter pack", ID = "pack_hunter", HelmetID = "helmet_5", WeaponID = "bow_3", Coins = 1000 },
             new PackInfo { Name = "Warrior pack", ID = "pack_warrior", HelmetID = "helmet_8", WeaponID = "spear_4", Coins = 2000 },
         });
-        var popups = Build.Add<PopupsManager>("PopupsManager", holder.transform);
-        Build.Set(popups, "CoinsPopup", Engine.Prefab("CoinsPopup"));
-        Build.Set(popups, "HeadshotPopup", Engine.Prefab("HeadshotPopup"));
-        Build.Add<Managers.Interstitial>("Interstitial", holder.transform);
-        var sound = Build.Obj("PlaySound", holder.transform);
-        sound.AddComponent<AudioSource>();
-        sound.AddComponent<PlaySound>();
-        holder.AddComponent<ManagersHolderSingleton>();
     }
 }

@@ -1,0 +1,88 @@
+using OnePF;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Issue5Tests : GameTest
+{
+    void Menu() { Launch(); Run("wait 3.2"); }
+
+    [Fact]
+    public void WatchingAnAdGives200CoinsThenAFiveMinuteWait()
+    {
+        Menu();
+        Run("tap CoinsShopButton", "tap WatchAd");
+        Assert.Equal(200, PlayerInventory.money_count);
+        Assert.NotNull(Find("YouGotWindow"));
+        Assert.Null(Find("WatchAd"));
+        Assert.Equal("Next Ad in:\n04:59", Find("WatchAdTimer").GetComponent<Text>().text);
+        Run("wait 3.1", "tap Close", "tap CoinsShopButton");
+        Assert.Null(Find("YouGotWindow"));
+        Assert.Null(Find("WatchAd"));
+        Assert.StartsWith("Next Ad in:\n04:5", Find("WatchAdTimer").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void UnpaidPurchasesLeaveCoinsAndAdsAsTheyWere()
+    {
+        Menu();
+        Run("tap CoinsShopButton", "tap Buy1000", "tap Buy5000000", "tap BuyNoAds", "tap Close", "tap NoAdsButton", "tap BuyRegular");
+        Assert.Equal(0, PlayerInventory.money_count);
+        Assert.Equal(0, PlayerPrefs.GetFloat("local_savedCoins"));
+        Assert.Equal(0, PlayerPrefs.GetInt("AdmobDisabled"));
+        Assert.NotNull(Find("NoAdsWindow"));
+        Run("tap CloseNoAds");
+        Assert.NotNull(Find("NoAdsButton"));
+        SELNONO_ScenesLoader.Instance.Load_Scene("[3]MainScene", true);
+        Assert.Equal(1, Start_Admob.NumOfIntersShowed);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void PaidCoinPackCreditsTheCoinsAndBacksThemUpInTheCloud()
+    {
+        Menu();
+        OpenIAB.TestPaid = true;
+        Run("tap CoinsShopButton", "tap Buy5000000");
+        Assert.Equal(5000000, PlayerInventory.money_count);
+        Assert.Equal(5000000f, PlayerPrefs.GetFloat("local_savedCoins"));
+        Assert.Equal(0f, PlayerPrefs.GetFloat("bufLocal_savedCoins"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void PaidNoAdsTurnsAdsOffForGood()
+    {
+        Menu();
+        OpenIAB.TestPaid = true;
+        Run("tap NoAdsButton", "tap BuyRegular");
+        Assert.Null(Find("NoAdsButton"));
+        Assert.Null(Find("NoAdsWindow"));
+        Assert.Equal(1, PlayerPrefs.GetInt("AdmobDisabled"));
+        Assert.False(Unity_PurchaiseIAP.Instance.Status_Admob_Purchase);
+        SELNONO_ScenesLoader.Instance.Load_Scene("[3]MainScene", true);
+        Run("wait 0.1");
+        Assert.Equal(0, Start_Admob.NumOfIntersShowed);
+        Assert.Null(Find("NoAdsButton"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void EveryFifthInterstitialOffersTheDiscount()
+    {
+        Menu();
+        for (int i = 1; i <= 5; i++)
+        {
+            SELNONO_ScenesLoader.Instance.Load_Scene("[3]MainScene", true);
+            Run("wait 0.1");
+            Assert.Equal(i == 5, Find("DiscountPrice") != null);
+            Run("wait 30");
+        }
+        Assert.Equal(5, Start_Admob.NumOfIntersShowed);
+        OpenIAB.TestPaid = true;
+        Run("tap BuyDiscounted");
+        Assert.Equal(2000, PlayerInventory.money_count);
+        Assert.Null(Find("NoAdsWindow"));
+        Assert.Equal(1, PlayerPrefs.GetInt("AdmobDisabled"));
+    }
+}
