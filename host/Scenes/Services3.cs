@@ -30,6 +30,13 @@ public static partial class Scenes
         Build.Add<Settings>("Settings", t);
         Build.Add<VersionsManager>("VersionsManager", t);
         Build.Add<GSLoginManager>("GSLoginManager", t);
+        foreach (var kind in new[] { "Weapons", "Helmets", "Armor", "Skins" })
+        {
+            var item = Engine.Prefab(kind + "_0").AddComponent<Outfit>(); // each kind's default item
+            item.ID = item.Name = kind + "_0";
+            Resources.Register("Items/" + kind, new[] { item });
+        }
+        Build.Add<ItemsManager>("ItemsManager", t);
         Build.Set(Build.Add<PacksManager>("PacksManager", t), "Packs", new List<PackInfo>());
         var play = Build.Add<AudioSource>("PlaySound", t).gameObject.AddComponent<PlaySound>();
         Build.Set(play, "ClickSound", Clip3("click", 0.1f));
@@ -47,6 +54,8 @@ public static partial class Scenes
         Build.Set(fade, "GunSprites", new[] { Sprite3("gun") });
         Build.Add<FocusManager>("FocusManager", t);
         Build.Add<Interstitial>("Interstitial", t);
+        Build.Add<AnalyticsManager>("AnalyticsManager", t);
+        Build.Add<StatisticsManager>("StatisticsManager", t);
         Build.Add<MultiplayerManager>("MultiplayerManager", t);
         Build.Add<LevelsManager>("LevelsManager", t);
         Build.Add<QuestsManager>("QuestsManager", t);
