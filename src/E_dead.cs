@@ -251,15 +251,15 @@ public class E_dead : MonoBehaviour {
             // Ice-arrow headshots pay double reward times (streak + 1) even with no streak. With
             // money_reward 5, headshots_in_row 2 and gold_bonus_count 1 that is 3 * 10 + 1 = 31
             // coins.
-            GameInventoryPanel.instance.AddCoins((Player_statistics.headshots_in_row + 1) * (money_reward + money_reward) + SingleGameController.instance.gold_bonus_count);
+            GameInventoryPanel.instance.AddCoins((Player_statistics.headshots_in_row + 1) * (money_reward + money_reward) + SingleGameController_1.instance.gold_bonus_count);
 
         } else if (is_headshoted && Player_statistics.headshots_in_row > 0) {
 
-            GameInventoryPanel.instance.AddCoins((Player_statistics.headshots_in_row + 1) * (money_reward + money_reward) + SingleGameController.instance.gold_bonus_count);
+            GameInventoryPanel.instance.AddCoins((Player_statistics.headshots_in_row + 1) * (money_reward + money_reward) + SingleGameController_1.instance.gold_bonus_count);
 
         } else {
 
-            GameInventoryPanel.instance.AddCoins(money_reward + SingleGameController.instance.gold_bonus_count);
+            GameInventoryPanel.instance.AddCoins(money_reward + SingleGameController_1.instance.gold_bonus_count);
 
         }
 

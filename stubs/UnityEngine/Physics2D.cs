@@ -30,8 +30,9 @@ namespace UnityEngine
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
         // Forces are applied over Unity's default fixed step, as the game's launch powers were tuned with it.
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += force / mass * (mode == ForceMode2D.Force ? 0.02f : 1f); }
-        public void AddTorque(float torque) { angularVelocity += torque / mass * 0.02f * Mathf.Rad2Deg; }
+        // A kinematic body takes no forces.
+        public void AddForce(Vector2 force, ForceMode2D mode) { if (!isKinematic) velocity += force / mass * (mode == ForceMode2D.Force ? 0.02f : 1f); }
+        public void AddTorque(float torque) { if (!isKinematic) angularVelocity += torque / mass * 0.02f * Mathf.Rad2Deg; }
         public void MoveRotation(float angle) { rotation = angle; }
         public void MovePosition(Vector2 p) { position = p; }
         public void Sleep() { }
