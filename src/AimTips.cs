@@ -116,6 +116,7 @@ public class AimTips : MonoBehaviour
     //Создание
     public void CreateTrajectoryPoints()
     {
+        foreach (GameObject point in trajectoryPoints) Destroy(point);
         trajectoryPoints.Clear();
         //TrajectoryPoints
         for (int i = 0; i < numOfTrajectoryPoints; i++) //7

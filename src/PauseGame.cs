@@ -37,6 +37,7 @@ public class PauseGame : MonoBehaviour
 
     void Start()
     {
+        GlobalVariables.IsExitOrReload = false;
         SetBackgroundText();
         SwitchSetting();
 
@@ -128,8 +129,8 @@ public class PauseGame : MonoBehaviour
 
 	public void ReloadTwoPlayer ()
 	{
-		// IsExitOrReload makes repeated presses do nothing until the next round's
-		// SingleGameController_1.Start clears it.
+		// IsExitOrReload makes repeated presses do nothing until the next scene's
+		// PauseGame.Start (or SingleGameController_1.Start) clears it.
 		if (GlobalVariables.IsExitOrReload == true) {
 			return;
 		}

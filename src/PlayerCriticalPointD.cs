@@ -93,7 +93,7 @@ public class PlayerCriticalPointD : MonoBehaviour {
 	}
 
 	public void PoisonEnemy(){
-		if(hp.current_state == PlayerHPD.states.frozen)
+		if(hp.current_state == PlayerHPD.states.poisoned)
 		{
 			return;
 		}

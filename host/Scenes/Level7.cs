@@ -40,10 +40,11 @@ public static partial class Scenes
     {
         Battle(out _, out _, out _);
         var tutorial = Build.Add<global::Tutorial>("Tutorial");
-        tutorial.steps = new[] { new Vector3(10f, -9.75f), new Vector3(16f, -4f) }.Select(p =>
+        tutorial.steps = new[] { new Vector3(14f, -9.75f), new Vector3(10f, -9.75f) }.Select(p =>
         {
             var step = Archer(Build.Obj("archer"), false);
             step.transform.position = p;
+            step.GetComponent<E_hp>().hp = 1f;
             step.SetActive(false);
             return step;
         }).ToArray();
@@ -56,6 +57,9 @@ public static partial class Scenes
         Build.Set(Blanks(cam.gameObject.AddComponent<CameraController>()), "colors", new[] { Color.white }).cam = cam;
         Blanks(Build.Add<SoundEffects>("SoundEffects"));
         Effects();
+        var snow = Build.Obj("snow");
+        snow.SetActive(false);
+        Build.Add<Snow>("Snow").snow = snow;
 
         var ground = Solid("Ground", null, new Vector2(-19f, -10.25f), new Vector2(16f, 1f));
         ground.tag = "Ground";
@@ -344,6 +348,7 @@ public static partial class Scenes
         s.bow_point = Build.Obj("bow_point", s.bow).transform;
         s.bow_point.localPosition = new Vector3(0.2f * dir, 0f);
         s.bowstring = s.bow.gameObject.AddComponent<LineRenderer>();
+        s.bowstring.positionCount = 3;
         s.arrow = Build.Obj("arrow", root.transform);
         s.arrow.transform.localPosition = new Vector3(1.8f * dir, 3.2f);
         s.arrow.AddComponent<Rigidbody2D>().isKinematic = true;
@@ -386,12 +391,7 @@ public static partial class Scenes
         var arrow = root.AddComponent<ArrowControllerD>();
         arrow.damage = 1f;
         arrow.damage_type = id == 5 ? 0 : id;
-        arrow.blade = Build.Obj("blade", root.transform).transform;
-        arrow.blade.localPosition = new Vector3(1f, 0f);
-        arrow.blade.tag = tag;
-        var tip = arrow.blade.gameObject.AddComponent<CircleCollider2D>();
-        tip.isTrigger = true;
-        tip.radius = 0.1f;
+        arrow.blade = Tip(root.transform, tag);
         arrow.blade_spr_rnd = arrow.blade.gameObject.AddComponent<SpriteRenderer>();
         arrow.point = Build.Obj("point", root.transform).transform;
         arrow.point.localPosition = new Vector3(1.4f, 0f);
@@ -399,8 +399,21 @@ public static partial class Scenes
         arrow.blood.SetActive(false);
         arrow.smoke = Build.Obj("smoke", root.transform);
         arrow.particle_on_arrow = root.AddComponent<ParticleSystem>();
-        arrow.explosion = Effect("explosion");
+        arrow.explosion = Engine.Prefab("explosion");
+        arrow.explosion.AddComponent<Explosion>().explosion_particle = Effect("explosion_particle");
         return root;
+    }
+
+    // The blade: the arrow's trigger, small and just behind the point, so the shaft's line reaches into what it meets.
+    static Transform Tip(Transform arrow, string tag)
+    {
+        var blade = Build.Obj("blade", arrow).transform;
+        blade.localPosition = new Vector3(1f, 0f);
+        blade.tag = tag;
+        var tip = blade.gameObject.AddComponent<CircleCollider2D>();
+        tip.isTrigger = true;
+        tip.radius = 0.1f;
+        return blade;
     }
 
     static void Effects()

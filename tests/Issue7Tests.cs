@@ -1,0 +1,104 @@
+// Issue 7: the single-player level ("level1"), the tutorial and the menu's background battle, played from the menu.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Issue7Tests : GameTest
+{
+    // A pull back and down from anywhere on the screen: the arrow flies right and a little up, into the first archer.
+    const string Shot = "drag 900 500 690 455";
+
+    // From the menu's Play button, on a device where the tutorial was done (or not).
+    void Play(bool tutorialDone = true, int seed = 7)
+    {
+        if (tutorialDone) { PlayerPrefs.SetInt("tutorial_is_completed", 1); PlayerPrefs.Save(); }
+        Launch();
+        Random.InitState(seed);
+        Run("wait 3.2", "tap Button_Play", "wait 1");
+    }
+
+    static E_hp[] Enemies { get { return Object.FindObjectsOfType<E_hp>(); } }
+    static PlayerHPD Player { get { return Object.FindObjectOfType<PlayerHPD>(); } }
+    static string Text(string name) { return Find(name).GetComponent<Text>().text; }
+
+    [Fact]
+    public void ShotsKillTheArcherScoreAPointAndTheNextArcherComes()
+    {
+        Play();
+        Assert.Equal("level1", Scene);
+        var first = Enemies.Single();
+        Run(Shot, "wait 1.5");
+        Assert.Equal(1f, first.hp);
+        Assert.Equal("0", Text("Score"));
+        Run(Shot, "wait 1.5");
+        Assert.True(first.isDead);
+        Assert.Equal("1", Text("Score"));
+        Assert.Equal(1, Player_statistics.kills_count);
+        Run("wait 4.5");
+        Assert.Contains(Enemies, e => !e.isDead && e != first);
+    }
+
+    [Fact]
+    public void EnemyArrowsHurtThenKillThePlayerAndGameOverShowsTheScoreAndSavesTheBest()
+    {
+        Play(seed: 1);
+        Run(Shot, "wait 1.5", Shot, "wait 1.5");
+        float hp = Player.hp;
+        for (int i = 0; i < 60 && Player.hp == hp; i++) Run("wait 0.5");
+        Assert.True(Player.hp < hp);
+        for (int i = 0; i < 120 && !Player.isDead; i++) Run("wait 0.5");
+        Assert.True(Player.isDead);
+        Assert.Null(Find("GameOverCanvas"));
+        Run("wait 1");
+        Assert.Equal("Score: 1", Text("GameOverScore"));
+        Assert.Equal("Best: 1", Text("BestScore"));
+        Assert.Equal(1, PlayerPrefs.GetInt("b_qar") + PlayerPrefs.GetInt("b_qar_k"));
+        Assert.Null(Find("Score"));
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndResumeStartsIt()
+    {
+        Play();
+        Run("tap Pause");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.NotNull(Find("Pause_Panel"));
+        float hp = Player.hp, t = Time.time;
+        Run("wait 10");
+        Assert.Equal(t, Time.time);
+        Assert.Equal(hp, Player.hp);
+        Run("tap Resume");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(Find("Pause_Panel"));
+    }
+
+    [Fact]
+    public void TheFirstGameIsTheTutorialWhichLeadsOnToLevel1()
+    {
+        Play(false);
+        Assert.Equal("Tutorial", Scene);
+        Run(Shot, "wait 4", Shot, "wait 4");
+        Assert.Equal("level1", Scene);
+        Assert.Equal(1, PlayerPrefs.GetInt("tutorial_is_completed"));
+        Assert.Equal(0, PlayerInventory.money_count);
+        Run("wait 1", Shot, "wait 1.5");
+        Assert.Equal(1f, Enemies.Single().hp);
+    }
+
+    [Fact]
+    public void TheMenuArchersShootEachOtherAndTheDeadOneComesBack()
+    {
+        Launch();
+        Random.InitState(3);
+        Run("wait 3.2");
+        var archers = Object.FindObjectsOfType<ME_HP>();
+        Assert.Equal(2, archers.Length);
+        for (int i = 0; i < 60 && archers.All(a => a.hp > 0); i++) Run("wait 0.5");
+        Assert.Contains(archers, a => a.hp <= 0);
+        Run("wait 2.5");
+        var now = Object.FindObjectsOfType<ME_HP>();
+        Assert.Equal(2, now.Count(a => a.hp > 0));
+        Assert.Contains(now, a => !archers.Contains(a));
+    }
+}
