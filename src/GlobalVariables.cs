@@ -7,8 +7,9 @@ using UnityEngine;
 /// </summary>
 public class GlobalVariables
 {
-    public static bool Sound;
-    public static bool Music;
+    // Read at start with the defaults GameSettings seeds, so a scene that runs before the menu's settings keeps them.
+    public static bool Sound = PlayerPrefs.GetInt("sound", 1) == 1;
+    public static bool Music = PlayerPrefs.GetInt("music", 1) == 1;
     public static bool IsMusicPaused;
 
     public static bool Invitation = true;

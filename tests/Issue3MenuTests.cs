@@ -105,6 +105,7 @@ public class Issue3MenuTests : GameTest
         Assert.Equal("Aiming Tip", Label("AimingTip_Text"));
         string bg = background == 4 ? "Background OFF" : "Background " + (background + 1);
         Assert.Equal(bg, Label("Background_Text"));
+        Assert.Equal(background == 4 ? null : "background_" + (background + 1), Background.instance.sprite_renderer.sprite?.name);
         Relaunch();
         Run("tap Button_Settings");
         Assert.False(GlobalVariables.Sound);
