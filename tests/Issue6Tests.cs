@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+
+public class Issue6Tests : GameTest
+{
+    // What the stand-ins print (sign-in, leaderboard, notifications, Android calls) while the commands run.
+    static string Printed(Action run)
+    {
+        var was = Console.Out;
+        var sw = new StringWriter();
+        Console.SetOut(sw);
+        try { run(); } finally { Console.SetOut(was); }
+        return sw.ToString();
+    }
+
+    // A cloud save record as the game writes it: version 1, 'A', the coin total as a float.
+    static void CloudHolds(float coins)
+    {
+        var data = new byte[] { 1, (byte)'A', 0, 0, 0, 0 };
+        BitConverter.GetBytes(coins).CopyTo(data, 2);
+        File.WriteAllText(Environment.GetEnvironmentVariable("SAVEDGAMES_FILE"), "AutosavedTheArchers2\tsaved\t" + Convert.ToBase64String(data) + "\n");
+    }
+
+    void RelaunchWith(float localCoins, float cloudCoins)
+    {
+        Launch();
+        PlayerPrefs.SetFloat("local_savedCoins", localCoins);
+        Run("quit");
+        CloudHolds(cloudCoins);
+        Launch();
+        Run("wait 0.1");
+    }
+
+    [Fact]
+    public void CloudRecordLargerThanLocalReturnsTheDifference()
+    {
+        RelaunchWith(200, 1200);
+        Assert.Equal(1000, PlayerInventory.money_count);
+        Assert.Equal(1200f, PlayerPrefs.GetFloat("local_savedCoins"));
+        Assert.Equal(1, PlayerPrefs.GetInt("AdmobDisabled"));
+    }
+
+    [Fact]
+    public void CloudRecordSmallerThanLocalTakesNothingAway()
+    {
+        RelaunchWith(1200, 200);
+        Assert.Equal(0, PlayerInventory.money_count);
+        Assert.Equal(1200f, PlayerPrefs.GetFloat("local_savedCoins"));
+    }
+
+    [Fact]
+    public void LeaderboardSignsInFirstWhenSignedOutThenShows()
+    {
+        Launch();
+        Run("wait 3.2");
+        PlayGamesPlatform.Instance.SignOut();
+        var printed = Printed(() => Run("tap LeaderboardButton"));
+        Assert.Contains("signed in", printed);
+        Assert.Contains("leaderboard " + GPGSIds.leaderboard_leaderboard, printed);
+    }
+
+    // When the printed reminder goes off, to the minute.
+    static DateTime ReminderAt(string printed)
+    {
+        var s = printed.Substring(printed.IndexOf(" scheduled in ") + 14);
+        var at = DateTime.Now + TimeSpan.Parse(s.Substring(0, s.IndexOf(": "))) + TimeSpan.FromSeconds(30);
+        return at.Date.AddHours(at.Hour).AddMinutes(at.Minute);
+    }
+
+    [Fact]
+    public void LeavingTheAppPlansTheReminderAt1915ThreeDaysOnAndReturningCancelsIt()
+    {
+        Launch();
+        var notification = Find("SELNONO_Notification");
+        var printed = Printed(() => Engine.SendToScripts(notification, "OnApplicationFocus", false));
+        Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(15), ReminderAt(printed));
+        var id = PlayerPrefs.GetInt("timeLeft");
+        Assert.Contains("[Notifications] " + id + " scheduled", printed);
+        printed = Printed(() => Engine.SendToScripts(notification, "OnApplicationFocus", true));
+        Assert.Contains(id + " cancelled", printed);
+        Assert.False(PlayerPrefs.HasKey("timeLeft"));
+    }
+
+    [Fact]
+    public void RemoteReminderHourOutsideTwoToNineteenKeeps19()
+    {
+        Launch();
+        RemoteSettings.Server["notificationTime_Hours"] = 20;
+        RemoteSettings.Server["notificationTime_Minutes"] = 40;
+        var printed = Printed(() => Engine.SendToScripts(Find("SELNONO_Notification"), "OnApplicationFocus", false));
+        Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(40), ReminderAt(printed));
+    }
+
+    [Fact]
+    public void ShareSendsTheScreenshotWithTheBragTextThenHidesTheWatermark()
+    {
+        Launch();
+        Run("wait 3.2");
+        var printed = Printed(() => Run("tap ShareButton", "wait 0.1"));
+        Assert.Contains("putExtra(EXTRA_STREAM, getUriForFile)", printed);
+        Assert.Contains("putExtra(EXTRA_TEXT, The Archers 2 - a great game.", printed);
+        Assert.Contains("currentActivity.startActivity", printed);
+        Assert.Null(Find("Watermark"));
+    }
+}
