@@ -71,8 +71,7 @@ public class DailyReward : MonoBehaviour
 
             if (!string.IsNullOrEmpty(ItemId) && Storage.GetBool("itemDay_" + _day))
             {
-                MoneyReward.SetActive(false);
-                ItemReward.SetActive(true);
+                ms = false;
             }
         }
         else if (thisDay > RewardingDay)
