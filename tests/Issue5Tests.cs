@@ -85,4 +85,14 @@ public class Issue5Tests : GameTest
         Assert.Null(Find("NoAdsWindow"));
         Assert.Equal(1, PlayerPrefs.GetInt("AdmobDisabled"));
     }
+
+    [Fact]
+    public void LaunchQueriesTheStoreOnceAndAdsStayOnWhenNothingWasBought()
+    {
+        Launch();
+        Run("wait 8.5");
+        Assert.Equal(1, PlayerPrefs.GetInt("query_inventory"));
+        Assert.True(Unity_PurchaiseIAP.Instance.Status_Admob_Purchase);
+        Assert.True(Status_Purchase.Instance.Status_Admob_Purchase);
+    }
 }
