@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Two-player mode: joins each archer's weapon controller to its own weapon panel and keeps both start shields.
-/// Wakes before the archers (their Awake reads the instance).
+/// Two-player mode: joins each archer's weapon controller to its own weapon panel and keeps both start shields, which
+/// it turns on when the round starts. Wakes before the archers (their Awake reads the instance).
 /// </summary>
 public class LinkingScriptForWeapons : MonoBehaviour
 {
@@ -19,6 +19,12 @@ public class LinkingScriptForWeapons : MonoBehaviour
     private void Awake()
     {
         instance = this;
+    }
+
+    private void Start()
+    {
+        player_1_energy_shield.ActivateImmediately();
+        player_2_energy_shield.ActivateImmediately();
     }
 
     public void Linking_With_CurrentWeapon_1(PlayerWeaponController_TwoPlayers controller)

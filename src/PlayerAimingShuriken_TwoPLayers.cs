@@ -54,6 +54,7 @@ public class PlayerAimingShuriken_TwoPLayers : MonoBehaviour
 
     public void Init() {
         can_throw_shuriken = true;
+        CreateTrajectoryPoints();
     }
 
 	public void RotateAimingBlog (Vector2 pos1, Vector2 pos2) {
@@ -375,7 +376,6 @@ public class PlayerAimingShuriken_TwoPLayers : MonoBehaviour
             Vector3 pos = new Vector3(pStartPosition.x + dx, pStartPosition.y + dy, 2);
             trajectoryPoints[i].transform.position = pos;
             trajectoryPoints[i].SetActive(true);
-            posE = pos;
             LayerMask m_PlayerMask = 1 << LayerMask.NameToLayer("Default") | 1 << LayerMask.NameToLayer("Enemy") | 1 << LayerMask.NameToLayer("Ground");
             RaycastHit2D check = Physics2D.Linecast(posE, pos, m_PlayerMask);
             if (check.collider)
@@ -383,6 +383,7 @@ public class PlayerAimingShuriken_TwoPLayers : MonoBehaviour
                 Debug.Log("hit.collider.name = " + check.collider.name);
                 break;
             }
+            posE = pos;
             
             fTime += 0.02f;
         }

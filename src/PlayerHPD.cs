@@ -457,7 +457,7 @@ public class PlayerHPD : MonoBehaviour {
 		}
 
 		//попали с нужной стороны (если стрела игрока 1 полетела вправо или стрела игрока 2 полетела влево)
-		if((player_weapon_controller_two_players.player_number == 1 && bullet_velocity_x < 0f) || (player_weapon_controller_two_players.player_number == 2 && bullet_velocity_x > 0f))
+		if((player_weapon_controller_two_players.player_number == 1 && bullet_velocity_x > 0f) || (player_weapon_controller_two_players.player_number == 2 && bullet_velocity_x < 0f))
 		{
 
 			if(hp < max_hp)

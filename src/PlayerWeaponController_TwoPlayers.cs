@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using UnityEngine.EventSystems;
 using Sounds;
 
 public class PlayerWeaponController_TwoPlayers : MonoBehaviour
@@ -88,13 +89,45 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
             LinkingScriptForWeapons.instance.CurrentWeapon_TwoPlayers_2.arrow_effects = arrow_effects;
             LinkingScriptForWeapons.instance.CurrentWeapon_TwoPlayers_2.SetArrowEffect();
             LinkingScriptForWeapons.instance.player_2_energy_shield = energy_shield;
-            LinkingScriptForWeapons.instance.player_1_energy_shield_obj = energy_shield.gameObject;
+            LinkingScriptForWeapons.instance.player_2_energy_shield_obj = energy_shield.gameObject;
         }
 
         // Aiming components are initialised only after the shared weapon data has been linked.
         player_aiming_bow.Init();
         player_aiming_spear.Init();
         player_aiming_shuriken.Init();
+    }
+
+    // Each player aims with the finger that began on his half of the screen (player 1 on the left).
+    private void Update()
+    {
+        for (int i = 0; i < Input.touchCount; i++)
+        {
+            Touch touch = Input.GetTouch(i);
+            if (touch.phase == TouchPhase.Began)
+            {
+                if (f_id != -1 || (touch.position.x < Screen.width / 2f) != (player_number == 1) || EventSystem.current.IsPointerOverGameObject(touch.fingerId))
+                    continue;
+                f_id = touch.fingerId;
+                screen = Camera.main.ScreenToWorldPoint(touch.position);
+                pos1 = screen;
+                TouchStart();
+            }
+            else if (touch.fingerId == f_id)
+            {
+                screen = Camera.main.ScreenToWorldPoint(touch.position);
+                pos2 = screen;
+                if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)
+                {
+                    TouchMove(pos1, pos2);
+                }
+                else
+                {
+                    f_id = -1;
+                    TouchEnd();
+                }
+            }
+        }
     }
 
 
@@ -240,6 +273,7 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
         anim.ResetTrigger("shuriken_to_bow");
         anim.ResetTrigger("spear_to_bow");
         anim.ResetTrigger("bow_to_spear");
+        anim.ResetTrigger("bow_to_shuriken");
 
         CancelInvoke("CanChangeWeaponType");
         can_change_weapon_type = false;
