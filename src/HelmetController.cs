@@ -34,9 +34,8 @@ public class HelmetController : MonoBehaviour
         }
         is_released = true;
 
-        // Off the head: it no longer shields the head and falls on its own.
+        // Off the head: it falls on its own.
         transform.SetParent(null);
-        tag = "Untagged";
         Rigidbody2D rgb = GetComponent<Rigidbody2D>();
         if (rgb != null)
         {
