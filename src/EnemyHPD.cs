@@ -380,7 +380,7 @@ public class EnemyHPD : MonoBehaviour
 	//STATES.poisoned
 	public void PoisonEnemy()
 	{	
-		Debug.Log("FreezeEnemy");
+		Debug.Log("PoisonEnemy");
 		current_state = states.poisoned;
 		// Public so EnemyCriticalPointD.ToPoison can call it. A repeat poisoning resets the timer
 		// to 4 s.

@@ -138,7 +138,7 @@ public class PlayerAimingD : MonoBehaviour
         Moving();
         Rotating();
 
-        previous_fingerVector = fingerVector;
+        previous_fingerVector = pos1 - pos2;
     }
 
     void Moving()
