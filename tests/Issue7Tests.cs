@@ -58,6 +58,46 @@ public class Issue7Tests : GameTest
     }
 
     [Fact]
+    public void AHeadshotKillsWithOneArrowAndCountsInTheStatistics()
+    {
+        Play();
+        Run("drag 900 500 690 442", "wait 1.5");
+        Assert.True(Enemies.Single().isDead);
+        Assert.Equal(1, Player_statistics.headshots_count);
+        Assert.Equal(1, Player_statistics.headshots_in_row);
+    }
+
+    [Fact]
+    public void FromTenPointsAWatchedVideoRevivesThePlayerAndKillsTheEnemies()
+    {
+        Play(seed: 1);
+        Object.FindObjectOfType<EnemySpawner>().IncreaseSpawnedEnemyCountForTest(10);
+        for (int i = 0; i < 120 && !Player.isDead; i++) Run("wait 0.5");
+        Run("wait 1.2");
+        Assert.Equal("5", Text("Timer"));
+        Assert.Null(Find("NoThanks"));
+        Assert.Null(Find("GameOverCanvas"));
+        Run("tap Continue", "wait 1");
+        Assert.False(Player.isDead);
+        Assert.All(Enemies, e => Assert.True(e.isDead));
+        Assert.Null(Find("ContinueCanvas"));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void NoThanksEndsTheGameWithTheScore()
+    {
+        Play(seed: 1);
+        Object.FindObjectOfType<EnemySpawner>().IncreaseSpawnedEnemyCountForTest(10);
+        for (int i = 0; i < 120 && !Player.isDead; i++) Run("wait 0.5");
+        Run("wait 3.5", "tap NoThanks");
+        string score = ScoreController.instance.score_text_in_game.text;
+        Assert.True(int.Parse(score) >= 10);
+        Assert.Equal("Score: " + score, Text("GameOverScore"));
+        Assert.Null(Find("ContinueCanvas"));
+    }
+
+    [Fact]
     public void PauseStopsTimeAndResumeStartsIt()
     {
         Play();
