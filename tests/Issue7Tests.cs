@@ -67,12 +67,18 @@ public class Issue7Tests : GameTest
         Assert.Equal(1, Player_statistics.headshots_in_row);
     }
 
-    [Fact]
-    public void FromTenPointsAWatchedVideoRevivesThePlayerAndKillsTheEnemies()
+    // Ten points (through the spawner's own test hook), then the archers' arrows until the player dies.
+    void DieWithTenPoints()
     {
         Play(seed: 1);
         Object.FindObjectOfType<EnemySpawner>().IncreaseSpawnedEnemyCountForTest(10);
         for (int i = 0; i < 120 && !Player.isDead; i++) Run("wait 0.5");
+    }
+
+    [Fact]
+    public void FromTenPointsAWatchedVideoRevivesThePlayerAndKillsTheEnemies()
+    {
+        DieWithTenPoints();
         Run("wait 1.2");
         Assert.Equal("5", Text("Timer"));
         Assert.Null(Find("NoThanks"));
@@ -87,9 +93,7 @@ public class Issue7Tests : GameTest
     [Fact]
     public void NoThanksEndsTheGameWithTheScore()
     {
-        Play(seed: 1);
-        Object.FindObjectOfType<EnemySpawner>().IncreaseSpawnedEnemyCountForTest(10);
-        for (int i = 0; i < 120 && !Player.isDead; i++) Run("wait 0.5");
+        DieWithTenPoints();
         Run("wait 3.5", "tap NoThanks");
         string score = ScoreController.instance.score_text_in_game.text;
         Assert.True(int.Parse(score) >= 10);
