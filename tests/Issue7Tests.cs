@@ -12,9 +12,11 @@ public class Issue7Tests : GameTest
     // From the menu's Play button, on a device where the tutorial was done (or not).
     void Play(bool tutorialDone = true, int seed = 7)
     {
-        if (tutorialDone) { PlayerPrefs.SetInt("tutorial_is_completed", 1); PlayerPrefs.Save(); }
+        if (tutorialDone) PlayerPrefs.SetInt("tutorial_is_completed", 1);
+        PlayerPrefs.Save();
         Launch();
         Random.InitState(seed);
+        Build.Add<LoadInventory>("LoadInventory"); // the saved inventory, loaded once at the start (no builder places it yet)
         Run("wait 3.2", "tap Button_Play", "wait 1");
     }
 
@@ -37,6 +39,23 @@ public class Issue7Tests : GameTest
         Assert.Equal(1, Player_statistics.kills_count);
         Run("wait 4.5");
         Assert.Contains(Enemies, e => !e.isDead && e != first);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ALethalFrostArrowFreezesTheArcherWhoShattersAtTheThaw()
+    {
+        PlayerPrefs.SetInt("weapon_slots_1", 2);
+        PlayerPrefs.SetInt("weapon_count_2", 5);
+        Play();
+        var enemy = Enemies.Single();
+        Run(Shot, "wait 1.5", "tap slot 1", Shot, "wait 1.5");
+        Assert.Equal(E_hp.states.frozen, enemy.current_state);
+        Assert.False(enemy.isDead);
+        Assert.Equal("4", Find("slot 1").GetComponentInChildren<Text>().text);
+        Run("wait 2");
+        Assert.True(enemy.isDead);
+        Assert.Equal("1", Text("Score"));
     }
 
     [Fact]

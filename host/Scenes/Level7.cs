@@ -288,6 +288,7 @@ public static partial class Scenes
         hp.hp = 2f;
         hp.enemy_type = E_hp.types_of_enemies.archer;
         hp.body_trs = s.body.transform;
+        hp.body_sprites = new[] { s.body.GetComponent<SpriteRenderer>(), s.head.GetComponent<SpriteRenderer>() };
         var dead = root.AddComponent<E_dead>();
         dead.body_rgd = s.body;
         dead.rgd_bodies = s.body.GetComponentsInChildren<Rigidbody2D>();
