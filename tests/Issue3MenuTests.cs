@@ -99,7 +99,7 @@ public class Issue3MenuTests : GameTest
     {
         Menu();
         int background = GlobalVariables.BackgroundId;
-        Run("tap Button_Settings", "tap Sound", "tap Music", "tap PlayerPotision", "tap AimingTip", "tap ChangeBackground");
+        Run("tap Button_Settings", "tap Sound", "tap Music", "tap PlayerPotision", "tap AimingTip", "tap ChangeBackground", "tap Invitation");
         Assert.False(BackgroundMusic.Instance.bg_audio_source.isPlaying);
         Assert.Equal("Right hand", Label("PlayerPotision_Text"));
         Assert.Equal("Aiming Tip", Label("AimingTip_Text"));
@@ -109,6 +109,7 @@ public class Issue3MenuTests : GameTest
         Relaunch();
         Run("tap Button_Settings");
         Assert.False(GlobalVariables.Sound);
+        Assert.Equal("invitation_on", Find("Invitation").GetComponent<Image>().sprite.name);
         Assert.Equal("sound_off", Find("Sound").GetComponent<Image>().sprite.name);
         Assert.Equal("music_off", Find("Music").GetComponent<Image>().sprite.name);
         Assert.False(BackgroundMusic.Instance.bg_audio_source.isPlaying);
