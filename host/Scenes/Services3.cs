@@ -70,18 +70,6 @@ public static partial class Scenes
     static partial void Managers4(Transform managers);
     static partial void Managers5(Transform managers);
 
-    /// <summary>The SoundEffects object a level holds (blank clips).</summary>
-    public static SoundEffects LevelSounds()
-    {
-        var s = Build.Add<SoundEffects>("SoundEffects");
-        foreach (var f in typeof(SoundEffects).GetFields())
-        {
-            if (f.FieldType == typeof(AudioClip)) f.SetValue(s, Clip3(f.Name, 0.5f));
-            else if (f.FieldType == typeof(AudioClip[])) f.SetValue(s, new[] { Clip3(f.Name + "_1", 0.5f), Clip3(f.Name + "_2", 0.5f) });
-        }
-        return s;
-    }
-
     // Blank placeholders for a sound and a sprite of the scene files.
     static AudioClip Clip3(string name, float length) { return new AudioClip { name = name, length = length }; }
 
