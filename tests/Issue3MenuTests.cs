@@ -232,9 +232,9 @@ public class Issue3MenuTests : GameTest
         Menu();
         var modes = Find("Mode_Buttons").transform;
         var at = modes.position;
-        MainMenuHiders.Hide();
+        Run("tap NoAdsButton");
         Assert.Equal(new Vector3(-5000, 0, 0), modes.position);
-        MainMenuHiders.Show();
+        Run("tap CloseNoAds");
         Assert.Equal(at, modes.position);
     }
 
