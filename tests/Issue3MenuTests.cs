@@ -90,6 +90,7 @@ public class Issue3MenuTests : GameTest
         try { Run("tap Button_Exit", "tap Exit_Yes"); }
         finally { Console.SetOut(console); Debug.Quiet = true; }
         Assert.Contains("Analytics: Button_Stop_Session", log.ToString());
+        Assert.Contains("button_click", AudioSource.Played);
         Assert.True(Engine.QuitRequested);
     }
 

@@ -89,7 +89,7 @@ public static partial class Scenes
         Button3("PrivacyPolicy", privacy.transform, menu.OpenPrivacePolicy);
         Build.Set(menu, "No_Ads", Button3("No_Ads", m, menu.Click_Button_No_Ads).gameObject);
         var exit = Panel3("Exit", canvas, m);
-        Button3("Exit_Yes", exit.transform, menu.Exit);
+        Button3("Exit_Yes", exit.transform, bs.PlaySoundAndExitGame).onClick.AddListener(menu.Exit);
         m.Find("Button_Exit").gameObject.AddComponent<PhysicalBackButton>();
 
         // About window, links, cross-promotion.

@@ -90,6 +90,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public static readonly List<string> Played = new List<string>();
+        static AudioSource() { Engine.OnReset += () => Played.Clear(); }
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
         public bool loop, mute, playOnAwake = true;

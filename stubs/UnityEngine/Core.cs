@@ -95,6 +95,7 @@ namespace UnityEngine
     public static class Application
     {
         public static readonly List<string> OpenedUrls = new List<string>();
+        static Application() { Engine.OnReset += () => OpenedUrls.Clear(); }
         public static int targetFrameRate = -1;
         public static bool isEditor { get { return false; } }
         public static bool isFocused { get { return true; } }
