@@ -117,8 +117,8 @@ public class ItemsPacksController : MonoBehaviour
 
         selectedPack.ToggleTab.isOn = true;
 
-        PacksButton.GetComponentInChildren<Image>().sprite = selectedPack.Icon;
-        PacksButton.GetComponentInChildren<Text>().text = PacksManager.GetPackByID(selectedPack.ID).Name;
+        PacksButton.GetComponentInChildren<Image>(true).sprite = selectedPack.Icon;
+        PacksButton.GetComponentInChildren<Text>(true).text = PacksManager.GetPackByID(selectedPack.ID).Name;
 
         PacksButton.gameObject.SetActive(true);
     }

@@ -26,8 +26,11 @@ public class Issue5Tests : GameTest
     public void UnpaidPurchasesLeaveCoinsAndAdsAsTheyWere()
     {
         Menu();
-        Run("tap CoinsShopButton", "tap Buy1000", "tap Buy5000000", "tap BuyNoAds", "tap Close", "tap NoAdsButton", "tap BuyRegular");
+        Run("tap CoinsShopButton", "tap Buy1000", "tap Buy5000000", "tap BuyNoAds", "tap Close", "tap PacksButton", "tap BuyPack");
+        Assert.NotNull(Find("BuyPack"));
+        Run("tap ClosePacks", "tap NoAdsButton", "tap BuyRegular");
         Assert.Equal(0, PlayerInventory.money_count);
+        Assert.Equal(0, PlayerPrefs.GetInt("helmet_5") + PlayerPrefs.GetInt("helmet_8"));
         Assert.Equal(0, PlayerPrefs.GetFloat("local_savedCoins"));
         Assert.Equal(0, PlayerPrefs.GetInt("AdmobDisabled"));
         Assert.NotNull(Find("NoAdsWindow"));

@@ -106,3 +106,33 @@ public class Issue6Tests : GameTest
         Assert.Null(Find("Watermark"));
     }
 }
+
+public class Issue6DailyRewardTests : GameTest
+{
+    static string Header(int day) { return Find("Day" + day).transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text; }
+
+    [Fact]
+    public void ClaimingTodayGivesItsCoinsAndTheWindowStaysShutUntilTheNextDay()
+    {
+        Launch();
+        Run("wait 3.2");
+        Assert.Equal("Today", Header(1));
+        Assert.Equal("Day 2", Header(2));
+        Run("tap ClaimButton");
+        Assert.Equal(100, PlayerInventory.money_count);
+        Assert.Null(Find("ClaimButton"));
+        Run("quit");
+        Launch();
+        Run("wait 3.2");
+        Assert.Null(Find("ClaimButton"));
+        Storage.SetInt("rdt", Storage.GetInt("rdt") - 1);
+        Run("quit");
+        Launch();
+        Run("wait 3.2");
+        Assert.Equal("Claimed", Header(1));
+        Assert.Equal("Today", Header(2));
+        Run("tap ClaimButton");
+        Assert.Equal(300, PlayerInventory.money_count);
+        Assert.Equal(3, Storage.GetInt("rd"));
+    }
+}

@@ -1,5 +1,9 @@
-// Part 5's share of "[3]MainScene": banners, the coin shop (a prefab the spawner opens), the No-Ads offer and the
-// items shown only while ads are on.
+// Part 5's share of "[3]MainScene": banners, the coin shop (a prefab the spawner opens), the No-Ads offer, the items
+// shown only while ads are on, and the item-pack window.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -44,6 +48,32 @@ public static partial class Scenes
         holder.AddComponent<NoAdsItems>();
         holder.SetActive(false);
         Build.Button("NoAdsButton", main.transform, noAds.ShowRegular).gameObject.AddComponent<NoAdsItems>();
+
+        var packs = Build.Add<ItemsPacksController>("ItemsPacksController", canvas);
+        var packsButton = Build.Button("PacksButton", main.transform, packs.Show);
+        Build.Text("PackName", packsButton.transform);
+        var packsWindow = Build.Ui("PacksWindow", canvas);
+        var tabs = packsWindow.AddComponent<ToggleGroup>();
+        var infoType = typeof(ItemsPacksController).GetNestedType("PackViewInfo", BindingFlags.NonPublic);
+        var infos = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(infoType));
+        foreach (var id in new[] { "pack_hunter", "pack_warrior" })
+        {
+            var content = Build.Ui("Pack_" + id, packsWindow.transform);
+            content.SetActive(false);
+            Build.Button("BuyPack", content.transform, () => packs.BuyPack(content));
+            var tab = Build.Toggle("Tab_" + id, packsWindow.transform, false, content.SetActive);
+            tab.group = tabs;
+            var info = Activator.CreateInstance(infoType, true);
+            infoType.GetField("ID").SetValue(info, id);
+            infoType.GetField("Icon").SetValue(info, new Sprite { name = id });
+            infoType.GetField("ToggleTab").SetValue(info, tab);
+            infoType.GetField("Content").SetValue(info, content);
+            infos.Add(info);
+        }
+        Build.Button("ClosePacks", packsWindow.transform, packs.Hide);
+        Build.Set(packs, "ContentHolder", packsWindow);
+        Build.Set(packs, "PacksButton", packsButton.gameObject);
+        Build.Set(packs, "Packs", infos);
     }
 
     // A button inside a prefab whose click the prefab file sends to METHOD of its script: on each copy, to that copy's script.

@@ -18,5 +18,26 @@ public static partial class Scenes
         share.watermark = watermark;
         share.camera = Camera.main;
         Build.Button("ShareImageButton", main.transform, () => share.OnShareTextWithImage("[3]MainScene"));
+
+        var window = Build.Add<DailyRewardWindow>("DailyRewardWindow", canvas);
+        var panel = Build.Ui("DailyRewardPanel", canvas);
+        var days = new DailyReward[7];
+        for (int i = 0; i < days.Length; i++)
+        {
+            var tile = Build.Ui("Day" + (i + 1), panel.transform);
+            var day = days[i] = tile.AddComponent<DailyReward>();
+            day.Reward = 100 * (i + 1);
+            day.ItemId = i == 2 ? "helmet_4" : i == 6 ? "bow_5" : "";
+            Build.Set(day, "HeaderTF", Build.Text("Header", tile.transform));
+            Build.Set(day, "TextColors", new[] { Color.white, Color.green, Color.red });
+            Build.Set(day, "Circle", Build.Image("Circle", tile.transform));
+            Build.Set(day, "CircleColors", new[] { Color.white, Color.green, Color.red });
+            day.MoneyReward = Build.Ui("MoneyReward", tile.transform);
+            Build.Text("Coins", day.MoneyReward.transform);
+            day.ItemReward = Build.Ui("ItemReward", tile.transform);
+        }
+        Build.Button("ClaimButton", panel.transform, window.Claim);
+        Build.Set(window, "Holder", panel);
+        Build.Set(window, "Days", days);
     }
 }
