@@ -64,6 +64,7 @@ public static class Host
                 case "prefs": foreach (var kv in PlayerPrefs.All()) Out.WriteLine("  " + kv.Key + " = " + kv.Value); break;
                 case "opponent":
                     var data = GooglePlayGames.PlayGamesPlatform.BuildMessage(p[1][0], p.Skip(2).Select(F).ToArray());
+                    if (p[1].Length > 1) data[0] = byte.Parse(p[1].Substring(1));   // CODE then a protocol version, e.g. U4
                     GooglePlayGames.PlayGamesPlatform.DeliverFromOpponent(data);
                     Engine.Step();
                     break;

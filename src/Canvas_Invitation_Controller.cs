@@ -1,3 +1,4 @@
+using Assets.All_Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,6 +37,15 @@ public class Canvas_Invitation_Controller : MonoBehaviour
     public void Show_plashka_waiting(bool st)
     {
         plashka_waiting.SetActive(st);
+    }
+
+    // Кнопка "Принять" в окне приглашения
+    public void Click_Button_Play()
+    {
+        Status_Scene.Inst.status_order_invitation = true;
+        Canvas_invitation.SetActive(false);
+        Show_plashka_waiting(true);
+        MultiplayerController.Instance.AcceptInvitation_Click_Play();
     }
 
     public void Click_Button_Close(bool st)

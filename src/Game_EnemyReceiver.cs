@@ -22,6 +22,7 @@ public class Game_EnemyReceiver : MonoBehaviour
     public void SetLanchArrow(float angle, float distance, float forceX, float forceY)
     {
         ruka.Start_Fire_INET(new Vector2(forceX, forceY).magnitude, angle);
+        Game_Controller.Instance.Start_Turn(true);
     }
 
     // Противник убит: рука больше не двигается

@@ -43,4 +43,10 @@ public class Game_UI_Button_Controller : MonoBehaviour
         Text_Massage.text = enemy_left ? "Opponent left the game" : "Update the app to play online";
         Massage_Panel.SetActive(true);
     }
+
+    // Кнопка выхода из матча
+    public void Button_Click_Exit()
+    {
+        MultiplayerController.Instance.LeaveGame();
+    }
 }

@@ -70,6 +70,7 @@ public class Main_UI_Button_Controller : MonoBehaviour {
 
         for (int i = 0; i < 3; i++)
         {
+            yield return new WaitForSeconds(1f);
             if(!Progress_Prog.activeSelf && !Text_Connec_failed.activeSelf && Settings_panel.activeSelf)
             {
                 
@@ -203,7 +204,7 @@ public class Main_UI_Button_Controller : MonoBehaviour {
 
     public void Exit_This_Game()
     {
-        SELNONO_ScenesLoader.Instance.Load_Scene("MainMenu", true);
+        SELNONO_ScenesLoader.Instance.Load_Scene("[3]MainScene", true);
     }
 
     //--invit

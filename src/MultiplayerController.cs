@@ -263,7 +263,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
             }
             else
             {
-                if (Status_Scene.Inst.what_is_this_scene != "MainGame2")
+                if (Status_Scene.Inst.what_is_this_scene != "MainGame_2")
                 {
                     mIncomingInvitation = invitation;
 
@@ -277,7 +277,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                             mIncomingInvitation.Inviter.DisplayName : "Someone";
 
 
-                        Texture2D somePicture = mIncomingInvitation.Inviter.Player.image;
+                        Texture2D somePicture = mIncomingInvitation.Inviter?.Player?.image;
 
 
                         DOVirtual.DelayedCall(3, () =>
@@ -477,7 +477,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
         {
             Debug.Log("<<<<<<<<<<<<<< Ктото покинул комнату  ( OnPeersDisconnected ) >>>>>>>>>>>>>>>");
             status_Multiplaer = false; //Отключили меня
-            Game_Controller.Instance.Leave_Game_happened(participantID);
+            try { Game_Controller.Instance.Leave_Game_happened(participantID); } catch (Exception) { }
         }
     }
 
@@ -743,6 +743,9 @@ public class MultiplayerController : RealTimeMultiplayerListener
 
 
         byte[] toSend = _overWait.ToArray();
+
+
+        PlayGamesPlatform.Instance.RealTime.SendMessageToAll(true, toSend);
     }
 
 
@@ -840,7 +843,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                     {
                         Debug.Log("<<<<<<<<<<<<<< Есть приглашения приняли при старте   ( Get_All_Invitations) >>>>>>>>>>>>>>>");
 
-                        if (SceneManager.GetActiveScene().name != "MainGame2")
+                        if (SceneManager.GetActiveScene().name != "MainGame_2")
                         {
 
                             if (mIncomingInvitation != null)
@@ -852,7 +855,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                                     mIncomingInvitation.Inviter.DisplayName : "Someone";
 
 
-                                Texture2D somePicture = mIncomingInvitation.Inviter.Player.image;
+                                Texture2D somePicture = mIncomingInvitation.Inviter?.Player?.image;
 
                                 DOVirtual.DelayedCall(0.5f, () =>
                                 {
@@ -869,7 +872,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                     }
                     else if (count > 1)
                     {
-                        if (SceneManager.GetActiveScene().name != "MainGame2")
+                        if (SceneManager.GetActiveScene().name != "MainGame_2")
                         {
                             if (Canvas_Invitation_Controller.Instance._status_run_panels)
                             {

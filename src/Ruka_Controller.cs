@@ -59,6 +59,7 @@ public class Ruka_Controller : MonoBehaviour
     // Update is called once per frame
 
     private bool stat_clic_ch = true;
+    private float time_send_rot;
     private void Update()
     {
         mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -67,6 +68,12 @@ public class Ruka_Controller : MonoBehaviour
 
         SetRotation(Ruka.transform, mousePos);
 
+        // Поворот руки противнику, пока целимся (не чаще раза в 0.16 с)
+        if (Input.GetMouseButton(0) && Time.time - time_send_rot >= 0.16f)
+        {
+            time_send_rot = Time.time;
+            MultiplayerController.Instance.Send_Rot_Ruka(Ruka.transform.localEulerAngles.z, Vector3.Distance(start_pos_1, mousePos));
+        }
         if (Input.GetMouseButtonDown(0))
         {
             start_pos_1 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -195,6 +202,10 @@ public class Ruka_Controller : MonoBehaviour
         default_strela = null;
 
         Debug.Log(" rotttttt " + angle_fin);
+
+        Vector2 force_vect = transform.right * force;
+        MultiplayerController.Instance.Fire_strela(angle_fin, dist_add_force, force_vect.x, force_vect.y);
+        Game_Controller.Instance.Start_Turn(false);
 
         rotete_stat = true;
 

@@ -33,6 +33,7 @@ public class Ruka_Controller_Enemy : MonoBehaviour
     {
         Create_new_Strela();
         _startRot = transform.localRotation;
+        _destinationRot = _startRot;
         _lastUpdateTime = Time.time;
     }
     void Update()
