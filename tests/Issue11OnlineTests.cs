@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Issue11OnlineTests : GameTest
+{
+    // The lobby opened by name, signed in, a quick game found: the match scene with the room connected.
+    private void InMatch()
+    {
+        Launch("Main");
+        Run("wait 1", "tap Button_Multiplaer", "wait 1", "tap Button_Find_Opponent", "wait 1");
+    }
+
+    // Runs the commands; what the Play Games stand-in printed meanwhile (the messages sent).
+    private string Sending(params string[] commands)
+    {
+        var old = Console.Out;
+        var sent = new StringWriter();
+        Console.SetOut(sent);
+        try { Run(commands); } finally { Console.SetOut(old); }
+        return sent.ToString();
+    }
+
+    private static float Bar(string name) { return Find(name).GetComponent<Scrollbar>().size; }
+
+    [Fact]
+    public void QuickGameReachesTheMatchWithMyTurnFirst()
+    {
+        InMatch();
+        Assert.Equal("MainGame_2", Scene);
+        Assert.Equal("Fire", Find("text_wait").GetComponent<Text>().text);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void LocalShotSendsItsMessageAndHitsTheOpponent()
+    {
+        InMatch();
+        string sent = Sending("drag 400 590 100 590", "wait 0.5");
+        Assert.Contains("sent reliable: O 180.7", sent);
+        Assert.Contains("sent reliable: I 1", sent);
+        Assert.Equal("Wait", Find("text_wait").GetComponent<Text>().text);
+        Assert.Equal(0.5f, Bar("Live_Scrol_Enemy"));
+    }
+
+    [Fact]
+    public void SecondHitKillsTheOpponentScoresAndTellsHim()
+    {
+        InMatch();
+        string sent = Sending("drag 400 590 100 590", "wait 0.5", "drag 400 590 100 590", "wait 0.5");
+        Assert.Equal("1", Find("Text_Score_Left").GetComponent<Text>().text);
+        Assert.Contains("sent reliable: D", sent);
+    }
+
+    [Fact]
+    public void OpponentShotMessageMovesTheEnemyArmAndLaunchesItsArrow()
+    {
+        InMatch();
+        Run("opponent R 170 5", "wait 0.3");
+        Assert.InRange(Find("Archer_Right_Full").GetComponentInChildren<Ruka_Controller_Enemy>().transform.localEulerAngles.z, 169f, 172f);
+        Run("opponent O 179 5 5600 0", "wait 1");
+        Assert.Equal(0.5f, Bar("Live_Scrol_Player"));
+        Assert.Equal("Fire", Find("text_wait").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void KillMessageEndsTheMatch()
+    {
+        InMatch();
+        Run("opponent D", "wait 1");
+        Assert.Equal("1", Find("Text_Score_Right").GetComponent<Text>().text);
+        Assert.False(Find("Archer_Left_Full").GetComponent<Rigidbody2D>().isKinematic);
+        Assert.Contains("left the room", Sending("wait 3"));
+        Assert.Equal("Main", Scene);
+    }
+
+    [Fact]
+    public void LeavingTheRoomReturnsToTheLobby()
+    {
+        InMatch();
+        Assert.Contains("left the room", Sending("tap Button_Exit", "wait 0.5"));
+        Assert.Equal("Main", Scene);
+        Assert.NotNull(Find("Button_Multiplaer"));
+    }
+
+    [Fact]
+    public void OnlyANewerProtocolVersionShowsTheUpdatePanel()
+    {
+        InMatch();
+        Run("opponent U");
+        Assert.Null(Find("Massage_Panel"));
+        Run("opponent U4");
+        Assert.Equal("Update the app to play online", Find("Text_Massage").GetComponent<Text>().text);
+    }
+}
