@@ -94,4 +94,20 @@ public class Issue11OnlineTests : GameTest
         Run("opponent U4");
         Assert.Equal("Update the app to play online", Find("Text_Massage").GetComponent<Text>().text);
     }
+
+    [Fact]
+    public void InvitationIsSentAndAcceptedIntoTheMatch()
+    {
+        Launch("Main");
+        Run("wait 1", "tap Button_Multiplaer", "wait 1", "tap Button_Create_invitation", "wait 1");
+        Assert.Equal("MainGame_2", Scene);
+    }
+
+    [Fact]
+    public void ExitFromTheLobbyOpensTheMainMenu()
+    {
+        Launch("Main");
+        Run("wait 1", "tap Button_Exit", "wait 1");
+        Assert.Equal("[3]MainScene", Scene);
+    }
 }
