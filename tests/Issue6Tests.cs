@@ -109,26 +109,28 @@ public class Issue6Tests : GameTest
 
 public class Issue6DailyRewardTests : GameTest
 {
+    void Menu(bool relaunch = true)
+    {
+        if (relaunch) Run("quit");
+        Launch();
+        Run("wait 3.2");
+    }
+
     static string Header(int day) { return Find("Day" + day).transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text; }
 
     [Fact]
     public void ClaimingTodayGivesItsCoinsAndTheWindowStaysShutUntilTheNextDay()
     {
-        Launch();
-        Run("wait 3.2");
+        Menu(false);
         Assert.Equal("Today", Header(1));
         Assert.Equal("Day 2", Header(2));
         Run("tap ClaimButton");
         Assert.Equal(100, PlayerInventory.money_count);
         Assert.Null(Find("ClaimButton"));
-        Run("quit");
-        Launch();
-        Run("wait 3.2");
+        Menu();
         Assert.Null(Find("ClaimButton"));
         Storage.SetInt("rdt", Storage.GetInt("rdt") - 1);
-        Run("quit");
-        Launch();
-        Run("wait 3.2");
+        Menu();
         Assert.Equal("Claimed", Header(1));
         Assert.Equal("Today", Header(2));
         Run("tap ClaimButton");
