@@ -14,19 +14,152 @@ public class Issue8Tests : GameTest
         PlayerInventory.weapon_slots.AddRange(Enumerable.Range(0, 3).Select(i => PlayerPrefs.GetInt("weapon_slots_" + i)));
         PlayerInventory.weapon_counts.AddRange(Enumerable.Range(0, 7).Select(i => PlayerPrefs.GetInt("weapon_count_" + i)));
         PlayerInventory.player_second_weapon = PlayerPrefs.GetInt("player_second_weapon");
-        PlayerInventory.current_helmet_id = PlayerPrefs.GetInt("current_helmet_id");
         PlayerInventory.current_protective_skill = PlayerPrefs.GetInt("current_protective_skill");
         PlayerPrefs.SetInt("Hand", 1);
+        GlobalVariables.TutorialIsCompleted = true;
+        Run("wait 0.1");
     }
 
     static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
+    static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+    static EnemySpawner Spawner { get { return One<EnemySpawner>(); } }
+
+    // No enemy on the field (the first archer taken away), so that nothing shoots the player.
+    static void Quiet() { foreach (var e in All<E_hp>()) Object.DestroyImmediate(e.gameObject); }
+
+    // An enemy of the spawner's kind at x on the ground (the head is at y -5.55), in place of the first archer.
+    static GameObject Enemy(GameObject prefab, float x = 5f)
+    {
+        Quiet();
+        return Object.Instantiate(prefab, new Vector3(x, -9.75f), Quaternion.identity);
+    }
+
+    // The player's arrow of this id flying right from x at height y.
+    static ArrowControllerD Shot(int id, float x, float y, float vy = 0f)
+    {
+        var bullets = SingleGameController_1.instance.player.GetComponent<PlayerAimingBow>().bullets;
+        var arrow = Object.Instantiate(bullets[id], new Vector3(x, y), Quaternion.identity);
+        arrow.GetComponent<Rigidbody2D>().velocity = new Vector2(30f, vy);
+        return arrow.GetComponent<ArrowControllerD>();
+    }
+
+    static PlayerHPD PlayerHp { get { return SingleGameController_1.instance.player.GetComponent<PlayerHPD>(); } }
 
     [Fact]
     public void SpearIsThrownFromTheSecondSlot()
     {
         Level(("player_second_weapon", 1));
+        Quiet();
         Run("wait 1", "tap slot 0", "wait 1", "drag 300 400 100 300", "wait 0.5");
         Assert.Empty(Engine.Errors);
         Assert.Contains(All<ArrowControllerD>(), a => a.isSpear && a.CompareTag("Arrow"));
+        Run("tap slot 0", "wait 1");
+        Assert.Equal(PlayerWeaponController.weapons_type.bow, One<PlayerWeaponController>().current_weapon_type);
+    }
+
+    [Fact]
+    public void ShurikenFlies()
+    {
+        Level(("player_second_weapon", 2));
+        Run("wait 1", "tap slot 0", "wait 1", "drag 300 400 100 300", "wait 0.3");
+        Assert.Empty(Engine.Errors);
+        Assert.True(One<ShurikenController>().GetComponent<Rigidbody2D>().velocity.x > 10f);
+    }
+
+    [Fact]
+    public void AxeSpinsForItsFlightTime()
+    {
+        Level(("player_second_weapon", 3));
+        Run("wait 1", "tap slot 0", "wait 1", "drag 300 400 100 300", "wait 0.3");
+        Assert.Empty(Engine.Errors);
+        var axe = One<AxeController>().GetComponent<Rigidbody2D>();
+        Assert.True(axe.velocity.x > 10f && axe.angularVelocity < 0f);
+    }
+
+    [Fact]
+    public void SpecialArrowsAreSpentAndSavedOnExit()
+    {
+        Level(("weapon_slots_1", 1), ("weapon_count_1", 5));
+        Run("wait 1", "tap slot 1", "drag 300 400 100 300", "wait 0.2");
+        Assert.Contains(All<ArrowControllerD>(), a => a.damage_type == 1);
+        Assert.Equal("4", Find("slot 1").GetComponentInChildren<Text>().text);
+        Run("tap Pause", "tap Exit", "wait 1");
+        Assert.Equal(4, PlayerPrefs.GetInt("weapon_count_1"));
+    }
+
+    [Fact]
+    public void LastSpecialArrowFallsBackToPlainArrows()
+    {
+        Level(("weapon_slots_2", 4), ("weapon_count_4", 1));
+        Run("wait 1", "tap slot 2", "drag 300 400 100 300", "wait 0.2");
+        Assert.Equal(0, CurrentWeapon.instance.current_weapon_id);
+    }
+
+    [Fact]
+    public void HelmetTakesTheFirstHeadHit()
+    {
+        Level();
+        var enemy = Enemy(Spawner.archer_with_helmet);
+        var helmet = enemy.GetComponentInChildren<HelmetController>();
+        Shot(0, 0f, -5.55f);
+        Run("wait 0.5");
+        Assert.Null(helmet.transform.parent);
+        Assert.Equal(2f, enemy.GetComponent<E_hp>().hp);
+        Shot(0, 0f, -5.55f);
+        Run("wait 0.5");
+        Assert.True(enemy.GetComponent<E_hp>().isDead);
+    }
+
+    [Fact]
+    public void WoodenShieldStopsArrowsUntilItBreaks()
+    {
+        Level();
+        var enemy = Enemy(Spawner.swordsman_with_shield, 10f);
+        var move = enemy.GetComponent<SwordsmanMove>();
+        Shot(0, 3f, -7.75f);
+        Run("wait 0.3");
+        Assert.Equal(2f, enemy.GetComponent<E_hp>().hp);
+        Assert.Equal(1f, enemy.GetComponentInChildren<Shield>().hp);
+        Shot(0, 3f, -7.75f);
+        Run("wait 0.6");
+        Assert.False(move.with_shield);
+        Assert.Equal(2f, enemy.GetComponent<E_hp>().hp);
+    }
+
+    [Fact]
+    public void FrozenArcherDoesNotShoot()
+    {
+        Level();
+        var enemy = Enemy(Spawner.archer);
+        Shot(2, 0f, -7.75f);
+        Run("wait 0.3");
+        Assert.Equal(E_hp.states.frozen, enemy.GetComponent<E_hp>().current_state);
+        foreach (var a in All<ArrowControllerD>().Where(a => a.CompareTag("e_arrow"))) Object.Destroy(a.gameObject);
+        Run("wait 1.8");
+        Assert.DoesNotContain(All<ArrowControllerD>(), a => a.CompareTag("e_arrow") && !a.isStack);
+    }
+
+    [Fact]
+    public void PoisonTicksUntilTheEnemyDies()
+    {
+        Level();
+        var hp = Enemy(Spawner.archer).GetComponent<E_hp>();
+        Shot(3, 0f, -7.75f);
+        Run("wait 0.3");
+        float first = hp.hp;
+        Run("wait 0.5");
+        Assert.InRange(hp.hp, 0.01f, first - 0.3f);
+        Run("wait 3");
+        Assert.True(hp.isDead);
+    }
+
+    [Fact]
+    public void BonusBoxGivesArrows()
+    {
+        Level(("weapon_slots_1", 6), ("weapon_count_6", 3));
+        Shot(0, -2f, 12f);
+        Run("wait 0.3");
+        Assert.Equal(23, PlayerInventory.weapon_counts[6]);
+        Assert.Equal("23", Find("slot 1").GetComponentInChildren<Text>().text);
     }
 }

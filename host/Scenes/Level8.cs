@@ -216,7 +216,9 @@ public static partial class Scenes
         if (head != null) helmet.transform.SetParent(head, false);
         helmet.transform.localPosition = new Vector3(0f, 0.1f);
         helmet.tag = "helmet";
-        helmet.AddComponent<BoxCollider2D>().size = new Vector2(1.4f, 1.1f);
+        var box = helmet.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(1.4f, 1.1f);
+        box.isTrigger = true;
         helmet.AddComponent<Rigidbody2D>().isKinematic = true;
         helmet.AddComponent<SpriteRenderer>();
         helmet.AddComponent<HelmetController>();
