@@ -6,10 +6,11 @@ using Xunit;
 
 public class Issue8Tests : GameTest
 {
-    // The level as the menu leaves it: the inventory (LoadInventory) read from these PlayerPrefs.
+    // The level opened as the menu's Play opens it, with the inventory that LoadInventory reads from these PlayerPrefs.
     void Level(params (string key, int value)[] prefs)
     {
         Launch("level1");
+        Random.InitState(8);
         foreach (var (k, v) in prefs) PlayerPrefs.SetInt(k, v);
         PlayerInventory.weapon_slots.AddRange(Enumerable.Range(0, 3).Select(i => PlayerPrefs.GetInt("weapon_slots_" + i)));
         PlayerInventory.weapon_counts.AddRange(Enumerable.Range(0, 7).Select(i => PlayerPrefs.GetInt("weapon_count_" + i)));
