@@ -19,6 +19,12 @@ public class PlayerSpawner_TwoPlayers : MonoBehaviour
     public Text result_text;
     private bool round_is_over;
 
+    private void Start()
+    {
+        // A new round takes the reload and exit buttons again.
+        GlobalVariables.IsExitOrReload = false;
+    }
+
     private void Update()
     {
         if (round_is_over)

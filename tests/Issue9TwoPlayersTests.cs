@@ -113,4 +113,16 @@ public class Issue9TwoPlayersTests : GameTest
         Assert.Equal("[3]MainScene", Scene);
         Assert.Equal(1f, Time.timeScale);
     }
+
+    [Fact]
+    public void TheNextRoundsExitAlsoResumesTime()
+    {
+        StartRound();
+        PlayerPrefs.SetInt("tutorial_is_completed", 1);
+        Run("tap PauseButton", "tap Exit", "wait 0.5", "tap Button_TwoPlayers", "wait 0.5");
+        Assert.Equal("TwoPlayers", Scene);
+        Run("tap PauseButton", "tap Exit", "wait 0.5");
+        Assert.Equal("[3]MainScene", Scene);
+        Assert.Equal(1f, Time.timeScale);
+    }
 }
