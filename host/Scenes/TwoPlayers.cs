@@ -49,6 +49,9 @@ public static partial class Scenes
         var axe = TpThrown<AxeController>("Prefabs/Axes/axe_" + PlayerInventory.current_axe_id, Engine.Prefab("axe").AddComponent<PolygonCollider2D>());
         axe.hilt_polygon_collider = axe.blade_polygon_collider = axe.GetComponent<PolygonCollider2D>();
         axe.blade = axe.gameObject;
+        axe.point_start = Build.Obj("point_start", axe.transform).transform;
+        axe.point_end = Build.Obj("point_end", axe.transform).transform;
+        axe.point_end.localPosition = new Vector3(0.5f, 0f);
         axe.blade_spr_rnd = axe.GetComponent<SpriteRenderer>();
         axe.damage = 1f;
         var helmet = Engine.Prefab("helmet");
