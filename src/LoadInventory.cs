@@ -15,6 +15,10 @@ public class LoadInventory : MonoBehaviour
     void LoadPlayerGoods()
     {
         PlayerInventory.money_count = PlayerPrefs.GetInt("money_count");
+        // Read afresh each time the menu loads.
+        foreach (var list in new[] { PlayerInventory.weapon_slots, PlayerInventory.weapon_counts, PlayerInventory.helmets, PlayerInventory.bows,
+            PlayerInventory.spears, PlayerInventory.shurikens, PlayerInventory.axes, PlayerInventory.protective_skills })
+            list.Clear();
 
         for (int i = 0; i < 3; i++)
         {

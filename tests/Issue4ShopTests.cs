@@ -1,0 +1,178 @@
+// Issue 4: coins, the shop's panels, locks, the weapon slots, skills and the menu stickman ("[3]MainScene", group C).
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Issue4ShopTests : GameTest
+{
+    // The menu with the shop open and this many coins in the wallet.
+    private void Shop(int coins)
+    {
+        Launch("[3]MainScene");
+        Run("wait 0.1");
+        PlayerInventory.money_count = coins;
+        Run("tap Button_Shop", "wait 0.1");
+    }
+
+    private void Relaunch(int coins)
+    {
+        Run("quit");
+        Shop(coins);
+    }
+
+    private static string Label(string name) { return Find(name).GetComponent<Text>().text; }
+
+    private static EquipOnPlayer Stickman { get { return Object.FindObjectOfType<EquipOnPlayer>(); } }
+
+    // C1: the label follows the wallet and the wallet is saved.
+    [Fact]
+    public void CoinLabelFollowsTheWalletAcrossARelaunch()
+    {
+        Shop(1234);
+        Assert.Equal("1234", Label("Coins_Text"));
+        Run("quit");
+        Launch("[3]MainScene");
+        Run("wait 0.1");
+        Assert.Equal("1234", Label("Coins_Text"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    // C2 with enough coins: the price is taken, the bow is owned, equipped and on the stickman.
+    [Fact]
+    public void BuyingABowTakesItsPriceAndEquipsIt()
+    {
+        Shop(1200);
+        Run("tap Bow_Buy_2");
+        Assert.Equal("200", Label("Coins_Text"));
+        Assert.Equal(1, PlayerPrefs.GetInt("bow_2"));
+        Assert.Equal(2, PlayerPrefs.GetInt("current_bow_id"));
+        Assert.Null(Find("Bow_Price_2"));
+        Assert.Null(Find("Bow_Equip_2"));
+        Assert.NotNull(Find("Bow_Equip_0"));
+        Assert.Same(Stickman.bows[2], Stickman.player_bow_spr_rnd.sprite);
+        Assert.Empty(Engine.Errors);
+    }
+
+    // C2 with too few coins: nothing is bought and the coin indicator pulses.
+    [Fact]
+    public void TooFewCoinsBuyNothingAndPulseTheCoins()
+    {
+        Shop(999);
+        Run("tap Bow_Buy_2", "wait 0.2");
+        Assert.Equal("999", Label("Coins_Text"));
+        Assert.Equal(0, PlayerPrefs.GetInt("bow_2"));
+        Assert.True(Find("Coins").transform.localScale.x > 1.01f);
+        Run("wait 1.2");
+        Assert.Equal(1f, Find("Coins").transform.localScale.x, 2);
+        Assert.Empty(Engine.Errors);
+    }
+
+    // C2 second weapon: a bought spear becomes the saved second weapon, with its icon, after a relaunch too.
+    [Fact]
+    public void ABoughtSpearIsTheSecondWeaponAfterARelaunch()
+    {
+        Shop(5000);
+        Run("tap Spear_Buy_3");
+        Assert.Equal(3800, PlayerInventory.money_count);
+        Relaunch(3800);
+        Assert.Equal(1, PlayerInventory.player_second_weapon);
+        Assert.Equal(3, PlayerInventory.current_spear_id);
+        Assert.Equal("Prefabs/Spears/Icons/spear_3", Stickman.second_weapon_img.sprite.name);
+        Assert.False(Find("Spear_Equip_3").GetComponent<Button>().enabled);
+        Assert.Empty(Engine.Errors);
+    }
+
+    // C3: equipping an owned helmet puts it on the stickman's head; helmet 35 brings the snow.
+    [Fact]
+    public void EquippingAnOwnedHelmetPutsItOnTheHead()
+    {
+        PlayerPrefs.SetInt("helmet_35", 1);
+        Shop(1000);
+        Run("tap Helmet_Buy_1");
+        var head = Stickman.player_head;
+        Assert.True(head.GetComponentInChildren<HelmetController>().is_on_player);
+        Run("tap Helmet_Equip_35", "wait 0.1");
+        Assert.Equal(35, PlayerPrefs.GetInt("current_helmet_id"));
+        Assert.Single(head.GetComponentsInChildren<HelmetController>());
+        Assert.NotNull(Find("Snow"));
+        Run("tap Helmet_Equip_0", "wait 0.1");
+        Assert.Empty(head.GetComponentsInChildren<HelmetController>());
+        Assert.Null(Find("Snow"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    // C4: a slot stays locked below its best-score target, unless the item is owned or the score is reached.
+    [Fact]
+    public void BestScoreLocksOpenAtTheTargetOrForAnOwnedItem()
+    {
+        PlayerPrefs.SetInt("best_score", 60);
+        PlayerPrefs.SetInt("bow_10", 1);
+        Shop(0);
+        Assert.Null(Find("Bow_Lock_9"));
+        Assert.Null(Find("Bow_Lock_10"));
+        Assert.Equal("Best score: 60/120", Label("Spear_Lock_Text_13"));
+        Assert.Null(Find("Spear_Buy_13"));
+        Assert.Equal("Hit 0/10", Label("Helmet_Lock_Text_5"));
+        Assert.Equal("Make 0/10", Label("Helmet_Lock_Text_7"));
+    }
+
+    // C5: bought arrows go into the first empty slot of two; a third kind finds none; a slot empties on delete.
+    [Fact]
+    public void BoughtArrowsFillTheTwoSlots()
+    {
+        Shop(1000);
+        Run("tap Arrow_Buy_1", "tap Arrow_Buy_2", "tap Arrow_Buy_3");
+        Assert.Equal("x 5", Label("Arrow_Count_3"));
+        Assert.Equal(550, PlayerInventory.money_count);
+        Assert.Equal(5, PlayerPrefs.GetInt("weapon_count_3"));
+        Assert.Equal(1, PlayerPrefs.GetInt("weapon_slots_1"));
+        Assert.Equal(2, PlayerPrefs.GetInt("weapon_slots_2"));
+        Run("tap Weapon_Slot_Delete_1", "tap Arrow_Equip_3");
+        Assert.Equal(3, PlayerPrefs.GetInt("weapon_slots_1"));
+        Relaunch(550);
+        Assert.Same(Stickman.icons_of_all_weapons[3], Find("Weapon_Slot_1").GetComponent<Image>().sprite);
+        Assert.Empty(Engine.Errors);
+    }
+
+    // C6: a bought skill is saved as the current one and shown in the menu.
+    [Fact]
+    public void ABoughtSkillBecomesTheCurrentOne()
+    {
+        Shop(1500);
+        Run("tap Skill_Buy_1");
+        Assert.Equal(500, PlayerInventory.money_count);
+        Assert.Equal(1, PlayerPrefs.GetInt("current_protective_skill"));
+        Assert.Same(Stickman.skill_sprites[1], Stickman.current_skill.sprite);
+        Assert.Null(Find("Skill_Equip_1"));
+        Run("tap Skill_Buy_2");
+        Assert.Equal(1, PlayerPrefs.GetInt("current_protective_skill"));
+        Assert.Equal(0, PlayerPrefs.GetInt("protective_skill_2"));
+    }
+
+    // C7: the stickman fires an arrow at a drag, and after switching to the spear throws it.
+    [Fact]
+    public void TheStickmanShootsAndThrowsTheSpear()
+    {
+        Shop(400);
+        Run("tap Shop_Back", "drag 1300 540 1000 500", "wait 0.1");
+        Assert.NotNull(Find("menu_arrow(Clone)"));
+        Run("tap Button_Shop", "tap Spear_Buy_1", "tap Spear_Equip_0", "tap Shop_Back", "wait 1");
+        Assert.Equal(PlayerWeaponController_0.weapons_type.spear, Object.FindObjectOfType<PlayerWeaponController_0>().current_weapon_type);
+        Run("drag 1300 540 1000 500", "wait 0.5");
+        Assert.NotNull(Find("spear_0(Clone)"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    // A3: coming back to the menu in the same launch reads the inventory afresh (slip 24).
+    [Fact]
+    public void ReturningToTheMenuReadsTheInventoryAfresh()
+    {
+        Shop(0);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("[3]MainScene");
+        Run("wait 0.1", "tap Button_Shop", "wait 0.1");
+        Assert.Equal(11, PlayerInventory.bows.Count);
+        Assert.Equal(36, PlayerInventory.helmets.Count);
+        Assert.Empty(Engine.Errors);
+    }
+}
