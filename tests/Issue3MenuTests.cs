@@ -226,6 +226,23 @@ public class Issue3MenuTests : GameTest
         Assert.NotNull(Find("Exit_Panel"));
     }
 
+    // B5: the statistics panel and the best-score label show the saved totals.
+    [Fact]
+    public void StatisticsShowTheSavedTotals()
+    {
+        Menu();
+        PlayerPrefs.SetInt("total_kills", 12);
+        PlayerPrefs.SetInt("total_arrows_count", 40);
+        PlayerPrefs.SetInt("total_number_of_hits", 10);
+        PlayerPrefs.SetInt("b_qar", 7);
+        Relaunch();
+        Run("tap Button_Statistic");
+        Assert.Equal("12", Label("Stat_Kills"));
+        Assert.Equal("25%", Label("Stat_Accuracy"));
+        Assert.Equal("Best score: 7", Label("Stat_BestScore"));
+        Assert.Equal("Best score: 7", Label("BestScore"));
+    }
+
     // B7: registered menu items move off screen around a popup and come back.
     [Fact]
     public void MenuItemsHideAroundPopups()
