@@ -119,7 +119,7 @@ public class Issue3MenuTests : GameTest
         Assert.Equal(bg, Label("Background_Text"));
     }
 
-    // B2: the hand side flips the marked objects and the camera flag; only the first aiming-tip press is reported.
+    // B2: the hand side flips the marked objects and the camera flag, and back.
     [Fact]
     public void HandSideFlipsTheScreen()
     {
