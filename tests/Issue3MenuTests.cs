@@ -20,6 +20,18 @@ public class Issue3MenuTests : GameTest
         Menu();
     }
 
+    // What the game logs while these commands run.
+    private string Logged(params string[] commands)
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        Debug.Quiet = false;
+        try { Run(commands); }
+        finally { Console.SetOut(console); Debug.Quiet = true; }
+        return log.ToString();
+    }
+
     private static string Label(string name) { return Find(name).GetComponent<Text>().text; }
 
     private static bool IsOn(string name) { return Find(name).GetComponent<Toggle>().isOn; }
@@ -83,13 +95,7 @@ public class Issue3MenuTests : GameTest
     public void ExitSendsTheSessionEndAndQuits()
     {
         Menu();
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        Debug.Quiet = false;
-        try { Run("tap Button_Exit", "tap Exit_Yes"); }
-        finally { Console.SetOut(console); Debug.Quiet = true; }
-        Assert.Contains("Analytics: Button_Stop_Session", log.ToString());
+        Assert.Contains("Analytics: Button_Stop_Session", Logged("tap Button_Exit", "tap Exit_Yes"));
         Assert.Contains("button_click", AudioSource.Played);
         Assert.True(Engine.QuitRequested);
     }
@@ -132,6 +138,16 @@ public class Issue3MenuTests : GameTest
         Run("tap PlayerPotision");
         Assert.Equal(Vector3.zero, place.localPosition);
         Assert.True(Status_Scene.Inst.MainCamera_orientation);
+    }
+
+    // B2: only the first aiming-tip press of the screen is reported.
+    [Fact]
+    public void OnlyTheFirstAimingTipPressIsReported()
+    {
+        Menu();
+        var log = Logged("tap Button_Settings", "tap AimingTip", "tap AimingTip");
+        Assert.Single(log.Split('\n'), l => l.StartsWith("Analytics: Aming_Tip"));
+        Assert.Equal("Aiming Tip", Label("AimingTip_Text"));
     }
 
     // B2: the parallel toggles keep their own Storage values across a relaunch.
@@ -199,7 +215,7 @@ public class Issue3MenuTests : GameTest
         Menu();
         Assert.Null(Find("Gunner_Holder"));
         Relaunch();
-        Run("wait 2");
+        Run("wait 1.4");
         Assert.Equal(Vector3.one, Find("Gunner_Holder").transform.localScale);
         Run("tap Gunner_Install");
         Relaunch();
