@@ -98,5 +98,6 @@ public class PlayerInventory
             PlayerPrefs.SetInt("current_axe_id", id);
             player_second_weapon = 3;
         }
+        PlayerPrefs.SetInt("player_second_weapon", player_second_weapon);
     }
 }

@@ -161,6 +161,8 @@ public class Issue4ShopTests : GameTest
         Assert.Equal(PlayerWeaponController_0.weapons_type.spear, Object.FindObjectOfType<PlayerWeaponController_0>().current_weapon_type);
         Run("drag 1300 540 1000 500", "wait 0.5");
         Assert.NotNull(Find("spear_0(Clone)"));
+        Run("tap Button_Shop", "tap Shuriken_Equip_0", "tap Shop_Back", "wait 1", "drag 1300 540 1000 500", "wait 0.5");
+        Assert.NotNull(Find("shuriken_0(Clone)"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -174,5 +176,42 @@ public class Issue4ShopTests : GameTest
         Assert.Equal(11, PlayerInventory.bows.Count);
         Assert.Equal(36, PlayerInventory.helmets.Count);
         Assert.Empty(Engine.Errors);
+    }
+
+    // The second weapon a daily reward or a pack equips is saved with it (GAPS 4.3).
+    [Fact]
+    public void AnItemEquippedOutsideTheShopKeepsItsSecondWeaponAfterARelaunch()
+    {
+        Shop(0);
+        PlayerInventory.EquipItem("axe_2");
+        Relaunch(0);
+        Assert.Equal(3, PlayerInventory.player_second_weapon);
+        Assert.Equal("Prefabs/Axes/Icons/axe_2", Stickman.second_weapon_img.sprite.name);
+    }
+
+    // Bow 7 lengthens the aiming arc; with helmet 33 it turns red.
+    [Fact]
+    public void Bow7AndHelmet33ChangeTheAimingArc()
+    {
+        PlayerPrefs.SetInt("bow_7", 1);
+        PlayerPrefs.SetInt("helmet_33", 1);
+        Shop(0);
+        Run("tap Bow_Equip_7");
+        Assert.Equal(15, AimTips.instance.numOfTrajectoryPoints);
+        Assert.False(AimTips.instance.use_red_line);
+        Run("tap Helmet_Equip_33");
+        Assert.True(AimTips.instance.use_red_line);
+    }
+
+    // E5's coin reward pops up "+N" over the level's canvas.
+    [Fact]
+    public void CoinsAddedInTheLevelPopUpAsText()
+    {
+        Launch("level1");
+        Run("wait 0.1");
+        GameInventoryPanel.instance.AddCoins(7);
+        Assert.Equal("+7", Find("FloatingText(Clone)").GetComponentInChildren<Text>().text);
+        Run("wait 1.2");
+        Assert.Null(Find("FloatingText(Clone)"));
     }
 }
