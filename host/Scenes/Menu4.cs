@@ -13,7 +13,9 @@ public static partial class Scenes
         var coins = Build.Ui("Coins", canvas);
         coins.AddComponent<Money>();
         coins.AddComponent<NoMoneyAttract>();
-        coins.AddComponent<MoneyIndicator>().money_count_text = Build.Text("Coins_Text", coins.transform);
+        var indicator = coins.AddComponent<MoneyIndicator>();
+        indicator.money_count_text = Build.Text("Coins_Text", coins.transform);
+        Build.Button("Debug_AddCoins", coins.transform, indicator.AddCoins); // B9's debug button: +500000
         shop.AddComponent<Shop>();
         Resources4();
 
