@@ -90,6 +90,7 @@ public class Issue3MenuTests : GameTest
         try { Run("tap Button_Exit", "tap Exit_Yes"); }
         finally { Console.SetOut(console); Debug.Quiet = true; }
         Assert.Contains("Analytics: Button_Stop_Session", log.ToString());
+        Assert.Contains("button_click", AudioSource.Played);
         Assert.True(Engine.QuitRequested);
     }
 
@@ -99,15 +100,17 @@ public class Issue3MenuTests : GameTest
     {
         Menu();
         int background = GlobalVariables.BackgroundId;
-        Run("tap Button_Settings", "tap Sound", "tap Music", "tap PlayerPotision", "tap AimingTip", "tap ChangeBackground");
+        Run("tap Button_Settings", "tap Sound", "tap Music", "tap PlayerPotision", "tap AimingTip", "tap ChangeBackground", "tap Invitation");
         Assert.False(BackgroundMusic.Instance.bg_audio_source.isPlaying);
         Assert.Equal("Right hand", Label("PlayerPotision_Text"));
         Assert.Equal("Aiming Tip", Label("AimingTip_Text"));
         string bg = background == 4 ? "Background OFF" : "Background " + (background + 1);
         Assert.Equal(bg, Label("Background_Text"));
+        Assert.Equal(background == 4 ? null : "background_" + (background + 1), Background.instance.sprite_renderer.sprite?.name);
         Relaunch();
         Run("tap Button_Settings");
         Assert.False(GlobalVariables.Sound);
+        Assert.Equal("invitation_on", Find("Invitation").GetComponent<Image>().sprite.name);
         Assert.Equal("sound_off", Find("Sound").GetComponent<Image>().sprite.name);
         Assert.Equal("music_off", Find("Music").GetComponent<Image>().sprite.name);
         Assert.False(BackgroundMusic.Instance.bg_audio_source.isPlaying);
@@ -230,9 +233,9 @@ public class Issue3MenuTests : GameTest
         Menu();
         var modes = Find("Mode_Buttons").transform;
         var at = modes.position;
-        MainMenuHiders.Hide();
+        Run("tap NoAdsButton");
         Assert.Equal(new Vector3(-5000, 0, 0), modes.position);
-        MainMenuHiders.Show();
+        Run("tap CloseNoAds");
         Assert.Equal(at, modes.position);
     }
 

@@ -26,8 +26,11 @@ public class Issue5Tests : GameTest
     public void UnpaidPurchasesLeaveCoinsAndAdsAsTheyWere()
     {
         Menu();
-        Run("tap CoinsShopButton", "tap Buy1000", "tap Buy5000000", "tap BuyNoAds", "tap Close", "tap NoAdsButton", "tap BuyRegular");
+        Run("tap CoinsShopButton", "tap Buy1000", "tap Buy5000000", "tap BuyNoAds", "tap Close", "tap PacksButton", "tap BuyPack");
+        Assert.NotNull(Find("BuyPack"));
+        Run("tap ClosePacks", "tap NoAdsButton", "tap BuyRegular");
         Assert.Equal(0, PlayerInventory.money_count);
+        Assert.Equal(0, PlayerPrefs.GetInt("helmet_5") + PlayerPrefs.GetInt("helmet_8"));
         Assert.Equal(0, PlayerPrefs.GetFloat("local_savedCoins"));
         Assert.Equal(0, PlayerPrefs.GetInt("AdmobDisabled"));
         Assert.NotNull(Find("NoAdsWindow"));
@@ -84,5 +87,15 @@ public class Issue5Tests : GameTest
         Assert.Equal(2000, PlayerInventory.money_count);
         Assert.Null(Find("NoAdsWindow"));
         Assert.Equal(1, PlayerPrefs.GetInt("AdmobDisabled"));
+    }
+
+    [Fact]
+    public void LaunchQueriesTheStoreOnceAndAdsStayOnWhenNothingWasBought()
+    {
+        Launch();
+        Run("wait 8.5");
+        Assert.Equal(1, PlayerPrefs.GetInt("query_inventory"));
+        Assert.True(Unity_PurchaiseIAP.Instance.Status_Admob_Purchase);
+        Assert.True(Status_Purchase.Instance.Status_Admob_Purchase);
     }
 }
