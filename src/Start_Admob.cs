@@ -13,7 +13,7 @@ public class Start_Admob : MonoBehaviour
     public static int NumOfIntersShowed;
 
     // Least real time between two interstitials, in seconds.
-    public float InterDelay = 30f;
+    public float InterDelay = 10f;
 
     private bool _disabled;
     private float _lastInterTime = float.MinValue;

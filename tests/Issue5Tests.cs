@@ -79,7 +79,7 @@ public class Issue5Tests : GameTest
             SELNONO_ScenesLoader.Instance.Load_Scene("[3]MainScene", true);
             Run("wait 0.1");
             Assert.Equal(i == 5, Find("DiscountPrice") != null);
-            Run("wait 30");
+            Run("wait 10");
         }
         Assert.Equal(5, Start_Admob.NumOfIntersShowed);
         OpenIAB.TestPaid = true;
