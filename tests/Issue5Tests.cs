@@ -98,4 +98,19 @@ public class Issue5Tests : GameTest
         Assert.True(Unity_PurchaiseIAP.Instance.Status_Admob_Purchase);
         Assert.True(Status_Purchase.Instance.Status_Admob_Purchase);
     }
+
+    [Fact]
+    public void PaidItemPackGrantsBothItemsAndItsCoinsAndOffersTheOtherPack()
+    {
+        Menu();
+        OpenIAB.TestPaid = true;
+        var hunter = Find("PackName").GetComponent<Text>().text == "Hunter pack";
+        Run("tap PacksButton", "tap BuyPack");
+        Assert.Equal(hunter ? 1000 : 2000, PlayerInventory.money_count);
+        Assert.Equal(1, PlayerPrefs.GetInt(hunter ? "bow_3" : "spear_4"));
+        Assert.Equal(hunter ? 5 : 8, PlayerInventory.current_helmet_id);
+        Assert.Null(Find("BuyPack"));
+        Assert.Equal(hunter ? "Warrior pack" : "Hunter pack", Find("PackName").GetComponent<Text>().text);
+        Assert.Empty(Engine.Errors);
+    }
 }

@@ -137,4 +137,20 @@ public class Issue6DailyRewardTests : GameTest
         Assert.Equal(300, PlayerInventory.money_count);
         Assert.Equal(3, Storage.GetInt("rd"));
     }
+
+    [Fact]
+    public void AnItemDayGrantsAndEquipsTheItemAndStillShowsItOnceClaimed()
+    {
+        Menu(false);
+        Storage.SetInt("rd", 3);
+        Menu();
+        Run("tap ClaimButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("helmet_4"));
+        Assert.Equal(4, PlayerInventory.current_helmet_id);
+        Assert.Equal(0, PlayerInventory.money_count);
+        Storage.SetInt("rdt", Storage.GetInt("rdt") - 1);
+        Menu();
+        Assert.Equal("Claimed", Header(3));
+        Assert.True(Find("Day3").transform.Find("ItemReward").gameObject.activeSelf);
+    }
 }
