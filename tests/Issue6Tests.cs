@@ -74,12 +74,11 @@ public class Issue6Tests : GameTest
     public void LeavingTheAppPlansTheReminderAt1915ThreeDaysOnAndReturningCancelsIt()
     {
         Launch();
-        var notification = Find("SELNONO_Notification");
-        var printed = Printed(() => Engine.SendToScripts(notification, "OnApplicationFocus", false));
+        var printed = Printed(() => Run("focus off"));
         Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(15), ReminderAt(printed));
         var id = PlayerPrefs.GetInt("timeLeft");
         Assert.Contains("[Notifications] " + id + " scheduled", printed);
-        printed = Printed(() => Engine.SendToScripts(notification, "OnApplicationFocus", true));
+        printed = Printed(() => Run("focus on"));
         Assert.Contains(id + " cancelled", printed);
         Assert.False(PlayerPrefs.HasKey("timeLeft"));
     }
@@ -90,7 +89,7 @@ public class Issue6Tests : GameTest
         Launch();
         RemoteSettings.Server["notificationTime_Hours"] = 20;
         RemoteSettings.Server["notificationTime_Minutes"] = 40;
-        var printed = Printed(() => Engine.SendToScripts(Find("SELNONO_Notification"), "OnApplicationFocus", false));
+        var printed = Printed(() => Run("focus off"));
         Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(40), ReminderAt(printed));
     }
 
