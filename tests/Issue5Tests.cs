@@ -79,7 +79,7 @@ public class Issue5Tests : GameTest
             SELNONO_ScenesLoader.Instance.Load_Scene("[3]MainScene", true);
             Run("wait 0.1");
             Assert.Equal(i == 5, Find("DiscountPrice") != null);
-            Run("wait 30");
+            Run("wait 10");
         }
         Assert.Equal(5, Start_Admob.NumOfIntersShowed);
         OpenIAB.TestPaid = true;
@@ -97,5 +97,20 @@ public class Issue5Tests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("query_inventory"));
         Assert.True(Unity_PurchaiseIAP.Instance.Status_Admob_Purchase);
         Assert.True(Status_Purchase.Instance.Status_Admob_Purchase);
+    }
+
+    [Fact]
+    public void PaidItemPackGrantsBothItemsAndItsCoinsAndOffersTheOtherPack()
+    {
+        Menu();
+        OpenIAB.TestPaid = true;
+        var hunter = Find("PackName").GetComponent<Text>().text == "Hunter pack";
+        Run("tap PacksButton", "tap BuyPack");
+        Assert.Equal(hunter ? 1000 : 2000, PlayerInventory.money_count);
+        Assert.Equal(1, PlayerPrefs.GetInt(hunter ? "bow_3" : "spear_4"));
+        Assert.Equal(hunter ? 5 : 8, PlayerInventory.current_helmet_id);
+        Assert.Null(Find("BuyPack"));
+        Assert.Equal(hunter ? "Warrior pack" : "Hunter pack", Find("PackName").GetComponent<Text>().text);
+        Assert.Empty(Engine.Errors);
     }
 }
