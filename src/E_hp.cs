@@ -164,6 +164,8 @@ public class E_hp : MonoBehaviour {
 
 		if (enemy_type == types_of_enemies.archer)
 			GetComponent<EnemyAimingD>().Freeze();
+		else if (enemy_type == types_of_enemies.swordsman)
+			GetComponent<SwordsmanMove>().Freeze();
 	}
 
 	// body_sprites and Effects' sprite arrays line up by index.
@@ -191,6 +193,8 @@ public class E_hp : MonoBehaviour {
 
 		if (enemy_type == types_of_enemies.archer)
 			GetComponent<EnemyAimingD>().UnFreeze();
+		else if (enemy_type == types_of_enemies.swordsman)
+			GetComponent<SwordsmanMove>().UnFreeze();
 	}
 
 	public void PoisonEnemy()

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// A mage's attack (E_dead stops it with KillEnemy). Every few seconds it casts its fireball
 /// (FireballController; the plain, ice or black-hole kind is the prefab's explosion) from each cast
-/// point toward the player; a frozen mage casts nothing. A mage with a shield raises its
+/// point toward the player's body (the player of the moment, also after a continue); a frozen mage casts nothing. A mage with a shield raises its
 /// E_EnergyShield at the start.
 /// </summary>
 public class E_mageAttack : MonoBehaviour
@@ -18,13 +18,11 @@ public class E_mageAttack : MonoBehaviour
     public float energy_shield_life_time;
 
     private E_hp hp;
-    private Transform target;
     private bool is_dead;
 
     void Start()
     {
         hp = GetComponent<E_hp>();
-        target = SingleGameController_1.instance.player.transform;
 
         if (energy_shield != null)
         {
@@ -44,10 +42,11 @@ public class E_mageAttack : MonoBehaviour
 
         if (hp.current_state != E_hp.states.frozen)
         {
+            Vector2 target = SingleGameController_1.instance.player.GetComponent<PlayerHPD>().body_trs.position;
             foreach (Transform point in cast_points)
             {
                 GameObject f = Instantiate(fireball, point.position, point.rotation);
-                f.GetComponent<Rigidbody2D>().velocity = ((Vector2)(target.position - point.position)).normalized * fireball_speed;
+                f.GetComponent<Rigidbody2D>().velocity = (target - (Vector2)point.position).normalized * fireball_speed;
             }
         }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A spearman (E_dead stops it with KillEnemy): every few seconds it throws a spear (an enemy
-/// ArrowControllerD spear) in an arc that lands near the player; a frozen spearman throws nothing.
+/// ArrowControllerD spear) in an arc that lands near the player's body; a frozen spearman throws nothing.
 /// </summary>
 public class EnemySpearmanAiming : MonoBehaviour
 {
@@ -15,13 +15,11 @@ public class EnemySpearmanAiming : MonoBehaviour
     public AudioClip[] throwing_sounds;
 
     private E_hp hp;
-    private Transform target;
     private bool is_dead;
 
     void Start()
     {
         hp = GetComponent<E_hp>();
-        target = SingleGameController_1.instance.player.transform;
         Invoke("Throw", Random.Range(minShotDelay, maxShotDelay));
     }
 
@@ -35,7 +33,7 @@ public class EnemySpearmanAiming : MonoBehaviour
         if (hp.current_state != E_hp.states.frozen)
         {
             // The velocity that reaches the aimed point after flight_time under gravity.
-            Vector2 d = (Vector2)(target.position - spear.transform.position) + new Vector2(Random.Range(-miss_range, miss_range), 0f);
+            Vector2 d = (Vector2)(SingleGameController_1.instance.player.GetComponent<PlayerHPD>().body_trs.position - spear.transform.position) + new Vector2(Random.Range(-miss_range, miss_range), 0f);
             Vector2 v = new Vector2(d.x / flight_time, d.y / flight_time - Physics2D.gravity.y * flight_time / 2f);
 
             GameObject s = Instantiate(spear_bullet, spear.transform.position, Quaternion.AngleAxis(Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg, Vector3.forward));

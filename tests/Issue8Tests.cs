@@ -137,6 +137,7 @@ public class Issue8Tests : GameTest
         Assert.Equal(E_hp.states.frozen, enemy.GetComponent<E_hp>().current_state);
         foreach (var a in All<ArrowControllerD>().Where(a => a.CompareTag("e_arrow"))) Object.Destroy(a.gameObject);
         Run("wait 1.8");
+        Assert.Empty(Engine.Errors);
         Assert.DoesNotContain(All<ArrowControllerD>(), a => a.CompareTag("e_arrow") && !a.isStack);
     }
 
@@ -162,5 +163,118 @@ public class Issue8Tests : GameTest
         Run("wait 0.3");
         Assert.Equal(23, PlayerInventory.weapon_counts[6]);
         Assert.Equal("23", Find("slot 1").GetComponentInChildren<Text>().text);
+    }
+
+    // An enemy arrow flying left at the player's chest.
+    static ArrowControllerD EnemyShot()
+    {
+        var arrow = Object.Instantiate(Spawner.archer.GetComponent<EnemyAimingD>().bullet, new Vector3(-10f, -7.25f), Quaternion.Euler(0, 0, 180));
+        arrow.GetComponent<Rigidbody2D>().velocity = new Vector2(-30f, 0f);
+        return arrow.GetComponent<ArrowControllerD>();
+    }
+
+    [Fact]
+    public void EnergyShieldStopsEnemyArrows()
+    {
+        Level();
+        Quiet();
+        Run("tap Shield1", "wait 0.4");
+        var arrow = EnemyShot();
+        Run("wait 0.5");
+        Assert.True(arrow == null);
+        Assert.Equal(4f, PlayerHp.hp);
+        Assert.Equal(2, One<EnergyShield>().current_hp);
+    }
+
+    [Fact]
+    public void BowShieldStopsEnemyArrows()
+    {
+        Level(("current_protective_skill", 1));
+        Quiet();
+        Assert.Null(Find("Shield1"));
+        Run("tap Shield2", "wait 0.4");
+        EnemyShot();
+        Run("wait 0.5");
+        Assert.Equal(4f, PlayerHp.hp);
+    }
+
+    [Fact]
+    public void FlyingShieldReversesOnTap()
+    {
+        Level(("current_protective_skill", 2));
+        var shield = One<FlyingShield>();
+        Assert.True(shield.rotation_speed > 0f);
+        Run("tap Shield3", "wait 0.1");
+        Assert.True(shield.rotation_speed < 0f);
+        Assert.False(shield.is_active);
+        Run("wait 2");
+        Assert.True(shield.is_active);
+    }
+
+    [Fact]
+    public void AppleHealsTheHurtPlayer()
+    {
+        Level();
+        PlayerHp.hp = 1f;
+        var enemy = Enemy(Spawner.archer_with_apple);
+        var apple = enemy.GetComponent<E_dead>().apple;
+        Shot(0, 0f, apple.position.y);
+        Run("wait 0.4");
+        Assert.Equal(PlayerHp.max_hp, PlayerHp.hp);
+        Assert.Equal(1, Player_statistics.apples_count);
+    }
+
+    [Fact]
+    public void MageFireballHurtsThePlayer()
+    {
+        Level();
+        Enemy(Spawner.mage);
+        Run("wait 4");
+        Assert.Contains(All<FireballController>(), f => true);
+        Run("wait 4");
+        Assert.True(PlayerHp.hp < 4f || PlayerHp.isDead);
+    }
+
+    [Fact]
+    public void ArrowShootsDownAFireball()
+    {
+        Level();
+        Quiet();
+        var fireball = Object.Instantiate(Spawner.mage.GetComponent<E_mageAttack>().fireball, new Vector3(5f, -5f), Quaternion.identity);
+        var arrow = Shot(0, 0f, -5f);
+        Run("wait 0.4");
+        Assert.True(fireball == null && arrow == null);
+    }
+
+    [Fact]
+    public void SpearmanThrowsSpearsAtThePlayer()
+    {
+        Level();
+        Enemy(Spawner.spearman);
+        Run("wait 3.2");
+        Assert.Contains(All<ArrowControllerD>(), a => a.isSpear && a.CompareTag("e_arrow"));
+    }
+
+    [Fact]
+    public void SwordsmanRunsToThePlayerAndKillsHim()
+    {
+        Level();
+        Enemy(Spawner.swordsman, 0f);
+        Run("wait 5");
+        Assert.True(PlayerHp.isDead);
+    }
+
+    [Fact]
+    public void FrozenSwordsmanStopsUntilTheThaw()
+    {
+        Level();
+        var enemy = Enemy(Spawner.swordsman, 10f);
+        Shot(2, 2f, -7.75f);
+        Run("wait 0.5");
+        float x = enemy.transform.position.x;
+        Run("wait 1");
+        Assert.Equal(x, enemy.transform.position.x);
+        Run("wait 1.5");
+        Assert.True(enemy.transform.position.x < x);
     }
 }

@@ -23,6 +23,13 @@ public static partial class Scenes
         for (int i = 0; i < 5; i++)
             Resources.Register("Prefabs/Axes/axe_" + i, Axe(Engine.Prefab("axe_" + i)));
 
+        // The apple on the head: a player's arrow in it heals the player (BonusHP).
+        var apple = spawner.archer_with_apple.GetComponent<E_dead>().apple.gameObject;
+        apple.transform.localPosition = new Vector3(0f, 0.9f);
+        apple.tag = "bonusHP";
+        apple.AddComponent<CircleCollider2D>().isTrigger = true;
+        apple.AddComponent<Rigidbody2D>().isKinematic = true;
+        apple.AddComponent<BonusHP>();
         spawner.archer_with_helmet = Helmeted(Archer(Engine.Prefab("archer_with_helmet"), true));
         spawner.archer_with_helmet_2 = Helmeted(Archer(Engine.Prefab("archer_with_helmet_2"), true));
         spawner.archer_with_helmet_3 = Helmeted(Archer(Engine.Prefab("archer_with_helmet_3"), true));
@@ -56,6 +63,14 @@ public static partial class Scenes
         var mage = spawner.mage_wist_shield.GetComponent<E_mageAttack>();
         mage.energy_shield = e_shield;
         mage.energy_shield_life_time = 10f;
+
+        // The body sprites that a freeze turns to ice.
+        foreach (var f in typeof(EnemySpawner).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+        {
+            var hp = ((GameObject)f.GetValue(spawner)).GetComponent<E_hp>();
+            if (hp.body_sprites == null)
+                hp.body_sprites = new[] { hp.body_trs.GetComponent<SpriteRenderer>(), hp.body_trs.Find("head").GetComponent<SpriteRenderer>() };
+        }
 
         // A player's arrow in the box fills the special-arrow slots.
         var box = Solid("BonusBox", null, new Vector2(0f, 12f), new Vector2(1.5f, 1.5f));
