@@ -277,4 +277,30 @@ public class Issue8Tests : GameTest
         Run("wait 1.5");
         Assert.True(enemy.transform.position.x < x);
     }
+
+    [Fact]
+    public void RewardedVideoContinuesWithANewArmedPlayerThenDoubleCoins()
+    {
+        Level(("current_protective_skill", 1));
+        ScoreController.instance.AddPoint(10);
+        var old = SingleGameController_1.instance.player;
+        Enemy(Spawner.swordsman, 0f);
+        Run("wait 5", "tap Continue", "wait 1");
+        var player = SingleGameController_1.instance.player;
+        Assert.NotEqual(old, player);
+        Assert.False(SingleGameController_1.instance.isPlayerDead);
+        Assert.DoesNotContain(All<E_hp>(), e => !e.isDead);
+        Assert.Equal(player.GetComponent<PlayerParts>().bow_shield, One<PlayerSkills>().bow_shield);
+        Run("tap Shield2", "wait 0.4");
+        Assert.True(player.GetComponent<PlayerParts>().bow_shield.is_active);
+
+        GameInventoryPanel.instance.AddCoins(20);
+        Enemy(Spawner.swordsman, 0f);
+        Run("wait 6");
+        int money = PlayerInventory.money_count, coins = GameInventoryPanel.coinsCollected;
+        Run("tap DoubleReward", "tap OK", "wait 1.5");
+        Assert.Equal(money + coins, PlayerInventory.money_count);
+        Assert.Equal((2 * coins).ToString(), Find("DoubleCoins").GetComponent<Text>().text);
+        Assert.Empty(Engine.Errors);
+    }
 }
