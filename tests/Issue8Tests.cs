@@ -16,6 +16,7 @@ public class Issue8Tests : GameTest
         PlayerInventory.weapon_counts.AddRange(Enumerable.Range(0, 7).Select(i => PlayerPrefs.GetInt("weapon_count_" + i)));
         PlayerInventory.player_second_weapon = PlayerPrefs.GetInt("player_second_weapon");
         PlayerInventory.current_protective_skill = PlayerPrefs.GetInt("current_protective_skill");
+        PlayerInventory.current_spear_id = PlayerPrefs.GetInt("current_spear_id");
         PlayerPrefs.SetInt("Hand", 1);
         GlobalVariables.TutorialIsCompleted = true;
         Run("wait 0.1");
@@ -302,5 +303,36 @@ public class Issue8Tests : GameTest
         Assert.Equal(money + coins, PlayerInventory.money_count);
         Assert.Equal((2 * coins).ToString(), Find("DoubleCoins").GetComponent<Text>().text);
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void IceMageFireballFreezesThePlayer()
+    {
+        Level();
+        Enemy(Spawner.ice_mage);
+        var controller = SingleGameController_1.instance.player.GetComponent<PlayerWeaponController>();
+        for (int i = 0; i < 80 && !controller.is_frozen && !PlayerHp.isDead; i++) Run("wait 0.1");
+        Assert.True(controller.is_frozen || PlayerHp.isDead);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ExplosiveArrowBlowsUpTheEnemy()
+    {
+        Level();
+        var enemy = Enemy(Spawner.archer_with_helmet);
+        Shot(4, 0f, -7.75f);
+        Run("wait 0.4");
+        Assert.True(enemy.GetComponent<E_hp>().isDead);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void HeldPowerSpearFliesInstead()
+    {
+        Level(("player_second_weapon", 1), ("current_spear_id", 10));
+        Quiet();
+        Run("wait 1", "tap slot 0", "wait 1", "drag 300 400 100 300 2", "wait 0.5");
+        Assert.Contains(All<ArrowControllerD>(), a => a.name.StartsWith("p_spear_10"));
     }
 }
