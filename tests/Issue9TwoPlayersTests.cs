@@ -8,14 +8,16 @@ public class Issue9TwoPlayersTests : GameTest
 {
     const string P1Shot = "drag 600 500 305 448", P2Shot = "drag 1320 500 1615 448";
 
-    // The round as the menu opens it, with the inventory the menu loaded: arrow id 2 (5 left) in slot 1.
+    // The round as the menu's button opens it, with a saved inventory: arrow id 2 (5 left) in slot 1, the tutorial done.
     void StartRound(int second_weapon = 0)
     {
-        Launch("TwoPlayers");
-        PlayerInventory.weapon_slots.AddRange(new[] { 0, 2, 0 });
-        PlayerInventory.weapon_counts.AddRange(new[] { 0, 0, 5, 0, 0, 0, 0 });
-        PlayerInventory.player_second_weapon = second_weapon;
-        Run("wait 0.5");
+        Launch();
+        PlayerPrefs.SetInt("tutorial_is_completed", 1);
+        PlayerPrefs.SetInt("weapon_slots_1", 2);
+        PlayerPrefs.SetInt("weapon_count_2", 5);
+        PlayerPrefs.SetInt("player_second_weapon", second_weapon);
+        Run("wait 3.1", "tap Button_TwoPlayers", "wait 0.5");
+        Assert.Equal("TwoPlayers", Scene);
     }
 
     static float Hp(int n) { return Find("Player_" + n).GetComponent<PlayerHPD>().hp; }
@@ -118,7 +120,6 @@ public class Issue9TwoPlayersTests : GameTest
     public void TheNextRoundsExitAlsoResumesTime()
     {
         StartRound();
-        PlayerPrefs.SetInt("tutorial_is_completed", 1);
         Run("tap PauseButton", "tap Exit", "wait 0.5", "tap Button_TwoPlayers", "wait 0.5");
         Assert.Equal("TwoPlayers", Scene);
         Run("tap PauseButton", "tap Exit", "wait 0.5");
