@@ -30,7 +30,8 @@ public class Bonus_K : MonoBehaviour
     }
     public void OnTriggerEnter2D(Collider2D other)
     {   
-        // Takes the trigger's parent as the arrow; a collider without a parent arrow breaks here.
+        // Takes the trigger's parent as the arrow; any other collider is let through.
+        if (!other.transform.parent || !other.transform.parent.GetComponent<Arrrow_Controller_K>()) return;
         Destroy(other.transform.parent.gameObject);
         DropBonus(other.transform.parent.GetComponent<Arrrow_Controller_K>().PlayerName());
 

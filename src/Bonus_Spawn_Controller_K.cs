@@ -8,6 +8,8 @@ public class Bonus_Spawn_Controller_K : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
+		// The bonus starts hidden, so its own Start has not run when the players' shields register with it.
+		Bonus_K.Instance = Bonus.GetComponent<Bonus_K>();
 		ActivateBonus();
 	}
 

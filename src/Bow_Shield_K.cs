@@ -55,8 +55,8 @@ public class Bow_Shield_K : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
 	{
-		// Only arrows from the other player are blocked. Each arrow's collider has to sit under a
-		// parent that holds Arrrow_Controller_K, or this lookup throws.
+		// Only arrows from the other player are blocked: colliders under an Arrrow_Controller_K.
+		if (!other.transform.parent || !other.transform.parent.GetComponent<Arrrow_Controller_K>()) return;
 		if (other.transform.parent.transform.GetComponent<Arrrow_Controller_K>().PlayerName() == "Two" && PlayerName == "One")
 		{
  			CollideWithArrow(other);

@@ -64,10 +64,8 @@ public class E_HP_K : MonoBehaviour {
                 // The health slider is found by object name in the scene, so renaming that object
                 // breaks this lookup.
                 slider_life = GameObject.Find("Slider_HP_Player_One").GetComponent<Slider>();
-				// The 0.1 s delay gives the spawner time to finish its setup. The slot is written
-				// only when it already holds a value.
+				// The 0.1 s delay gives the spawner time to finish its setup.
 				DOVirtual.DelayedCall(.1f, () =>{
-						if(Player_Spawner_K.Instance.OnePLayer)
 							Player_Spawner_K.Instance.OnePLayer = this;
 				   });
             }
@@ -78,7 +76,6 @@ public class E_HP_K : MonoBehaviour {
                 enemy_aiming_two = transform.GetComponent<Player_Two_Aiming_K>();
                 slider_life = GameObject.Find("Slider_HP_Player_Two").GetComponent<Slider>();
 				DOVirtual.DelayedCall(.1f, () =>{
-					if(Player_Spawner_K.Instance.TwoPlayer)
 					Player_Spawner_K.Instance.TwoPlayer = this;
 				});
             }

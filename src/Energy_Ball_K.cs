@@ -25,8 +25,8 @@ public class Energy_Ball_K : MonoBehaviour
 	{
 
 		
-		// Only the other player's arrows are stopped. The arrow's collider must have a parent with
-		// Arrrow_Controller_K.
+		// Only the other player's arrows are stopped: colliders under an Arrrow_Controller_K.
+		if (!other.transform.parent || !other.transform.parent.GetComponent<Arrrow_Controller_K>()) return;
 		if (other.transform.parent.transform.GetComponent<Arrrow_Controller_K>().PlayerName() == "Two" && PlayerName == "One")
 		{
 			CollideWithArrow(other);

@@ -52,6 +52,8 @@ public class Energy_Shield_K : MonoBehaviour {
 
     void OnTriggerEnter2D(Collider2D other)
 	{
+		// Only arrows (colliders under an Arrrow_Controller_K) meet the shield.
+		if (!other.transform.parent || !other.transform.parent.GetComponent<Arrrow_Controller_K>()) return;
         Debug.Log(other.transform.parent.transform.GetComponent<Arrrow_Controller_K>().PlayerName());
 		if (other.transform.parent.transform.GetComponent<Arrrow_Controller_K>().PlayerName() == "Two" && PlayerName == "One")
 		{

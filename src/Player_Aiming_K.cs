@@ -63,6 +63,42 @@ public class Player_Aiming_K : MonoBehaviour
         }
     }
 
+    private int f_id = -1;
+    private Vector2 pos1;
+
+    void Update()
+    {
+        if (!is_Dead) TouchControl(true, ref f_id, ref pos1, ref isAiming, RotateAimingBlog, LunchArrow);
+    }
+
+    /// <summary>
+    /// The touch driver of both players: a finger that begins on the player's half of the screen (player one the
+    /// left) aims with its world-space start and current point while it moves, and shoots when it is lifted.
+    /// </summary>
+    public static void TouchControl(bool left_half, ref int f_id, ref Vector2 pos1, ref bool isAiming, System.Action<Vector2, Vector2> rotate, System.Action<Vector2, Vector2> lunch)
+    {
+        for (int i = 0; i < Input.touchCount; i++)
+        {
+            Touch touch = Input.GetTouch(i);
+            Vector2 pos2 = Camera.main.ScreenToWorldPoint(touch.position);
+            if (touch.phase == TouchPhase.Began && !isAiming && (touch.position.x < Screen.width / 2) == left_half
+                && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(touch.fingerId))
+            {
+                isAiming = true;
+                f_id = touch.fingerId;
+                pos1 = pos2;
+            }
+            if (!isAiming || touch.fingerId != f_id) continue;
+            if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary)
+                rotate(pos1, pos2);
+            else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+            {
+                isAiming = false;
+                lunch(pos1, pos2);
+            }
+        }
+    }
+
     private Vector2 fingerVector;
     private Vector2 previous_fingerVector;
 

@@ -62,6 +62,14 @@ public class Player_Two_Aiming_K : MonoBehaviour
         }
     }
 
+    private int f_id = -1;
+    private Vector2 pos1;
+
+    void Update()
+    {
+        if (!is_Dead) Player_Aiming_K.TouchControl(false, ref f_id, ref pos1, ref isAiming, RotateAimingBlog, LunchArrow);
+    }
+
     private Vector2 fingerVector;
     private Vector2 previous_fingerVector;
 

@@ -1,0 +1,99 @@
+// Issue 10: the timed duel on one screen ("Two_Player_On_A_One_Screen"), driven by fingers on each half of the screen.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Issue10DuelTests : GameTest
+{
+    // Player one (left half) pulls back to the left; player two (right half) pulls back to the right, mirrored.
+    private const string BodyShotOne = "drag 400 540 191 484", HeadShotOne = "drag 400 540 191 474", HeadShotTwo = "drag 1520 540 1729 474";
+
+    private static string Shown(string name) { var go = Find(name); return go == null ? null : go.GetComponent<Text>().text; }
+    private static float Bar(string name) { return Find(name).GetComponent<Slider>().value; }
+
+    [Fact]
+    public void ABodyHitTakesHalfTheOpponentsHealth()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1", BodyShotOne, "wait 2");
+        Assert.Equal(2f, Bar("Slider_HP_Player_Two"));
+        Assert.Equal(4f, Bar("Slider_HP_Player_One"));
+        Assert.Equal("0", Shown("Score_Player_One"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AHeadShotKillsScoresForTheShooterAndTheVictimComesBackShielded()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1", HeadShotOne, "wait 2");
+        Assert.Equal("1", Shown("Score_Player_One"));
+        Assert.True(Find("Player_Two").GetComponent<E_HP_K>().isDead);
+        Assert.Null(Find("Player_Two(Clone)"));
+        Run("wait 2.5");
+        var back = Find("Player_Two(Clone)");
+        Assert.NotNull(back);
+        Assert.True(back.GetComponentInChildren<Energy_Shield_K>().is_active);
+        Assert.Equal(4f, Bar("Slider_HP_Player_Two"));
+        // The respawned player shoots back: its arrow flies mirrored and kills player one.
+        Run("wait 1.5", HeadShotTwo, "wait 2");
+        Assert.Equal("1", Shown("Score_Player_Two"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void WhenTheTimeRunsOutTheLeaderIsTheWinnerAndTheGameIsOver()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1", HeadShotOne, "wait 57");
+        Assert.Equal("00:01", Shown("Time"));
+        Assert.Null(Find("GameOverCanvas"));
+        Run("wait 1.5");
+        Assert.Equal("00:00", Shown("Time"));
+        // (The "WINNER!" text goes to the canvas FloatingTextController found at the start: see the issue 10 report.)
+        Assert.True(Find("Win_Player_One").GetComponent<ParticleSystem>().isPlaying);
+        Assert.False(Find("Win_Player_Two").GetComponent<ParticleSystem>().isPlaying);
+        Run("wait 2");
+        Assert.NotNull(Find("GameOverCanvas"));
+        Assert.Null(Find("Canvas"));
+        Assert.NotNull(Find("Restart"));
+    }
+
+    [Fact]
+    public void ShootingTheFlyingBonusBoxGivesTheShooterArrowsOrAShield()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        for (int i = 0; i < 50 && Find("Bonus") == null; i++) Run("wait 1");
+        // The steep shot's blade crosses the box's height 1 s after the finger goes down, at x = -11.2.
+        var box = Find("Bonus").transform;
+        for (float x = box.position.x; Mathf.Abs(box.position.x + (box.position.x - x) * 20f - -11.2f) > 0.3f; )
+        {
+            x = box.position.x;
+            Run("wait 0.05");
+        }
+        Run("drag 400 540 309 344", "wait 1");
+        Assert.Null(Find("Bonus"));
+        var player = Find("Player_One");
+        var shields = player.GetComponent<Shield_Translator_K>();
+        bool arrows = Shown("Count_One") == "10" && Current_Weapon_Player_One_K.instance.current_weapon_id > 0;
+        bool shield = shields.Energy_Shield.GetComponent<Energy_Shield_K>().is_active || shields.FLying_Shield.activeSelf
+            || shields.Bow_Shield.GetComponent<Bow_Shield_K>().is_active;
+        Assert.True(arrows ^ shield);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void EveryTenPointsTogetherBringANewObstacle()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1");
+        for (int round = 0; round < 5; round++) Run(HeadShotOne, HeadShotTwo, "wait 6");
+        Assert.Equal("5", Shown("Score_Player_One"));
+        Assert.Equal("5", Shown("Score_Player_Two"));
+        var obstacle = Find("Spawn_Obstacle").GetComponent<Spawn_Obstacle_K>().LastObstacle;
+        Assert.NotNull(obstacle);
+        Assert.StartsWith("Obstacle_", obstacle.name);
+        Assert.Empty(Engine.Errors);
+    }
+}
