@@ -16,7 +16,6 @@ public class Issue7Tests : GameTest
         PlayerPrefs.Save();
         Launch();
         Random.InitState(seed);
-        Build.Add<LoadInventory>("LoadInventory"); // the saved inventory, loaded once at the start (no builder places it yet)
         Run("wait 3.2", "tap Button_Play", "wait 1");
     }
 
