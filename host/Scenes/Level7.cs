@@ -56,6 +56,7 @@ public static partial class Scenes
         var cam = Build.MainCamera(15f);
         Build.Set(Blanks(cam.gameObject.AddComponent<CameraController>()), "colors", new[] { Color.white }).cam = cam;
         Blanks(Build.Add<SoundEffects>("SoundEffects"));
+        Build.Add<Banners_Controller>("Banners_Controller");
         Effects();
         var snow = Build.Obj("snow");
         snow.SetActive(false);
