@@ -74,12 +74,11 @@ public class Issue6Tests : GameTest
     public void LeavingTheAppPlansTheReminderAt1915ThreeDaysOnAndReturningCancelsIt()
     {
         Launch();
-        var notification = Find("SELNONO_Notification");
-        var printed = Printed(() => Engine.SendToScripts(notification, "OnApplicationFocus", false));
+        var printed = Printed(() => Run("focus off"));
         Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(15), ReminderAt(printed));
         var id = PlayerPrefs.GetInt("timeLeft");
         Assert.Contains("[Notifications] " + id + " scheduled", printed);
-        printed = Printed(() => Engine.SendToScripts(notification, "OnApplicationFocus", true));
+        printed = Printed(() => Run("focus on"));
         Assert.Contains(id + " cancelled", printed);
         Assert.False(PlayerPrefs.HasKey("timeLeft"));
     }
@@ -90,7 +89,7 @@ public class Issue6Tests : GameTest
         Launch();
         RemoteSettings.Server["notificationTime_Hours"] = 20;
         RemoteSettings.Server["notificationTime_Minutes"] = 40;
-        var printed = Printed(() => Engine.SendToScripts(Find("SELNONO_Notification"), "OnApplicationFocus", false));
+        var printed = Printed(() => Run("focus off"));
         Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(40), ReminderAt(printed));
     }
 
@@ -136,5 +135,21 @@ public class Issue6DailyRewardTests : GameTest
         Run("tap ClaimButton");
         Assert.Equal(300, PlayerInventory.money_count);
         Assert.Equal(3, Storage.GetInt("rd"));
+    }
+
+    [Fact]
+    public void AnItemDayGrantsAndEquipsTheItemAndStillShowsItOnceClaimed()
+    {
+        Menu(false);
+        Storage.SetInt("rd", 3);
+        Menu();
+        Run("tap ClaimButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("helmet_4"));
+        Assert.Equal(4, PlayerInventory.current_helmet_id);
+        Assert.Equal(0, PlayerInventory.money_count);
+        Storage.SetInt("rdt", Storage.GetInt("rdt") - 1);
+        Menu();
+        Assert.Equal("Claimed", Header(3));
+        Assert.True(Find("Day3").transform.Find("ItemReward").gameObject.activeSelf);
     }
 }
