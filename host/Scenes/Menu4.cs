@@ -9,7 +9,7 @@ public static partial class Scenes
 {
     static partial void Menu4(Transform canvas, GameObject main, GameObject shop)
     {
-        Build.Add<LoadInventory>("LoadInventory"); // first, so the inventory is read before the menu's scripts start
+        Build.Add<LoadInventory>("LoadInventory"); // before the shop and the stickman read the inventory
         var coins = Build.Ui("Coins", canvas);
         coins.AddComponent<Money>();
         coins.AddComponent<NoMoneyAttract>();
