@@ -2,6 +2,7 @@ using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 namespace UniArmy
@@ -51,11 +52,14 @@ namespace UniArmy
             {
                 _this.Invoke(0.5f, () => ReturnPopup(headshot, headshotStack));
             });
-            SceneManager.sceneUnloaded += (a) =>
+            UnityAction<Scene> unloaded = null;
+            unloaded = (a) =>
             {
+                SceneManager.sceneUnloaded -= unloaded;
                 headshot.transform.DOKill();
                 ReturnPopup(headshot, headshotStack);
             };
+            SceneManager.sceneUnloaded += unloaded;
         }
 
         public static void ShowCoinsPopup(int value, Vector3 position)
@@ -74,11 +78,14 @@ namespace UniArmy
             {
                 _this.Invoke(0.5f, () => ReturnPopup(coinsPopup, coinsStack));
             });
-            SceneManager.sceneUnloaded += (a) =>
+            UnityAction<Scene> unloaded = null;
+            unloaded = (a) =>
             {
+                SceneManager.sceneUnloaded -= unloaded;
                 coinsPopup.transform.DOKill();
                 ReturnPopup(coinsPopup, coinsStack);
             };
+            SceneManager.sceneUnloaded += unloaded;
         }
 
         private static GameObject GetPopup(Stack<GameObject> stack)
