@@ -335,4 +335,30 @@ public class Issue8Tests : GameTest
         Run("wait 1", "tap slot 0", "wait 1", "drag 300 400 100 300 2", "wait 0.5");
         Assert.Contains(All<ArrowControllerD>(), a => a.name.StartsWith("p_spear_10"));
     }
+
+    [Fact]
+    public void AxeHiddenByAFreezeComesBackAtTheThaw()
+    {
+        Level(("player_second_weapon", 3));
+        Quiet();
+        var controller = SingleGameController_1.instance.player.GetComponent<PlayerWeaponController>();
+        Run("wait 1", "tap slot 0", "wait 1", "drag 300 400 100 300", "wait 0.25");
+        controller.Freeze();
+        Run("wait 0.5");
+        Assert.False(controller.axe.activeSelf);
+        controller.UnFreeze();
+        Assert.True(controller.axe.activeSelf);
+    }
+
+    [Fact]
+    public void ReflectingDomeSendsTheArrowBack()
+    {
+        Level(("current_protective_skill", 3));
+        Quiet();
+        Run("tap Shield1", "wait 0.4");
+        var arrow = EnemyShot();
+        Run("wait 0.3");
+        Assert.True(arrow.GetComponent<Rigidbody2D>().velocity.x > 0f);
+        Assert.Equal(4f, PlayerHp.hp);
+    }
 }
