@@ -20,6 +20,18 @@ public class Issue3MenuTests : GameTest
         Menu();
     }
 
+    // What the game logs while these commands run.
+    private string Logged(params string[] commands)
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        Debug.Quiet = false;
+        try { Run(commands); }
+        finally { Console.SetOut(console); Debug.Quiet = true; }
+        return log.ToString();
+    }
+
     private static string Label(string name) { return Find(name).GetComponent<Text>().text; }
 
     private static bool IsOn(string name) { return Find(name).GetComponent<Toggle>().isOn; }
@@ -83,13 +95,8 @@ public class Issue3MenuTests : GameTest
     public void ExitSendsTheSessionEndAndQuits()
     {
         Menu();
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        Debug.Quiet = false;
-        try { Run("tap Button_Exit", "tap Exit_Yes"); }
-        finally { Console.SetOut(console); Debug.Quiet = true; }
-        Assert.Contains("Analytics: Button_Stop_Session", log.ToString());
+        Assert.Contains("Analytics: Button_Stop_Session", Logged("tap Button_Exit", "tap Exit_Yes"));
+        Assert.Contains("button_click", AudioSource.Played);
         Assert.True(Engine.QuitRequested);
     }
 
@@ -99,7 +106,7 @@ public class Issue3MenuTests : GameTest
     {
         Menu();
         int background = GlobalVariables.BackgroundId;
-        Run("tap Button_Settings", "tap Sound", "tap Music", "tap PlayerPotision", "tap AimingTip", "tap ChangeBackground");
+        Run("tap Button_Settings", "tap Sound", "tap Music", "tap PlayerPotision", "tap AimingTip", "tap ChangeBackground", "tap Invitation");
         Assert.False(BackgroundMusic.Instance.bg_audio_source.isPlaying);
         Assert.Equal("Right hand", Label("PlayerPotision_Text"));
         Assert.Equal("Aiming Tip", Label("AimingTip_Text"));
@@ -109,6 +116,7 @@ public class Issue3MenuTests : GameTest
         Relaunch();
         Run("tap Button_Settings");
         Assert.False(GlobalVariables.Sound);
+        Assert.Equal("invitation_on", Find("Invitation").GetComponent<Image>().sprite.name);
         Assert.Equal("sound_off", Find("Sound").GetComponent<Image>().sprite.name);
         Assert.Equal("music_off", Find("Music").GetComponent<Image>().sprite.name);
         Assert.False(BackgroundMusic.Instance.bg_audio_source.isPlaying);
@@ -117,7 +125,7 @@ public class Issue3MenuTests : GameTest
         Assert.Equal(bg, Label("Background_Text"));
     }
 
-    // B2: the hand side flips the marked objects and the camera flag; only the first aiming-tip press is reported.
+    // B2: the hand side flips the marked objects and the camera flag, and back.
     [Fact]
     public void HandSideFlipsTheScreen()
     {
@@ -130,6 +138,16 @@ public class Issue3MenuTests : GameTest
         Run("tap PlayerPotision");
         Assert.Equal(Vector3.zero, place.localPosition);
         Assert.True(Status_Scene.Inst.MainCamera_orientation);
+    }
+
+    // B2: only the first aiming-tip press of the screen is reported.
+    [Fact]
+    public void OnlyTheFirstAimingTipPressIsReported()
+    {
+        Menu();
+        var log = Logged("tap Button_Settings", "tap AimingTip", "tap AimingTip");
+        Assert.Single(log.Split('\n'), l => l.StartsWith("Analytics: Aming_Tip"));
+        Assert.Equal("Aiming Tip", Label("AimingTip_Text"));
     }
 
     // B2: the parallel toggles keep their own Storage values across a relaunch.
@@ -197,7 +215,7 @@ public class Issue3MenuTests : GameTest
         Menu();
         Assert.Null(Find("Gunner_Holder"));
         Relaunch();
-        Run("wait 2");
+        Run("wait 1.4");
         Assert.Equal(Vector3.one, Find("Gunner_Holder").transform.localScale);
         Run("tap Gunner_Install");
         Relaunch();
@@ -224,6 +242,23 @@ public class Issue3MenuTests : GameTest
         Assert.NotNull(Find("Exit_Panel"));
     }
 
+    // B5: the statistics panel and the best-score label show the saved totals.
+    [Fact]
+    public void StatisticsShowTheSavedTotals()
+    {
+        Menu();
+        PlayerPrefs.SetInt("total_kills", 12);
+        PlayerPrefs.SetInt("total_arrows_count", 40);
+        PlayerPrefs.SetInt("total_number_of_hits", 10);
+        PlayerPrefs.SetInt("b_qar", 7);
+        Relaunch();
+        Run("tap Button_Statistic");
+        Assert.Equal("12", Label("Stat_Kills"));
+        Assert.Equal("25%", Label("Stat_Accuracy"));
+        Assert.Equal("Best score: 7", Label("Stat_BestScore"));
+        Assert.Equal("Best score: 7", Label("BestScore"));
+    }
+
     // B7: registered menu items move off screen around a popup and come back.
     [Fact]
     public void MenuItemsHideAroundPopups()
@@ -231,9 +266,9 @@ public class Issue3MenuTests : GameTest
         Menu();
         var modes = Find("Mode_Buttons").transform;
         var at = modes.position;
-        MainMenuHiders.Hide();
+        Run("tap NoAdsButton");
         Assert.Equal(new Vector3(-5000, 0, 0), modes.position);
-        MainMenuHiders.Show();
+        Run("tap CloseNoAds");
         Assert.Equal(at, modes.position);
     }
 

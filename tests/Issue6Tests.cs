@@ -74,12 +74,11 @@ public class Issue6Tests : GameTest
     public void LeavingTheAppPlansTheReminderAt1915ThreeDaysOnAndReturningCancelsIt()
     {
         Launch();
-        var notification = Find("SELNONO_Notification");
-        var printed = Printed(() => Engine.SendToScripts(notification, "OnApplicationFocus", false));
+        var printed = Printed(() => Run("focus off"));
         Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(15), ReminderAt(printed));
         var id = PlayerPrefs.GetInt("timeLeft");
         Assert.Contains("[Notifications] " + id + " scheduled", printed);
-        printed = Printed(() => Engine.SendToScripts(notification, "OnApplicationFocus", true));
+        printed = Printed(() => Run("focus on"));
         Assert.Contains(id + " cancelled", printed);
         Assert.False(PlayerPrefs.HasKey("timeLeft"));
     }
@@ -90,7 +89,7 @@ public class Issue6Tests : GameTest
         Launch();
         RemoteSettings.Server["notificationTime_Hours"] = 20;
         RemoteSettings.Server["notificationTime_Minutes"] = 40;
-        var printed = Printed(() => Engine.SendToScripts(Find("SELNONO_Notification"), "OnApplicationFocus", false));
+        var printed = Printed(() => Run("focus off"));
         Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(40), ReminderAt(printed));
     }
 
@@ -104,5 +103,53 @@ public class Issue6Tests : GameTest
         Assert.Contains("putExtra(EXTRA_TEXT, The Archers 2 - a great game.", printed);
         Assert.Contains("currentActivity.startActivity", printed);
         Assert.Null(Find("Watermark"));
+    }
+}
+
+public class Issue6DailyRewardTests : GameTest
+{
+    void Menu(bool relaunch = true)
+    {
+        if (relaunch) Run("quit");
+        Launch();
+        Run("wait 3.2");
+    }
+
+    static string Header(int day) { return Find("Day" + day).transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text; }
+
+    [Fact]
+    public void ClaimingTodayGivesItsCoinsAndTheWindowStaysShutUntilTheNextDay()
+    {
+        Menu(false);
+        Assert.Equal("Today", Header(1));
+        Assert.Equal("Day 2", Header(2));
+        Run("tap ClaimButton");
+        Assert.Equal(100, PlayerInventory.money_count);
+        Assert.Null(Find("ClaimButton"));
+        Menu();
+        Assert.Null(Find("ClaimButton"));
+        Storage.SetInt("rdt", Storage.GetInt("rdt") - 1);
+        Menu();
+        Assert.Equal("Claimed", Header(1));
+        Assert.Equal("Today", Header(2));
+        Run("tap ClaimButton");
+        Assert.Equal(300, PlayerInventory.money_count);
+        Assert.Equal(3, Storage.GetInt("rd"));
+    }
+
+    [Fact]
+    public void AnItemDayGrantsAndEquipsTheItemAndStillShowsItOnceClaimed()
+    {
+        Menu(false);
+        Storage.SetInt("rd", 3);
+        Menu();
+        Run("tap ClaimButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("helmet_4"));
+        Assert.Equal(4, PlayerInventory.current_helmet_id);
+        Assert.Equal(0, PlayerInventory.money_count);
+        Storage.SetInt("rdt", Storage.GetInt("rdt") - 1);
+        Menu();
+        Assert.Equal("Claimed", Header(3));
+        Assert.True(Find("Day3").transform.Find("ItemReward").gameObject.activeSelf);
     }
 }
