@@ -57,6 +57,7 @@ public static partial class Scenes
         var helmet = Engine.Prefab("helmet");
         helmet.tag = "helmet";
         helmet.AddComponent<CircleCollider2D>();
+        helmet.AddComponent<Rigidbody2D>().isKinematic = true;
         helmet.AddComponent<HelmetController>();
         Resources.Register("Prefabs/Helmets/Helmet_" + PlayerInventory.current_helmet_id, helmet);
 
