@@ -96,4 +96,82 @@ public class Issue10DuelTests : GameTest
         Assert.StartsWith("Obstacle_", obstacle.name);
         Assert.Empty(Engine.Errors);
     }
+
+    private static Arrrow_Controller_K[] Arrows() { return Object.FindObjectsOfType<Arrrow_Controller_K>(); }
+
+    private void SpecialArrows(int id, int count)
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1");
+        Player_Aiming_K.Instance.countArrow = count;
+        Current_Weapon_Player_One_K.instance.ChangeCurrentWeapon(id);
+    }
+
+    [Fact]
+    public void AFrostArrowFreezesTheOpponentWhoCannotShootUntilItThaws()
+    {
+        SpecialArrows(2, 10);
+        Run(BodyShotOne, "wait 1.5", HeadShotTwo, "wait 0.1");
+        Assert.Equal(2f, Bar("Slider_HP_Player_Two"));
+        Assert.DoesNotContain(Arrows(), a => a.PlayerName() == "Two");
+        Run("wait 1", HeadShotTwo, "wait 0.1");
+        Assert.Single(Arrows(), a => a.PlayerName() == "Two");
+    }
+
+    [Fact]
+    public void WhenTheSpecialArrowsRunOutThePlainArrowComesBack()
+    {
+        SpecialArrows(1, 2);
+        Run(BodyShotOne, "wait 0.1");
+        Assert.Equal("1", Shown("Count_One"));
+        Run(BodyShotOne, "wait 0.1");
+        Assert.Null(Find("Arrows_One"));
+        Assert.Equal(0, Current_Weapon_Player_One_K.instance.current_weapon_id);
+        Run(BodyShotOne, "wait 0.1");
+        Assert.Equal(new[] { 1, 1, 0 }, Arrows().Select(a => a.damage_type).OrderByDescending(t => t));
+    }
+
+    [Fact]
+    public void AnExplosiveArrowKillsAtFullHealth()
+    {
+        SpecialArrows(4, 10);
+        Run(BodyShotOne, "wait 2");
+        Assert.Equal("1", Shown("Score_Player_One"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AnEnergyShieldStopsOnlyTheOpponentsArrows()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1");
+        Find("Player_One").GetComponent<Shield_Translator_K>().Energy_Shield.GetComponent<Energy_Shield_K>().Activate(5);
+        Run(HeadShotTwo, "wait 2");
+        Assert.Equal(4f, Bar("Slider_HP_Player_One"));
+        Assert.Empty(Arrows());
+        Run(HeadShotOne, "wait 2");
+        Assert.Equal("1", Shown("Score_Player_One"));
+    }
+
+    [Fact]
+    public void AShieldGiftReachesThePlayerBeforeTheBoxHasEverFlown()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1");
+        Bonus_K.Instance.DropShield("Two");
+        var shields = Find("Player_Two").GetComponent<Shield_Translator_K>();
+        Assert.True(shields.Energy_Shield.GetComponent<Energy_Shield_K>().is_active || shields.FLying_Shield.activeSelf
+            || shields.Bow_Shield.GetComponent<Bow_Shield_K>().is_active);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void APlayerRespawnedAfterItsBodyIsGoneIsTheOneTheSpawnerHeals()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1");
+        Player_Spawner_K.Instance.timeSpawn = 5f;
+        Run(HeadShotOne, "wait 7");
+        Assert.Same(Find("Player_Two(Clone)").GetComponent<E_HP_K>(), Player_Spawner_K.Instance.TwoPlayer);
+    }
 }
