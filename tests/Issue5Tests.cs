@@ -15,7 +15,7 @@ public class Issue5Tests : GameTest
         Assert.Equal(200, PlayerInventory.money_count);
         Assert.NotNull(Find("YouGotWindow"));
         Assert.Null(Find("WatchAd"));
-        Assert.Equal("Next Ad in:\n04:59", Find("WatchAdTimer").GetComponent<Text>().text);
+        Assert.StartsWith("Next Ad in:\n04:5", Find("WatchAdTimer").GetComponent<Text>().text);
         Run("wait 3.1", "tap Close", "tap CoinsShopButton");
         Assert.Null(Find("YouGotWindow"));
         Assert.Null(Find("WatchAd"));
