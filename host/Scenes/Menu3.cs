@@ -81,13 +81,12 @@ public static partial class Scenes
         var debug = Toggle3("Toggle_Debug", st).gameObject.AddComponent<ToggleDebug>();
         Button3("Debug_ResetItems", st, debug.ResetItems);
 
-        // GDPR consent, No-Ads, exit.
+        // GDPR consent and exit (the No-Ads button is the purchases part's, Menu5).
         var menu = Build.Add<MainMenu>("MainMenu");
         var privacy = Panel3("Privacy", canvas, m);
         menu.toggle_AdMob = Toggle3("Toggle_AdMob", privacy.transform);
         Button3("Submit", privacy.transform, () => { menu.SubmitButton(); privacy.SetActive(false); });
         Button3("PrivacyPolicy", privacy.transform, menu.OpenPrivacePolicy);
-        Build.Set(menu, "No_Ads", Button3("No_Ads", m, menu.Click_Button_No_Ads).gameObject);
         var exit = Panel3("Exit", canvas, m);
         Button3("Exit_Yes", exit.transform, bs.PlaySoundAndExitGame).onClick.AddListener(menu.Exit);
         m.Find("Button_Exit").gameObject.AddComponent<PhysicalBackButton>();

@@ -47,7 +47,11 @@ public static partial class Scenes
         Build.Set(noAds, "DiscountPrice", discount);
         holder.AddComponent<NoAdsItems>();
         holder.SetActive(false);
-        Build.Button("NoAdsButton", main.transform, noAds.ShowRegular).gameObject.AddComponent<NoAdsItems>();
+        var noAdsButton = Build.Button("NoAdsButton", main.transform, noAds.ShowRegular);
+        noAdsButton.gameObject.AddComponent<NoAdsItems>();
+        var menu = UnityEngine.Object.FindObjectOfType<MainMenu>();
+        Build.Set(menu, "No_Ads", noAdsButton.gameObject);
+        noAdsButton.onClick.AddListener(menu.Click_Button_No_Ads);
 
         var packs = Build.Add<ItemsPacksController>("ItemsPacksController", canvas);
         var packsButton = Build.Button("PacksButton", main.transform, packs.Show);
