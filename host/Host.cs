@@ -66,7 +66,8 @@ public static class Host
                 case "opponent":
                     var data = GooglePlayGames.PlayGamesPlatform.BuildMessage(p[1][0], p.Skip(2).Select(F).ToArray());
                     if (p[1].Length > 1) data[0] = byte.Parse(p[1].Substring(1));   // CODE then a protocol version, e.g. U4
-                    GooglePlayGames.PlayGamesPlatform.DeliverFromOpponent(data);
+                    try { GooglePlayGames.PlayGamesPlatform.DeliverFromOpponent(data); }
+                    catch (Exception e) { UnityEngine.Debug.LogException(e); }
                     Engine.Step();
                     break;
                 case "quit": Engine.Quit(); break;
@@ -98,8 +99,13 @@ public static class Host
         if (!sel.interactable || !sel.enabled) { Out.WriteLine(name + " is not interactable"); return; }
         Engine.UiPointerObject = name;
         Engine.Step();
-        if (button != null) button.onClick.Invoke();
-        else if (!toggle.isOn || toggle.group == null || toggle.group.allowSwitchOff) toggle.isOn = !toggle.isOn;
+        // As the engine does, an exception in a listener is logged and the game goes on.
+        try
+        {
+            if (button != null) button.onClick.Invoke();
+            else if (!toggle.isOn || toggle.group == null || toggle.group.allowSwitchOff) toggle.isOn = !toggle.isOn;
+        }
+        catch (Exception e) { UnityEngine.Debug.LogException(e); }
         Engine.Step();
         Engine.UiPointerObject = null;
     }
