@@ -117,6 +117,19 @@ public class Issue4ShopTests : GameTest
         Assert.Equal("Make 0/10", Label("Helmet_Lock_Text_7"));
     }
 
+    // C4 in debug: every lock is open.
+    [Fact]
+    public void DebugOpensEveryLock()
+    {
+        Launch("[3]MainScene");
+        Run("wait 0.1");
+        GlobalVariables.IsDebug = true;
+        Run("tap Button_Shop", "wait 0.1");
+        Assert.Null(Find("Helmet_Lock_7"));
+        Assert.NotNull(Find("Helmet_Buy_7"));
+        Assert.Null(Find("Bow_Lock_10"));
+    }
+
     // C5: bought arrows go into the first empty slot of two; a third kind finds none; a slot empties on delete.
     [Fact]
     public void BoughtArrowsFillTheTwoSlots()
