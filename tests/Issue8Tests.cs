@@ -6,28 +6,26 @@ using Xunit;
 
 public class Issue8Tests : GameTest
 {
-    // The level opened as the menu's Play opens it, with the inventory that LoadInventory reads from these PlayerPrefs.
+    // From the menu's Play button, with these PlayerPrefs saved (the tutorial done, the hand hint seen).
     void Level(params (string key, int value)[] prefs)
     {
-        Launch("level1");
+        foreach (var (k, v) in prefs.Concat(new[] { ("tutorial_is_completed", 1), ("Hand", 1) })) PlayerPrefs.SetInt(k, v);
+        PlayerPrefs.Save();
+        Launch();
         Random.InitState(8);
-        foreach (var (k, v) in prefs) PlayerPrefs.SetInt(k, v);
-        PlayerInventory.weapon_slots.AddRange(Enumerable.Range(0, 3).Select(i => PlayerPrefs.GetInt("weapon_slots_" + i)));
-        PlayerInventory.weapon_counts.AddRange(Enumerable.Range(0, 7).Select(i => PlayerPrefs.GetInt("weapon_count_" + i)));
-        PlayerInventory.player_second_weapon = PlayerPrefs.GetInt("player_second_weapon");
-        PlayerInventory.current_protective_skill = PlayerPrefs.GetInt("current_protective_skill");
-        PlayerInventory.current_spear_id = PlayerPrefs.GetInt("current_spear_id");
-        PlayerPrefs.SetInt("Hand", 1);
-        GlobalVariables.TutorialIsCompleted = true;
-        Run("wait 0.1");
+        Run("wait 3.2", "tap Button_Play", "wait 1");
     }
 
     static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
     static T One<T>() where T : Object { return Object.FindObjectOfType<T>(); }
     static EnemySpawner Spawner { get { return One<EnemySpawner>(); } }
 
-    // No enemy on the field (the first archer taken away), so that nothing shoots the player.
-    static void Quiet() { foreach (var e in All<E_hp>()) Object.DestroyImmediate(e.gameObject); }
+    // No enemy on the field (the first archer taken away, no next one coming), so that nothing shoots the player.
+    static void Quiet()
+    {
+        foreach (var e in All<E_hp>()) Object.DestroyImmediate(e.gameObject);
+        Spawner.CancelInvoke();
+    }
 
     // An enemy of the spawner's kind at x on the ground (the head is at y -5.55), in place of the first archer.
     static GameObject Enemy(GameObject prefab, float x = 5f)
@@ -177,7 +175,7 @@ public class Issue8Tests : GameTest
     [Fact]
     public void EnergyShieldStopsEnemyArrows()
     {
-        Level();
+        Level(("current_protective_skill", 0));
         Quiet();
         Run("tap Shield1", "wait 0.4");
         var arrow = EnemyShot();
