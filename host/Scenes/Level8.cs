@@ -64,14 +64,6 @@ public static partial class Scenes
         mage.energy_shield = e_shield;
         mage.energy_shield_life_time = 10f;
 
-        // The body sprites that a freeze turns to ice.
-        foreach (var f in typeof(EnemySpawner).GetFields().Where(f => f.FieldType == typeof(GameObject)))
-        {
-            var hp = ((GameObject)f.GetValue(spawner)).GetComponent<E_hp>();
-            if (hp.body_sprites == null)
-                hp.body_sprites = new[] { hp.body_trs.GetComponent<SpriteRenderer>(), hp.body_trs.Find("head").GetComponent<SpriteRenderer>() };
-        }
-
         // A player's arrow in the box fills the special-arrow slots.
         var box = Solid("BonusBox", null, new Vector2(0f, 12f), new Vector2(1.5f, 1.5f));
         box.GetComponent<Collider2D>().isTrigger = true;
