@@ -76,7 +76,8 @@ public class Issue10DuelTests : GameTest
         Assert.Null(Find("Bonus"));
         var player = Find("Player_One");
         var shields = player.GetComponent<Shield_Translator_K>();
-        bool arrows = Shown("Count_One") == "10" && Current_Weapon_Player_One_K.instance.current_weapon_id > 0;
+        var slot = Weapons_Slots_K_One_Player.Instance;
+        bool arrows = slot.ArrowSLot.activeSelf && slot.countArrow.text == "10" && Current_Weapon_Player_One_K.instance.current_weapon_id > 0;
         bool shield = shields.Energy_Shield.GetComponent<Energy_Shield_K>().is_active || shields.FLying_Shield.activeSelf
             || shields.Bow_Shield.GetComponent<Bow_Shield_K>().is_active;
         Assert.True(arrows ^ shield);
