@@ -15,8 +15,7 @@ public static class FloatingTextController
 
     public static GameObject GetCanvas()
     {
-        Canvas c = Object.FindObjectOfType<Canvas>();
-        canvas = c ? c.gameObject : null;
+        canvas = GameObject.Find("Canvas");
         return canvas;
     }
 

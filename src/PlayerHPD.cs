@@ -40,12 +40,14 @@ public class PlayerHPD : MonoBehaviour {
 	void OnEnable()
 	{
 		BonusHP.OnHit += DoHeal;
+		BonusHeart.OnHit += DoHeal;
 		HelmetController.OnHit += DoHeal;
 	}
 
 	void OnDisable()
 	{
 		BonusHP.OnHit -= DoHeal;
+		BonusHeart.OnHit -= DoHeal;
 		HelmetController.OnHit -= DoHeal;
 	}
 

@@ -100,6 +100,9 @@ public class Issue9TwoPlayersTests : GameTest
         float a = Mathf.Atan((v2 - Mathf.Sqrt(v2 * v2 - g * (g * x * x + 2 * d.y * v2))) / (g * x));
         Run(System.FormattableString.Invariant($"drag 1320 500 {1320 + 300 * Mathf.Cos(a)} {500 - 300 * Mathf.Sin(a)}"), "wait 1");
         Assert.Null(Find("heart_bonus(Clone)"));
+        // The heart heals the player whose arrow hit it (player 2's flew left); player 1 stays hurt.
+        Assert.Equal("7", Text("P2_Hearts"));
+        Assert.NotEqual("7", Text("P1_Hearts"));
         Run("wait 21");
         Assert.NotNull(Find("heart_bonus(Clone)"));
     }
