@@ -90,6 +90,17 @@ public class Issue5Tests : GameTest
     }
 
     [Fact]
+    public void TheDuelNamedByTheBannersControllerOpensWithAnInterstitial()
+    {
+        Menu();
+        Run("wait 11");
+        int before = Start_Admob.NumOfIntersShowed;
+        SELNONO_ScenesLoader.Instance.Load_Scene("Two_Player_On_A_One_Screen", false);
+        Run("wait 0.5");
+        Assert.Equal(before + 1, Start_Admob.NumOfIntersShowed);
+    }
+
+    [Fact]
     public void LaunchQueriesTheStoreOnceAndAdsStayOnWhenNothingWasBought()
     {
         Launch();

@@ -16,6 +16,7 @@ public static partial class Scenes
     public static void Lobby()
     {
         Build.MainCamera();
+        Build.Add<Banners_Controller>("Banners_Controller");
         var canvas = Build.Ui("Canvas").transform;
         canvas.gameObject.AddComponent<Canvas>();
         var ui = Build.Add<Main_UI_Button_Controller>("Main_UI_Button_Controller");
@@ -55,6 +56,7 @@ public static partial class Scenes
     public static void OnlineMatch()
     {
         Build.MainCamera().gameObject.AddComponent<Game_Main_Camera_Controller>();
+        Build.Add<Banners_Controller>("Banners_Controller");
         var canvas = Build.Ui("Canvas").transform;
         canvas.gameObject.AddComponent<Canvas>();
 
