@@ -115,12 +115,7 @@ public static partial class Scenes
         parts.player_weapon_controller.player_weapons = weapons;
         Build.Ui("Inventory", hud.transform).AddComponent<GameInventoryPanel>().player_weapons = weapons;
 
-        var tips = Build.Add<AimTips>("AimTips");
-        tips.point_1 = Build.Obj("point_1", tips.transform);
-        tips.point_2 = Build.Obj("point_2", tips.transform);
-        tips.line_rnd = tips.gameObject.AddComponent<LineRenderer>();
-        tips.TrajectoryPointPrefeb = Engine.Prefab("TrajectoryPoint");
-        tips.TrajectoryPointPrefeb_red = Engine.Prefab("TrajectoryPoint_red");
+        AimingArc();
 
         var equipment = Build.Add<PlayerEquipment>("PlayerEquipment");
         equipment.bows = Sprites(11);
@@ -198,6 +193,17 @@ public static partial class Scenes
         sound.click_sound.clip = new AudioClip { length = 0.1f };
         button.onClick.AddListener(() => sound.PlaySoundAndLoadScene(scene));
         button.gameObject.SetActive(true);
+    }
+
+    // The aiming arc: its two end points, line and trajectory-dot prefabs.
+    static void AimingArc()
+    {
+        var tips = Build.Add<AimTips>("AimTips");
+        tips.point_1 = Build.Obj("point_1", tips.transform);
+        tips.point_2 = Build.Obj("point_2", tips.transform);
+        tips.line_rnd = tips.gameObject.AddComponent<LineRenderer>();
+        tips.TrajectoryPointPrefeb = Engine.Prefab("TrajectoryPoint");
+        tips.TrajectoryPointPrefeb_red = Engine.Prefab("TrajectoryPoint_red");
     }
 
     static void Equip(PlayerEquipment equipment, GameObject player)

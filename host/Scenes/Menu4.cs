@@ -197,12 +197,7 @@ public static partial class Scenes
         equip.shuriken = Sprites(10);
         equip.axes = Sprites(5);
 
-        var tips = Build.Add<AimTips>("AimTips");
-        tips.point_1 = Build.Obj("point_1", tips.transform);
-        tips.point_2 = Build.Obj("point_2", tips.transform);
-        tips.line_rnd = tips.gameObject.AddComponent<LineRenderer>();
-        tips.TrajectoryPointPrefeb = Engine.Prefab("TrajectoryPoint");
-        tips.TrajectoryPointPrefeb_red = Engine.Prefab("TrajectoryPoint_red");
+        AimingArc();
         return c;
     }
 }
