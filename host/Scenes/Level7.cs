@@ -251,27 +251,9 @@ public static partial class Scenes
         bow.base_arrow_holding_time = 0.5f;
         bow.second_base_arrow_holding_time = 0.5f;
         foreach (var aimer in new MonoBehaviour[] { Blanks(root.AddComponent<PlayerAimingSpear>()), Blanks(root.AddComponent<PlayerAimingShuriken>()) })
-        {
-            Build.Set(aimer, "player_weapon_controller", controller);
-            Build.Set(aimer, "r_arm_part", s.R_arm_part.transform);
-            Build.Set(aimer, "head", s.head.transform);
-            Build.Set(aimer, "body", s.body.transform);
-            Build.Set(aimer, "anim", controller.anim);
-        }
+            AimerParts(aimer, controller, s, controller.anim);
 
-        var hp = Blanks(root.AddComponent<PlayerHPD>());
-        hp.hp = 4f;
-        hp.anim = controller.anim;
-        hp.body_trs = s.body.transform;
-        hp.body_sprites = new[] { s.body.GetComponent<SpriteRenderer>(), s.head.GetComponent<SpriteRenderer>() };
-        hp.heal_Particle = Engine.Prefab("heal").AddComponent<ParticleSystem>();
-        root.AddComponent<P_Dead>().body_rgd = s.body;
-        foreach (var part in new[] { s.body, s.head })
-        {
-            var point = part.gameObject.AddComponent<PlayerCriticalPointD>();
-            point.hp = hp;
-            point.damage_multiplier = part == s.head ? 4f : 1f;
-        }
+        var hp = PlayerHealth(root, s, controller.anim, 4f, 1f, Engine.Prefab("heal").AddComponent<ParticleSystem>());
 
         var parts = root.AddComponent<PlayerParts>();
         parts.player_head = s.head.transform;
@@ -335,6 +317,35 @@ public static partial class Scenes
 
     // A stick figure standing on its root: body and head are the hit zones (tagged), the arms hold the bow on the
     // side it faces (dir 1 right, -1 left) and the arrow lies on the bow.
+    // The arm, head, body and animator that the spear and shuriken aimers read.
+    static void AimerParts(MonoBehaviour aimer, MonoBehaviour controller, Body s, Animator anim)
+    {
+        Build.Set(aimer, "player_weapon_controller", controller);
+        Build.Set(aimer, "r_arm_part", s.R_arm_part.transform);
+        Build.Set(aimer, "head", s.head.transform);
+        Build.Set(aimer, "body", s.body.transform);
+        Build.Set(aimer, "anim", anim);
+    }
+
+    // The player's health on the stickman: PlayerHPD, the death variants and the two hit zones (a head hit counts 4).
+    static PlayerHPD PlayerHealth(GameObject root, Body s, Animator anim, float full, float bodyDamage, ParticleSystem heal)
+    {
+        var hp = Blanks(root.AddComponent<PlayerHPD>());
+        hp.hp = full;
+        hp.anim = anim;
+        hp.body_trs = s.body.transform;
+        hp.body_sprites = new[] { s.body.GetComponent<SpriteRenderer>(), s.head.GetComponent<SpriteRenderer>() };
+        hp.heal_Particle = heal;
+        root.AddComponent<P_Dead>().body_rgd = s.body;
+        foreach (var part in new[] { s.body, s.head })
+        {
+            var point = part.gameObject.AddComponent<PlayerCriticalPointD>();
+            point.hp = hp;
+            point.damage_multiplier = part == s.head ? 4f : bodyDamage;
+        }
+        return hp;
+    }
+
     static Body Stickman(GameObject root, float dir, string tag)
     {
         var s = new Body();

@@ -207,28 +207,10 @@ public static partial class Scenes
         shuriken.shuriken_aiming_start_point = shuriken.axe_aiming_start_point = wc.shuriken;
         shuriken.TrajectoryPointPrefeb = Engine.Prefab("TrajectoryPoint");
         foreach (var aimer in new MonoBehaviour[] { spear, shuriken })
-        {
-            Build.Set(aimer, "player_weapon_controller", wc);
-            Build.Set(aimer, "r_arm_part", s.R_arm_part.transform);
-            Build.Set(aimer, "head", s.head.transform);
-            Build.Set(aimer, "body", s.body.transform);
-            Build.Set(aimer, "anim", anim);
-        }
+            AimerParts(aimer, wc, s, anim);
 
-        var hp = Blanks(root.AddComponent<PlayerHPD>());
-        hp.hp = 7f;
+        var hp = PlayerHealth(root, s, anim, 7f, 2f, TpParticle("heal_Particle"));
         hp.use_in_two_players_mode = true;
-        hp.anim = anim;
-        hp.body_trs = s.body.transform;
-        hp.body_sprites = new[] { s.body.GetComponent<SpriteRenderer>(), s.head.GetComponent<SpriteRenderer>() };
-        hp.heal_Particle = TpParticle("heal_Particle");
-        root.AddComponent<P_Dead>().body_rgd = s.body;
-        foreach (var part in new[] { s.body, s.head })
-        {
-            var point = part.gameObject.AddComponent<PlayerCriticalPointD>();
-            point.hp = hp;
-            point.damage_multiplier = part == s.head ? 4f : 2f;
-        }
 
         var equipment = root.AddComponent<PlayerEquipment_TwoPlayers>();
         equipment.player_head = s.head.transform;
