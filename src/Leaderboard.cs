@@ -4,7 +4,7 @@ using GooglePlayGames;
 
 public class Leaderboard : MonoBehaviour
 {
-	private const string LEADERBOARD_ID = GPGSIds.leaderboard_leaderboard;
+	private const string LEADERBOARD_ID = "LEADERBOARD_ID_PLACEHOLDER";
 
 	void Start()
 	{
@@ -14,7 +14,7 @@ public class Leaderboard : MonoBehaviour
 
 			if(!GooglePlayGames.PlayGamesPlatform.Instance.localUser.authenticated)
 			{
-					SignIn(() => IncludeScoreInLeaderboard(PlayerScore, KoliZat));
+					SignIn();
 					return;
 			}
 			else
@@ -32,7 +32,7 @@ public class Leaderboard : MonoBehaviour
 			if(!GooglePlayGames.PlayGamesPlatform.Instance.localUser.authenticated)
 			{
 				Debug.Log("--- Нам не удалось подключится к лидерборду  Leaderbord -----");
-					SignIn(ShowLeaderboard);
+					SignIn();
 					return;
 			}
 			else
@@ -44,10 +44,9 @@ public class Leaderboard : MonoBehaviour
 	}
 
 
-	private void SignIn(System.Action then)
+	private void SignIn()
 	{
 		Social.localUser.Authenticate((bool success) => {
-			if (success) then();
 		});
 	}
 

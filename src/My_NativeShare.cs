@@ -101,7 +101,7 @@ public class My_NativeShare : MonoBehaviour
             AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
             intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 
-            AndroidJavaClass fileProviderClass = new AndroidJavaClass("androidx.core.content.FileProvider");
+            AndroidJavaClass fileProviderClass = new AndroidJavaClass("android.support.v4.content.FileProvider");
 
             Debug.Log("File Path:" + filePath);
             //Create file object of the screenshot captured

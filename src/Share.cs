@@ -66,12 +66,10 @@ public class Share : MonoBehaviour {
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TITLE"), "The Archers 2");
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), message);
 
-		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaClass uriClass = new AndroidJavaClass("androidx.core.content.FileProvider");
+		AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
 		AndroidJavaClass fileClass = new AndroidJavaClass("java.io.File");
     	AndroidJavaObject fileObject = new AndroidJavaObject("java.io.File", path);
-   		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity, "com.selnono.TheArchers2.FILE_PROVIDER", fileObject);
+   		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("fromFile", fileObject);
    		
 		// The image is attached only if the file exists. Otherwise the intent carries only the
 		// text.
@@ -85,6 +83,8 @@ public class Share : MonoBehaviour {
 			Debug.Log("File null");
 		}
 
+		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 		currentActivity.Call("startActivity", intentObject);
 		
 		// The watermark is hidden only after the share activity has been started.

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using System.Globalization;
 using UniArmy;
 
 public partial class StorageManager : Manager
@@ -24,7 +23,7 @@ public partial class StorageManager : Manager
 
     private static string JoinKeyValue<T1, T2>(KeyValuePair<T1, T2> kv)
 	{
-		return Escape(kv.Key) + "&" + Escape(kv.Value);
+		return kv.Key + "&" + kv.Value;
 	}
 
     public override void Init()
@@ -164,8 +163,6 @@ public partial class StorageManager : Manager
 		for (int i = 0; i < array.Length; i++)
 		{
 			string[] array2 = array[i].Split("&"[0]);
-			array2[0] = Uri.UnescapeDataString(array2[0]);
-			array2[1] = Uri.UnescapeDataString(array2[1]);
 			if (dictionary.GetType() == typeof(Dictionary<string, int>))
 			{
 				dictionary.Add((T1)((object)array2[0]), (T2)((object)int.Parse(array2[1])));
@@ -176,7 +173,7 @@ public partial class StorageManager : Manager
 			}
 			if (dictionary.GetType() == typeof(Dictionary<string, float>))
 			{
-				dictionary.Add((T1)((object)array2[0]), (T2)((object)float.Parse(array2[1], CultureInfo.InvariantCulture)));
+				dictionary.Add((T1)((object)array2[0]), (T2)((object)float.Parse(array2[1])));
 			}
 		}
 		return dictionary;

@@ -52,14 +52,16 @@ public class Issue6Tests : GameTest
     }
 
     [Fact]
-    public void LeaderboardSignsInFirstWhenSignedOutThenShows()
+    public void LeaderboardSignedOutStartsSignInAndTheNextTapShowsIt()
     {
         Launch();
         Run("wait 3.2");
         PlayGamesPlatform.Instance.SignOut();
         var printed = Printed(() => Run("tap LeaderboardButton"));
         Assert.Contains("signed in", printed);
-        Assert.Contains("leaderboard " + GPGSIds.leaderboard_leaderboard, printed);
+        Assert.DoesNotContain("leaderboard", printed);
+        printed = Printed(() => Run("tap LeaderboardButton"));
+        Assert.Contains("leaderboard LEADERBOARD_ID_PLACEHOLDER", printed);
     }
 
     // When the printed reminder goes off, to the minute.
