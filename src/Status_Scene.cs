@@ -28,7 +28,7 @@ namespace Assets.All_Scripts
         public bool status_first_shot_after_dead;
 
         public bool status_timer_shows_after_dead;
-        public bool status_visible_small_banner;
+        public bool status_visible_small_banner = true;
         public float count_load_level1_scene;
 
         public GameObject new_enemy_gameObj;

@@ -13,17 +13,26 @@ public class Issue11OnlineTests : GameTest
         Run("wait 1", "tap Button_Multiplaer", "wait 1", "tap Button_Find_Opponent", "wait 1");
     }
 
-    // Runs the commands; what the Play Games stand-in printed meanwhile (the messages sent).
+    // Runs the commands; what the game and the Play Games stand-in printed meanwhile (the messages sent).
     private string Sending(params string[] commands)
     {
         var old = Console.Out;
         var sent = new StringWriter();
         Console.SetOut(sent);
-        try { Run(commands); } finally { Console.SetOut(old); }
+        Debug.Quiet = false;
+        try { Run(commands); } finally { Console.SetOut(old); Debug.Quiet = true; }
         return sent.ToString();
     }
 
     private static float Bar(string name) { return Find(name).GetComponent<Scrollbar>().size; }
+
+    [Fact]
+    public void LobbyAndMatchShowTheSmallBanner()
+    {
+        Launch("Main");
+        Assert.Contains("[Ads] small banner shown", Sending("wait 1", "tap Button_Multiplaer", "wait 1"));
+        Assert.Contains("[Ads] small banner shown", Sending("tap Button_Find_Opponent", "wait 1"));
+    }
 
     [Fact]
     public void QuickGameReachesTheMatchWithMyTurnFirst()
