@@ -64,9 +64,16 @@ public static class Host
                 case "focus": Engine.SendToAll("OnApplicationFocus", p[1] == "on"); Engine.Step(); break;
                 case "prefs": foreach (var kv in PlayerPrefs.All()) Out.WriteLine("  " + kv.Key + " = " + kv.Value); break;
                 case "opponent":
-                    var data = GooglePlayGames.PlayGamesPlatform.BuildMessage(p[1][0], p.Skip(2).Select(F).ToArray());
-                    if (p[1].Length > 1) data[0] = byte.Parse(p[1].Substring(1));   // CODE then a protocol version, e.g. U4
-                    try { GooglePlayGames.PlayGamesPlatform.DeliverFromOpponent(data); }
+                    Action deliver;
+                    if (p[1] == "invite") { string name = p[2]; deliver = () => GooglePlayGames.PlayGamesPlatform.InviteFrom(name); }
+                    else if (p[1] == "leave") deliver = GooglePlayGames.PlayGamesPlatform.OpponentLeaves;
+                    else
+                    {
+                        var data = GooglePlayGames.PlayGamesPlatform.BuildMessage(p[1][0], p.Skip(2).Select(F).ToArray());
+                        if (p[1].Length > 1) data[0] = byte.Parse(p[1].Substring(1));   // CODE then a protocol version, e.g. U4
+                        deliver = () => GooglePlayGames.PlayGamesPlatform.DeliverFromOpponent(data);
+                    }
+                    try { deliver(); }
                     catch (Exception e) { UnityEngine.Debug.LogException(e); }
                     Engine.Step();
                     break;

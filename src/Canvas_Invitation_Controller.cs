@@ -48,6 +48,13 @@ public class Canvas_Invitation_Controller : MonoBehaviour
         MultiplayerController.Instance.AcceptInvitation_Click_Play();
     }
 
+    // Кнопка "Закрыть" в окне приглашения: приглашение отклонено
+    public void Click_Button_Cancel()
+    {
+        Canvas_invitation.SetActive(false);
+        MultiplayerController.Instance.AcceptInvitation_Click_Cancel();
+    }
+
     public void Click_Button_Close(bool st)
     {
         Canvas_invitation.SetActive(false);

@@ -277,7 +277,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                             mIncomingInvitation.Inviter.DisplayName : "Someone";
 
 
-                        Texture2D somePicture = mIncomingInvitation.Inviter?.Player?.image;
+                        Texture2D somePicture = mIncomingInvitation.Inviter.Player.image;
 
 
                         DOVirtual.DelayedCall(3, () =>
@@ -297,11 +297,19 @@ public class MultiplayerController : RealTimeMultiplayerListener
                 }
                 else
                 {
-                    Canvas_Invitation_Controller.Instance.Show_plashka_waiting(false);
+                    try // Панели лобби в матче уже нет
+                    {
+                        Canvas_Invitation_Controller.Instance.Show_plashka_waiting(false);
 
-                    Main_UI_Button_Controller.Instance.Open_Multiplaer_Panel("hide_panel_wait");
-                    Main_UI_Button_Controller.Instance.Open_Multiplaer_Panel("open_connect_panel_hide_settings_panel_and_Text_Connec_failed");
+                        Main_UI_Button_Controller.Instance.Open_Multiplaer_Panel("hide_panel_wait");
+                        Main_UI_Button_Controller.Instance.Open_Multiplaer_Panel("open_connect_panel_hide_settings_panel_and_Text_Connec_failed");
+                    }
+                    catch (Exception)
+                    {
 
+                    }
+
+                    mIncomingInvitation = invitation;
                     AcceptInvitation_Click_Cancel();
                 }
 
@@ -477,7 +485,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
         {
             Debug.Log("<<<<<<<<<<<<<< Ктото покинул комнату  ( OnPeersDisconnected ) >>>>>>>>>>>>>>>");
             status_Multiplaer = false; //Отключили меня
-            try { Game_Controller.Instance.Leave_Game_happened(participantID); } catch (Exception) { }
+            Game_Controller.Instance.Leave_Game_happened(participantID);
         }
     }
 
@@ -855,7 +863,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                                     mIncomingInvitation.Inviter.DisplayName : "Someone";
 
 
-                                Texture2D somePicture = mIncomingInvitation.Inviter?.Player?.image;
+                                Texture2D somePicture = mIncomingInvitation.Inviter.Player.image;
 
                                 DOVirtual.DelayedCall(0.5f, () =>
                                 {

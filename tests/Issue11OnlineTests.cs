@@ -113,6 +113,23 @@ public class Issue11OnlineTests : GameTest
     }
 
     [Fact]
+    public void InvitationsAreShownDeclinedOrAcceptedAndTheOpponentMayLeave()
+    {
+        Launch("Main");
+        Run("wait 1", "tap Button_Multiplaer", "wait 1", "opponent invite Bob", "wait 2.5");
+        Assert.Null(Find("Text_inviter"));
+        Run("wait 0.5");
+        Assert.Equal("Bob", Find("Text_inviter").GetComponent<Text>().text);
+        Assert.Contains("invitation inv_Bob declined", Sending("tap Button_Close_invitation"));
+        Run("opponent invite Ann", "wait 3", "tap Button_Accept", "wait 1");
+        Assert.Equal("MainGame_2", Scene);
+        Assert.Contains("invitation inv_Cid declined", Sending("opponent invite Cid"));
+        Run("opponent leave");
+        Assert.Equal("Opponent left the game", Find("Text_Massage").GetComponent<Text>().text);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void ExitFromTheLobbyOpensTheMainMenu()
     {
         Launch("Main");

@@ -44,7 +44,7 @@ public static partial class Scenes
         Build.Set(inv, "Canvas_invitation", popup);
         Build.Set(inv, "Text_inviter", Build.Text("Text_inviter", popup.transform));
         Build.Button("Button_Accept", popup.transform, inv.Click_Button_Play);
-        Build.Button("Button_Close_invitation", popup.transform, () => inv.Click_Button_Close(true));
+        Build.Button("Button_Close_invitation", popup.transform, inv.Click_Button_Cancel);
         var more = Hidden(Build.Ui("More_invitation", canvas));
         Build.Set(inv, "More_invitation", more);
         Build.Set(inv, "Text_count", Build.Text("Text_count", more.transform));

@@ -7,14 +7,18 @@ namespace GooglePlayGames.BasicApi
 
     public enum DataSource { ReadCacheOrNetwork }
 
-    // Saved games are always on here and no invitation ever arrives, so the settings change nothing.
+    // Saved games are always on here; the one setting kept is who hears the invitations that arrive.
     public struct PlayGamesClientConfiguration
     {
+        internal InvitationReceivedDelegate invitationDelegate;
+
         public class Builder
         {
+            InvitationReceivedDelegate invitationDelegate;
+
             public Builder EnableSavedGames() { return this; }
-            public Builder WithInvitationDelegate(InvitationReceivedDelegate invitationDelegate) { return this; }
-            public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
+            public Builder WithInvitationDelegate(InvitationReceivedDelegate invitationDelegate) { this.invitationDelegate = invitationDelegate; return this; }
+            public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration { invitationDelegate = invitationDelegate }; }
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Google Play Games plug-in's real-time multiplayer: a room connects at once with one opponent and prints what is sent.
+// Stand-in for the Google Play Games plug-in's real-time multiplayer: a room connects at once with one opponent and prints what is sent;
+// invitations come from the players the host names.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,9 +33,14 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
     public enum InvType { RealTime }
 
-    // No invitation is ever made here; the type is what the listener's signatures name.
     public class Invitation
     {
+        internal Invitation(string invitationId, Participant inviter)
+        {
+            InvitationId = invitationId;
+            Inviter = inviter;
+        }
+
         public string InvitationId { get; }
         public Participant Inviter { get; }
         public InvType InvitationType { get; }
@@ -42,10 +48,11 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
     public class Participant
     {
-        internal Participant(string displayName, string participantId)
+        internal Participant(string displayName, string participantId, Player player = null)
         {
             DisplayName = displayName;
             ParticipantId = participantId;
+            Player = player;
         }
 
         public string DisplayName { get; }
@@ -54,6 +61,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         public Player Player { get; }
     }
 
+    // A player's profile; no picture here.
     public class Player
     {
         public Texture2D image { get; }
@@ -65,6 +73,8 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         readonly PlayGamesPlatform.LocalPlayer user;
         readonly Participant self;
         internal RealTimeMultiplayerListener room;   // the listener of the connected room, null outside one
+        internal InvitationReceivedDelegate invitationDelegate;
+        readonly List<Invitation> invitations = new List<Invitation>();   // received, neither accepted nor declined
 
         internal RealTimeClient(PlayGamesPlatform.LocalPlayer user)
         {
@@ -101,10 +111,32 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
         public void AcceptInvitation(string invitationId, RealTimeMultiplayerListener listener)
         {
+            invitations.RemoveAll(i => i.InvitationId == invitationId);
             Connect("invitation " + invitationId + " accepted", listener);
         }
 
-        public void DeclineInvitation(string invitationId) { Console.WriteLine("[GPGS] invitation " + invitationId + " declined"); }
+        public void DeclineInvitation(string invitationId)
+        {
+            invitations.RemoveAll(i => i.InvitationId == invitationId);
+            Console.WriteLine("[GPGS] invitation " + invitationId + " declined");
+        }
+
+        // Host: player NAME invites the local player to a match.
+        internal void Invite(string name)
+        {
+            Invitation invitation = new Invitation("inv_" + name, new Participant(name, "p_" + name, new Player()));
+            invitations.Add(invitation);
+            Console.WriteLine("[GPGS] invitation " + invitation.InvitationId + " from " + name);
+            if (invitationDelegate != null) invitationDelegate(invitation, false);
+        }
+
+        // Host: the opponent leaves the connected room.
+        internal void OpponentLeaves()
+        {
+            if (room == null) { Console.WriteLine("[GPGS] no room: nobody to leave"); return; }
+            Console.WriteLine("[GPGS] " + Opponent.DisplayName + " left the room");
+            room.OnPeersDisconnected(new[] { Opponent.ParticipantId });
+        }
 
         public void LeaveRoom()
         {
@@ -128,6 +160,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
                 + PlayGamesPlatform.Describe(data));
         }
 
-        public void GetAllInvitations(Action<Invitation[]> callback) { callback(new Invitation[0]); }
+        public void GetAllInvitations(Action<Invitation[]> callback) { callback(invitations.ToArray()); }
     }
 }

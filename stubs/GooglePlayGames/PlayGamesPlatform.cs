@@ -36,8 +36,9 @@ namespace GooglePlayGames
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            if (sInstance != null) Console.WriteLine("[GPGS] already initialized; the call is ignored");
+            if (sInstance != null) Console.WriteLine("[GPGS] already initialized; only an invitation delegate is taken");
             else sInstance = new PlayGamesPlatform();
+            if (configuration.invitationDelegate != null) sInstance.realTime.invitationDelegate = configuration.invitationDelegate;
         }
 
         public static PlayGamesPlatform Activate()
@@ -94,6 +95,10 @@ namespace GooglePlayGames
             room.OnRealTimeMessageReceived(true, RealTimeClient.Opponent.ParticipantId, data);
             return true;
         }
+
+        // Host: player NAME sends an invitation; the opponent leaves the room.
+        public static void InviteFrom(string name) { Instance.realTime.Invite(name); }
+        public static void OpponentLeaves() { Instance.realTime.OpponentLeaves(); }
 
         // Host: a message in the game's format: version 3, the ASCII code, then each number as a 4-byte float
         // (for 'I', whose one field is a byte, each number as a byte).
