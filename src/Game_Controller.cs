@@ -3,8 +3,9 @@ using GooglePlayGames;
 using UnityEngine;
 
 /// <summary>
-/// The online match ("MainGame_2"): my turn order, the turn bar, and the match's messages to the opponent.
-/// The match ends 3 s after either archer dies: we leave the room and go back to the lobby.
+/// The online match ("MainGame_2"): my turn order, the turn bar, the match's messages to the opponent, and the rounds:
+/// 3 s after either archer dies, new archers with full health take the field and the scores go on. The match ends when
+/// a player leaves the room.
 /// </summary>
 public class Game_Controller : MonoBehaviour
 {
@@ -12,6 +13,8 @@ public class Game_Controller : MonoBehaviour
 
     public byte A_my_number_order_goog_mas;   // мой номер очереди 0/1 (место моего id среди участников комнаты)
     public GameObject prefab_sh_wa_obj;       // полоса "Fire"/"Wait" (Game_Sh_Wa_Obj)
+    public GameObject prefab_player;          // новые лучники после смерти
+    public GameObject prefab_enemy;
     public Transform canvas;
 
     private GameObject sh_wa_obj;
@@ -41,6 +44,7 @@ public class Game_Controller : MonoBehaviour
     // Новая полоса хода: мой ход ("Fire") или ход противника ("Wait", противнику сообщаем, что ходит он)
     public void Start_Turn(bool my_turn)
     {
+        Status_Scene.Inst.status_first_shot_after_dead = false;
         if (sh_wa_obj != null) Destroy(sh_wa_obj);
         sh_wa_obj = Instantiate(prefab_sh_wa_obj, canvas);
         sh_wa_obj.GetComponent<Game_Sh_Wa_Obj>().Start_Status(my_turn);
@@ -55,17 +59,35 @@ public class Game_Controller : MonoBehaviour
     public void Send_Dead_Enemy()
     {
         MultiplayerController.Instance.Send_Dead_Enemy_inet();
-        Match_Over();
+        Round_Over(true);
     }
 
-    public void Match_Over()
+    // Смерть: смайл (true - я убил, false - убили меня), через 3 с новый раунд
+    public void Round_Over(bool i_won)
     {
-        Invoke("Leave_Room", 3f);
+        Game_Smile_Controller.Instance.Show_smile(i_won);
+        Invoke("New_Round", 3f);
     }
 
-    void Leave_Room()
+    // Новые лучники с полным здоровьем, стрелы убраны, очки остаются, ходы как в начале
+    void New_Round()
     {
-        MultiplayerController.Instance.LeaveGame();
+        Game_Send_Massage_Controller.Instance.Kill_All_Arrow();
+        Game_UI_Button_Controller.Instance.Restart_Live_Scrol();
+        Destroy(PlayerHP.Instance.gameObject);
+        Destroy(EnemyHP.Instance.gameObject);
+        Status_Scene.Inst.new_player_gameObj = New_Archer(prefab_player);
+        Status_Scene.Inst.new_enemy_gameObj = New_Archer(prefab_enemy);
+        Ruka_Controller.Instance.Create_new_Strela();
+        Start_Turn(A_my_number_order_goog_mas == 0);
+        Status_Scene.Inst.status_first_shot_after_dead = true;
+    }
+
+    GameObject New_Archer(GameObject prefab)
+    {
+        GameObject archer = Instantiate(prefab);
+        archer.name = prefab.name;   // свою руку Ruka_Controller узнает по имени лучника
+        return archer;
     }
 
     // Противник покинул комнату

@@ -30,6 +30,13 @@ public class Game_UI_Button_Controller : MonoBehaviour
         bar.size = Mathf.Max(0, bar.size - amount);
     }
 
+    // Новый раунд: обе полосы полные
+    public void Restart_Live_Scrol()
+    {
+        Live_Scrol_Enemy.size = 1f;
+        Live_Scrol_Player.size = 1f;
+    }
+
     // true - очко левому (камера не перевернута), false - правому
     public void Set_Scores(bool left)
     {

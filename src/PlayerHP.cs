@@ -49,7 +49,7 @@ public class PlayerHP : MonoBehaviour
         }
     }
 
-    // Рэгдолл, очко противнику, конец матча
+    // Рэгдолл, очко противнику, конец раунда
     private void Dead()
     {
         status_dead_one = false;
@@ -61,6 +61,6 @@ public class PlayerHP : MonoBehaviour
         body_rgd.isKinematic = false;
         Ruka_Controller.Instance.enabled = false;
         Game_UI_Button_Controller.Instance.Set_Scores(!Status_Scene.Inst.MainCamera_orientation);
-        Game_Controller.Instance.Match_Over();
+        Game_Controller.Instance.Round_Over(false);
     }
 }

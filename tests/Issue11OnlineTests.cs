@@ -75,14 +75,21 @@ public class Issue11OnlineTests : GameTest
     }
 
     [Fact]
-    public void KillMessageEndsTheMatch()
+    public void AfterADeathNewArchersComeAndTheScoresGoOn()
     {
         InMatch();
-        Run("opponent D", "wait 1");
+        var dead = Find("Archer_Left_Full");
+        Run("drag 400 590 100 590", "opponent D", "wait 1");
         Assert.Equal("1", Find("Text_Score_Right").GetComponent<Text>().text);
-        Assert.False(Find("Archer_Left_Full").GetComponent<Rigidbody2D>().isKinematic);
-        Assert.Contains("left the room", Sending("wait 3"));
-        Assert.Equal("Main", Scene);
+        Assert.NotNull(Find("Particle_for_smile"));
+        Assert.DoesNotContain("left the room", Sending("wait 2.1"));
+        Assert.NotSame(dead, Find("Archer_Left_Full"));
+        Assert.Equal(1f, Bar("Live_Scrol_Player"));
+        Assert.Equal(1f, Bar("Live_Scrol_Enemy"));
+        Assert.Equal("Fire", Find("text_wait").GetComponent<Text>().text);
+        Run("opponent D", "wait 1");
+        Assert.Equal("2", Find("Text_Score_Right").GetComponent<Text>().text);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

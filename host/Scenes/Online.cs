@@ -90,8 +90,28 @@ public static partial class Scenes
         ground.transform.position = new Vector3(0, -4f, 0);
         ground.size = new Vector2(60f, 1f);
 
-        // The local archer on the left; its shoulder is turned half round, so the arm points at the finger and shoots away from it.
-        var player = Archer("Archer_Left_Full", -10f, "Player", "", Quaternion.Euler(0, 0, 180));
+        // The archers, in the scene and as the prefabs of the new archers that each round after a death brings.
+        var strela = Arrow("prefab_strela", true);
+        var strelaRed = Arrow("prefab_strela_red", false);
+        var plus1 = Engine.Prefab("plus_1").AddComponent<ParticleSystem>();
+        var headshot = Engine.Prefab("headshot").AddComponent<ParticleSystem>();
+        var blood = new[] { Engine.Prefab("blood") };
+        LocalArcher(Build.Obj("Archer_Left_Full"), strela);
+        RemoteArcher(Build.Obj("Archer_Right_Full"), strelaRed, plus1, headshot, blood);
+        game.prefab_player = LocalArcher(Engine.Prefab("Archer_Left_Full"), strela);
+        game.prefab_enemy = RemoteArcher(Engine.Prefab("Archer_Right_Full"), strelaRed, plus1, headshot, blood);
+
+        Build.Add<Game_Send_Massage_Controller>("Game_Send_Massage_Controller");
+        var smile = Build.Add<Game_Smile_Controller>("Smile", canvas);
+        smile.gameObject.AddComponent<SpriteRenderer>().enabled = false;
+        smile.mas_smiles = new[] { new Sprite { name = "smile" } };
+        smile.Particle_for_smile = Hidden(Build.Obj("Particle_for_smile", smile.transform));
+    }
+
+    // The local archer on the left; its shoulder is turned half round, so the arm points at the finger and shoots away from it.
+    static GameObject LocalArcher(GameObject player, GameObject strela)
+    {
+        Archer(player, -10f, "Player", "", Quaternion.Euler(0, 0, 180));
         var php = player.AddComponent<PlayerHP>();
         php.hp = 4;
         php.body_rgd = player.GetComponent<Rigidbody2D>();
@@ -102,11 +122,15 @@ public static partial class Scenes
         Build.Set(rc, "Ruka", ruka);
         Build.Set(rc, "schit", ruka.transform.Find("schit").gameObject);
         Build.Set(rc, "I_am", player);
-        rc.prefab_strela = Arrow("prefab_strela", true);
+        rc.prefab_strela = strela;
         rc.fire = new AudioClip { name = "fire" };
+        return player;
+    }
 
-        // The opponent on the right, mirrored: its shoulder is flipped about x, so the angles it receives mirror the sender's.
-        var enemy = Archer("Archer_Right_Full", 10f, "Enemy", "E", Quaternion.Euler(180, 0, 0));
+    // The opponent on the right, mirrored: its shoulder is flipped about x, so the angles it receives mirror the sender's.
+    static GameObject RemoteArcher(GameObject enemy, GameObject strelaRed, ParticleSystem plus1, ParticleSystem headshot, GameObject[] blood)
+    {
+        Archer(enemy, 10f, "Enemy", "E", Quaternion.Euler(180, 0, 0));
         var receiver = enemy.AddComponent<Game_EnemyReceiver>();
         var ehp = enemy.AddComponent<EnemyHP>();
         ehp.hp = 4;
@@ -115,9 +139,7 @@ public static partial class Scenes
         ehp.head_shot_sound = new AudioClip { name = "head_shot" };
         ehp.impact_sounds = new[] { new AudioClip { name = "impact" } };
         ehp.dead_sounds = new[] { new AudioClip { name = "dead" } };
-        ehp.plus_1 = Engine.Prefab("plus_1").AddComponent<ParticleSystem>();
-        var headshot = Engine.Prefab("headshot").AddComponent<ParticleSystem>();
-        var blood = new[] { Engine.Prefab("blood") };
+        ehp.plus_1 = plus1;
         foreach (Transform part in enemy.transform)
             if (part.tag == "Enemy")
             {
@@ -129,17 +151,17 @@ public static partial class Scenes
         var rce = rukaE.gameObject.AddComponent<Ruka_Controller_Enemy>();
         receiver.ruka = rce;
         rce.schit = rukaE.Find("schit").gameObject;
-        rce.prefab_strela_red = Arrow("prefab_strela_red", false);
+        rce.prefab_strela_red = strelaRed;
         rce.fire = new AudioClip { name = "fire" };
+        return enemy;
     }
 
     static float Damage(string part) { return part.StartsWith("golova") ? 4f : 2f; }
 
     // An archer: a kinematic body (its rag-doll at death), head, body and legs by the names the arrows stick in, and a
     // shoulder with the arm (its shield, its audio) pointing back toward the archer's own side.
-    static GameObject Archer(string name, float x, string tag, string suffix, Quaternion shoulder)
+    static void Archer(GameObject root, float x, string tag, string suffix, Quaternion shoulder)
     {
-        var root = Build.Obj(name);
         root.transform.position = new Vector3(x, 0, 0);
         root.AddComponent<Rigidbody2D>().isKinematic = true;
         foreach (var (part, px, py, w, h) in new[] { ("golova", 0f, 2.4f, 1.2f, 1.2f), ("body", 0f, 0.3f, 1.2f, 3f), ("noga_L", -0.3f, -2.4f, 0.5f, 1.8f), ("noga_R", 0.3f, -2.4f, 0.5f, 1.8f) })
@@ -157,7 +179,6 @@ public static partial class Scenes
         arm.transform.localRotation = Quaternion.Euler(0, 0, 180);
         arm.AddComponent<AudioSource>();
         Hidden(Build.Obj("schit", arm.transform));
-        return root;
     }
 
     // An arrow: flies by its Rigidbody2D once fired, sticks in the named body parts (Strela_Controller); its hits hurt
