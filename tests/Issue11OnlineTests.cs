@@ -13,17 +13,26 @@ public class Issue11OnlineTests : GameTest
         Run("wait 1", "tap Button_Multiplaer", "wait 1", "tap Button_Find_Opponent", "wait 1");
     }
 
-    // Runs the commands; what the Play Games stand-in printed meanwhile (the messages sent).
+    // Runs the commands; what the game and the Play Games stand-in printed meanwhile (the messages sent).
     private string Sending(params string[] commands)
     {
         var old = Console.Out;
         var sent = new StringWriter();
         Console.SetOut(sent);
-        try { Run(commands); } finally { Console.SetOut(old); }
+        Debug.Quiet = false;
+        try { Run(commands); } finally { Console.SetOut(old); Debug.Quiet = true; }
         return sent.ToString();
     }
 
     private static float Bar(string name) { return Find(name).GetComponent<Scrollbar>().size; }
+
+    [Fact]
+    public void LobbyAndMatchShowTheSmallBanner()
+    {
+        Launch("Main");
+        Assert.Contains("[Ads] small banner shown", Sending("wait 1", "tap Button_Multiplaer", "wait 1"));
+        Assert.Contains("[Ads] small banner shown", Sending("tap Button_Find_Opponent", "wait 1"));
+    }
 
     [Fact]
     public void QuickGameReachesTheMatchWithMyTurnFirst()
@@ -66,14 +75,21 @@ public class Issue11OnlineTests : GameTest
     }
 
     [Fact]
-    public void KillMessageEndsTheMatch()
+    public void AfterADeathNewArchersComeAndTheScoresGoOn()
     {
         InMatch();
-        Run("opponent D", "wait 1");
+        var dead = Find("Archer_Left_Full");
+        Run("drag 400 590 100 590", "opponent D", "wait 1");
         Assert.Equal("1", Find("Text_Score_Right").GetComponent<Text>().text);
-        Assert.False(Find("Archer_Left_Full").GetComponent<Rigidbody2D>().isKinematic);
-        Assert.Contains("left the room", Sending("wait 3"));
-        Assert.Equal("Main", Scene);
+        Assert.NotNull(Find("Particle_for_smile"));
+        Assert.DoesNotContain("left the room", Sending("wait 2.1"));
+        Assert.NotSame(dead, Find("Archer_Left_Full"));
+        Assert.Equal(1f, Bar("Live_Scrol_Player"));
+        Assert.Equal(1f, Bar("Live_Scrol_Enemy"));
+        Assert.Equal("Fire", Find("text_wait").GetComponent<Text>().text);
+        Run("opponent D", "wait 1");
+        Assert.Equal("2", Find("Text_Score_Right").GetComponent<Text>().text);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -101,6 +117,23 @@ public class Issue11OnlineTests : GameTest
         Launch("Main");
         Run("wait 1", "tap Button_Multiplaer", "wait 1", "tap Button_Create_invitation", "wait 1");
         Assert.Equal("MainGame_2", Scene);
+    }
+
+    [Fact]
+    public void InvitationsAreShownDeclinedOrAcceptedAndTheOpponentMayLeave()
+    {
+        Launch("Main");
+        Run("wait 1", "tap Button_Multiplaer", "wait 1", "opponent invite Bob", "wait 2.5");
+        Assert.Null(Find("Text_inviter"));
+        Run("wait 0.5");
+        Assert.Equal("Bob", Find("Text_inviter").GetComponent<Text>().text);
+        Assert.Contains("invitation inv_Bob declined", Sending("tap Button_Close_invitation"));
+        Run("opponent invite Ann", "wait 3", "tap Button_Accept", "wait 1");
+        Assert.Equal("MainGame_2", Scene);
+        Assert.Contains("invitation inv_Cid declined", Sending("opponent invite Cid"));
+        Run("opponent leave");
+        Assert.Equal("Opponent left the game", Find("Text_Massage").GetComponent<Text>().text);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
