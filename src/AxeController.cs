@@ -42,7 +42,7 @@ public class AxeController : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D coll)
     {
         if (isStack) return;
-        if (coll.gameObject.tag == "Enemy" && !isStack)
+        if (IsTarget(coll.collider) && !isStack)
         {
             StartCoroutine(DeactivateAxeBlade());
         }
@@ -73,7 +73,7 @@ public class AxeController : MonoBehaviour
                 return;
             }
 
-            if(other.CompareTag("Enemy"))
+            if(IsTarget(other))
                 ColliderWithEnemy(other);
             return;
         }
@@ -96,7 +96,7 @@ public class AxeController : MonoBehaviour
                 is_first_blade_is_hit = true;
                 return;
             }
-            if (hit.collider.CompareTag("Enemy"))
+            if (IsTarget(hit.collider))
             {
                 ColliderWithEnemy(hit.collider);
                 is_first_blade_is_hit = true;
@@ -122,7 +122,7 @@ public class AxeController : MonoBehaviour
                     is_first_blade_is_hit = true;
                     return;
                 }
-                if (hit.collider.CompareTag("Enemy"))
+                if (IsTarget(hit.collider))
                 {
                     ColliderWithEnemy(hit.collider);
                     is_first_blade_is_hit = true;
@@ -141,10 +141,16 @@ public class AxeController : MonoBehaviour
         {
             ColliderWithShield(other);
         }
-        else if (other.CompareTag("Enemy"))
+        else if (IsTarget(other))
         {
             ColliderWithEnemy(other);
         }
+    }
+
+    // Both "Arrow" and "e_arrow" axes hurt enemies, but only an "e_arrow" axe hurts a player.
+    private bool IsTarget(Collider2D other)
+    {
+        return other.CompareTag("Enemy") || other.CompareTag("Player") && CompareTag("e_arrow");
     }
 
     private void Stack()
@@ -172,8 +178,11 @@ public class AxeController : MonoBehaviour
         // becomes a push of (300, 0).
         StartCoroutine(TransferArrowImpact(other.GetComponent<Rigidbody2D>(), rgb.velocity * 60));
 
-        // The target must carry E_criticalPoint, or this call throws.
-        other.GetComponent<E_criticalPoint>().TakeHit(blade.transform, rgb.rotation, 0, damage);
+        // The target must carry PlayerCriticalPointD (a player) or E_criticalPoint, or this call throws.
+        if (other.CompareTag("Player"))
+            other.GetComponent<PlayerCriticalPointD>().TakeHit(blade.transform, rgb.rotation, 0, damage);
+        else
+            other.GetComponent<E_criticalPoint>().TakeHit(blade.transform, rgb.rotation, 0, damage);
         rgb.simulated = false;
         // With physics off, parenting keeps the axe embedded and moving with the target.
         tr.SetParent(other.transform);

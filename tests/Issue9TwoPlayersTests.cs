@@ -9,13 +9,14 @@ public class Issue9TwoPlayersTests : GameTest
     const string P1Shot = "drag 600 500 305 448", P2Shot = "drag 1320 500 1615 448";
 
     // The round as the menu's button opens it, with a saved inventory: arrow id 2 (5 left) in slot 1, the tutorial done.
-    void StartRound(int second_weapon = 0)
+    void StartRound(int second_weapon = 0, int spear = 0)
     {
         Launch();
         PlayerPrefs.SetInt("tutorial_is_completed", 1);
         PlayerPrefs.SetInt("weapon_slots_1", 2);
         PlayerPrefs.SetInt("weapon_count_2", 5);
         PlayerPrefs.SetInt("player_second_weapon", second_weapon);
+        PlayerPrefs.SetInt("current_spear_id", spear);
         Run("wait 3.1", "tap Button_TwoPlayers", "wait 0.5");
         Assert.Equal("TwoPlayers", Scene);
     }
@@ -59,6 +60,24 @@ public class Issue9TwoPlayersTests : GameTest
         Run("tap P1_Slot1", "wait 1", P1Shot, "wait 2");
         Assert.Equal("4", Text("P1_Count1"));
         Assert.Equal("5", Text("P2_Count1"));
+        Assert.Equal(3f, Hp(2));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AThrownAxeHitsTheOtherArcher()
+    {
+        StartRound(3);
+        Run(P2Shot, "wait 2", "tap P1_SecondWeapon", "wait 1", P1Shot, "wait 2");
+        Assert.Equal(5f, Hp(2));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AHeldPullThrowsThePowerSpear()
+    {
+        StartRound(1, 10);
+        Run(P2Shot, "wait 2", "tap P1_SecondWeapon", "wait 1", P1Shot + " 1.5", "wait 2");
         Assert.Equal(3f, Hp(2));
         Assert.Empty(Engine.Errors);
     }

@@ -42,6 +42,7 @@ public static partial class Scenes
         var spear = Arrow(Engine.Prefab("spear"), "Arrow", 0);
         spear.GetComponent<ArrowControllerD>().isSpear = true;
         Resources.Register("Prefabs/Spears/spear_" + PlayerInventory.current_spear_id, spear);
+        Resources.Register("Prefabs/Spears/PowerSpears/p_spear_" + PlayerInventory.current_spear_id, Spear(Engine.Prefab("p_spear"), "Arrow"));
         var shuriken = TpThrown<ShurikenController>("Prefabs/Shurikens/shuriken_" + PlayerInventory.current_shuriken_id,
             Engine.Prefab("shuriken").AddComponent<PolygonCollider2D>());
         shuriken.spr_rnd = shuriken.GetComponent<SpriteRenderer>();
