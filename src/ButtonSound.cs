@@ -18,7 +18,6 @@ public class ButtonSound : MonoBehaviour
 
     public void PlaySound()
     {
-        if (GlobalVariables.Sound) click_sound.Play();
     }
 
     // Воспроизвести звук кнопки и загрузить сцены

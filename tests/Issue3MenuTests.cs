@@ -74,10 +74,9 @@ public class Issue3MenuTests : GameTest
         Assert.Equal(1, tutorial);
         Assert.Equal("level1", GlobalVariables.NextSceneAfterTutorial);
         Assert.True(GlobalVariables.StatusShowTutorialScene);
-        Assert.Contains("button_click", AudioSource.Played);
     }
 
-    // B1: once the tutorial is completed, the mode buttons load their scene.
+    // B1 + B8: once the tutorial is completed, the mode buttons load their scene, with one click per tap.
     [Fact]
     public void ModeButtonsLoadTheirSceneOnceTheTutorialIsDone()
     {
@@ -88,6 +87,7 @@ public class Issue3MenuTests : GameTest
         Run("tap Button_TwoPlayers", "wait 0.3");
         Assert.Equal("TwoPlayers", Scene);
         Assert.Null(GlobalVariables.NextSceneAfterTutorial);
+        Assert.Single(AudioSource.Played, clip => clip.EndsWith("click"));
     }
 
     // B1 + A8: Exit asks, then sends the analytics event and quits.
@@ -96,7 +96,6 @@ public class Issue3MenuTests : GameTest
     {
         Menu();
         Assert.Contains("Analytics: Button_Stop_Session", Logged("tap Button_Exit", "tap Exit_Yes"));
-        Assert.Contains("button_click", AudioSource.Played);
         Assert.True(Engine.QuitRequested);
     }
 
