@@ -148,7 +148,7 @@ public class Issue4ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // C6: a bought skill is saved as the current one and shown in the menu.
+    // C6: a bought skill is saved as the current one and shown in the menu; none is free.
     [Fact]
     public void ABoughtSkillBecomesTheCurrentOne()
     {
@@ -158,9 +158,9 @@ public class Issue4ShopTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("current_protective_skill"));
         Assert.Same(Stickman.skill_sprites[1], Stickman.current_skill.sprite);
         Assert.Null(Find("Skill_Equip_1"));
-        Run("tap Skill_Buy_2");
+        Run("tap Skill_Buy_0");
         Assert.Equal(1, PlayerPrefs.GetInt("current_protective_skill"));
-        Assert.Equal(0, PlayerPrefs.GetInt("protective_skill_2"));
+        Assert.Equal(0, PlayerPrefs.GetInt("protective_skill_0"));
     }
 
     // C7: the stickman fires an arrow at a drag, and after switching to the spear throws it.

@@ -88,7 +88,7 @@ public static partial class Scenes
 
         var skills = Blanks(Build.Add<SkillsPanel>("SkillsPanel", s));
         skills.equip_on_player = equip;
-        skills.skills_cost = Prices4(6, 1000);
+        skills.skills_cost = new[] { 1000, 1000, 2000, 3000, 4000, 5000 }; // no skill is a free default
         skills.slots_images = Enumerable.Range(0, 6).Select(i => Build.Image("Skill_Slot_" + i, skills.transform)).ToArray();
         skills.buy_buttons_for_skills = Enumerable.Range(0, 6).Select(i => Build.Button("Skill_Buy_" + i, skills.transform, () => skills.Buy(i))).ToArray();
         skills.equip_buttons_for_skills = Enumerable.Range(0, 6).Select(i => Build.Button("Skill_Equip_" + i, skills.transform, () => skills.EquipSkill(i))).ToArray();
