@@ -38,16 +38,15 @@ public class Issue4ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // C2 with enough coins: the price is taken, the bow is owned, equipped and on the stickman.
+    // C2 with enough coins: the price is taken once, the bow is owned, equipped and on the stickman.
     [Fact]
     public void BuyingABowTakesItsPriceAndEquipsIt()
     {
-        Shop(1200);
-        Run("tap Bow_Buy_2");
-        Assert.Equal("200", Label("Coins_Text"));
+        Shop(2200);
+        Run("tap Bow_Buy_2", "tap Bow_Buy_2");
+        Assert.Equal("1200", Label("Coins_Text"));
         Assert.Equal(1, PlayerPrefs.GetInt("bow_2"));
         Assert.Equal(2, PlayerPrefs.GetInt("current_bow_id"));
-        Assert.Null(Find("Bow_Price_2"));
         Assert.Null(Find("Bow_Equip_2"));
         Assert.NotNull(Find("Bow_Equip_0"));
         Assert.Same(Stickman.bows[2], Stickman.player_bow_spr_rnd.sprite);

@@ -97,8 +97,9 @@ public static partial class Scenes
     // Slot i costs i × step (slot 0 is the free default item).
     static int[] Prices4(int n, int step) { return Enumerable.Range(0, n).Select(i => i * step).ToArray(); }
 
-    // A panel's shop slots as the panels read them: "slot_N" (Substring(5) is N) with the buy button (child 2), the price tag (3, its text
-    // child 1), the equip button (4, its text child 0), the lock text (5) and the lock overlay (6).
+    // A panel's shop slots as the panels read them: "slot_N" (Substring(5) is N) with the "Buy" caption (child 2), the buy button that
+    // shows the price (3, its text child 1; hidden on owned items), the equip button (4, its text child 0), the lock text (5) and the
+    // lock overlay (6).
     static GameObject[] Slots4(string kind, MonoBehaviour panel, int n, Action<Button> buy, Action<Button> equip)
     {
         return Enumerable.Range(0, n).Select(i =>
@@ -106,11 +107,11 @@ public static partial class Scenes
             var slot = Build.Image("slot_" + i, panel.transform).transform;
             Build.Image(kind + "_Icon_" + i, slot);
             Build.Text(kind + "_Name_" + i, slot, kind + " " + i);
+            Build.Text(kind + "_Buy_Text_" + i, slot, "Buy");
             var b = Build.Button(kind + "_Buy_" + i, slot);
             b.onClick.AddListener(() => buy(b));
-            var price = Build.Ui(kind + "_Price_" + i, slot).transform;
-            Build.Image(kind + "_Coin_" + i, price);
-            Build.Text(kind + "_Cost_" + i, price);
+            Build.Image(kind + "_Coin_" + i, b.transform);
+            Build.Text(kind + "_Cost_" + i, b.transform);
             var e = Build.Button(kind + "_Equip_" + i, slot);
             e.onClick.AddListener(() => equip(e));
             Build.Text(kind + "_Equip_Text_" + i, e.transform, "Equip");
