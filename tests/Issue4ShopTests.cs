@@ -101,6 +101,19 @@ public class Issue4ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
+    // C3: equipping one second weapon clears the highlight of the one equipped before.
+    [Fact]
+    public void EquippingASecondWeaponClearsTheOthersHighlight()
+    {
+        Shop(0);
+        Run("tap Shuriken_Equip_0", "tap Axe_Equip_0");
+        Assert.True(Find("Shuriken_Equip_0").GetComponent<Button>().enabled);
+        Assert.Equal(Color.white, Find("Shuriken_Equip_0").transform.parent.GetComponent<Image>().color);
+        Run("tap Spear_Equip_0");
+        Assert.True(Find("Axe_Equip_0").GetComponent<Button>().enabled);
+        Assert.Equal(Color.white, Find("Axe_Equip_0").transform.parent.GetComponent<Image>().color);
+    }
+
     // C4: a slot stays locked below its best-score target, unless the item is owned or the score is reached.
     [Fact]
     public void BestScoreLocksOpenAtTheTargetOrForAnOwnedItem()

@@ -85,6 +85,10 @@ public static partial class Scenes
         axes.slots = Slots4("Axe", axes, 5, axes.Buy, b => { axes.EquipAxe(b); controller.ChangeWeaponTypeToAxe(); });
         axes.lock_bestscore_slots = new[] { axes.slots[4] };
         axes.target_bestscore_values = new[] { 90 };
+        // A second weapon's buy or equip clears the shuriken's and the axe's highlight when it is not theirs.
+        foreach (var slot in spears.slots.Concat(shurikens.slots).Concat(axes.slots))
+            foreach (var button in slot.GetComponentsInChildren<Button>(true))
+                button.onClick.AddListener(() => { shurikens.UnEquipButton(); axes.UnEquipButton(); });
 
         var skills = Blanks(Build.Add<SkillsPanel>("SkillsPanel", s));
         skills.equip_on_player = equip;
