@@ -142,7 +142,8 @@ public class Issue4ShopTests : GameTest
         Assert.Null(Find("Bow_Lock_10"));
     }
 
-    // C5: bought arrows go into the first empty slot of two; a third kind finds none; a slot empties on delete.
+    // C5: bought arrows go into the first empty slot of two; a third kind finds none; a slot empties on delete; the plain
+    // arrows' slot has no delete button.
     [Fact]
     public void BoughtArrowsFillTheTwoSlots()
     {
@@ -153,6 +154,7 @@ public class Issue4ShopTests : GameTest
         Assert.Equal(5, PlayerPrefs.GetInt("weapon_count_3"));
         Assert.Equal(1, PlayerPrefs.GetInt("weapon_slots_1"));
         Assert.Equal(2, PlayerPrefs.GetInt("weapon_slots_2"));
+        Assert.Null(Find("Weapon_Slot_Delete_0"));
         Run("tap Weapon_Slot_Delete_1", "tap Arrow_Equip_3");
         Assert.Equal(3, PlayerPrefs.GetInt("weapon_slots_1"));
         Relaunch(550);

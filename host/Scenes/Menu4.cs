@@ -34,8 +34,8 @@ public static partial class Scenes
         equip.empty_slot_img = new Sprite();
         var s = shop.transform;
         var arrows = Blanks(Build.Add<ArrowPanel>("ArrowPanel", s));
-        equip.delete_buttons = arrows.delete_buttons = Enumerable.Range(0, 3)
-            .Select(i => { int slot = i; return Build.Button("Weapon_Slot_Delete_" + i, slots, () => arrows.UnEquipArrow(slot)).gameObject; }).ToArray();
+        equip.delete_buttons = arrows.delete_buttons = Enumerable.Range(0, 3) // the plain arrows' slot 0 has none
+            .Select(i => i == 0 ? null : Build.Button("Weapon_Slot_Delete_" + i, slots, () => arrows.UnEquipArrow(i)).gameObject).ToArray();
         arrows.weapons_slots_icons = equip.weapons_slots_icons;
         arrows.icons_of_all_weapons = equip.icons_of_all_weapons;
         arrows.empty_slot_img = equip.empty_slot_img;
