@@ -60,7 +60,7 @@ public class Unity_PurchaiseIAP : MonoBehaviour
 
     public void Buy_no_ads_discount(Action onSuccess)
     {
-        Buy("no_ads_discount", () => { Bouth_ADS(); if (onSuccess != null) onSuccess(); });
+        Buy("no_ads_discount", () => { Bouth_ADS(); My_GoogleAnalytics.Instance.Buy_ADS(); if (onSuccess != null) onSuccess(); });
     }
 
     public void BuyPackByID(string packId)

@@ -25,6 +25,18 @@ public abstract class GameTest : IDisposable
     /// <summary>Typed host commands, one a line.</summary>
     protected void Run(params string[] commands) { foreach (var c in commands) Host.Command(c); }
 
+    // What the game logs while these commands run.
+    protected string Logged(params string[] commands)
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        UnityEngine.Debug.Quiet = false;
+        try { Run(commands); }
+        finally { Console.SetOut(console); UnityEngine.Debug.Quiet = true; }
+        return log.ToString();
+    }
+
     protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 
     protected static GameObject Find(string name) { return Host.FindActive(name); }

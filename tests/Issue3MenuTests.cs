@@ -1,6 +1,4 @@
 // Issue 3: the main menu's navigation, settings, sound, info and the services that live across scenes.
-using System;
-using System.IO;
 using Assets.All_Scripts;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,18 +16,6 @@ public class Issue3MenuTests : GameTest
     {
         Run("quit");
         Menu();
-    }
-
-    // What the game logs while these commands run.
-    private string Logged(params string[] commands)
-    {
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        Debug.Quiet = false;
-        try { Run(commands); }
-        finally { Console.SetOut(console); Debug.Quiet = true; }
-        return log.ToString();
     }
 
     private static string Label(string name) { return Find(name).GetComponent<Text>().text; }

@@ -83,7 +83,7 @@ public class Issue5Tests : GameTest
         }
         Assert.Equal(5, Start_Admob.NumOfIntersShowed);
         OpenIAB.TestPaid = true;
-        Run("tap BuyDiscounted");
+        Assert.Contains("Analytics: Buy_ADS", Logged("tap BuyDiscounted"));
         Assert.Equal(2000, PlayerInventory.money_count);
         Assert.Null(Find("NoAdsWindow"));
         Assert.Equal(1, PlayerPrefs.GetInt("AdmobDisabled"));
