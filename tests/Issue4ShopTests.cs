@@ -38,16 +38,15 @@ public class Issue4ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // C2 with enough coins: the price is taken, the bow is owned, equipped and on the stickman.
+    // C2 with enough coins: the price is taken once, the bow is owned, equipped and on the stickman.
     [Fact]
     public void BuyingABowTakesItsPriceAndEquipsIt()
     {
-        Shop(1200);
-        Run("tap Bow_Buy_2");
-        Assert.Equal("200", Label("Coins_Text"));
+        Shop(2200);
+        Run("tap Bow_Buy_2", "tap Bow_Buy_2");
+        Assert.Equal("1200", Label("Coins_Text"));
         Assert.Equal(1, PlayerPrefs.GetInt("bow_2"));
         Assert.Equal(2, PlayerPrefs.GetInt("current_bow_id"));
-        Assert.Null(Find("Bow_Price_2"));
         Assert.Null(Find("Bow_Equip_2"));
         Assert.NotNull(Find("Bow_Equip_0"));
         Assert.Same(Stickman.bows[2], Stickman.player_bow_spr_rnd.sprite);
@@ -102,6 +101,19 @@ public class Issue4ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
+    // C3: equipping one second weapon clears the highlight of the one equipped before.
+    [Fact]
+    public void EquippingASecondWeaponClearsTheOthersHighlight()
+    {
+        Shop(0);
+        Run("tap Shuriken_Equip_0", "tap Axe_Equip_0");
+        Assert.True(Find("Shuriken_Equip_0").GetComponent<Button>().enabled);
+        Assert.Equal(Color.white, Find("Shuriken_Equip_0").transform.parent.GetComponent<Image>().color);
+        Run("tap Spear_Equip_0");
+        Assert.True(Find("Axe_Equip_0").GetComponent<Button>().enabled);
+        Assert.Equal(Color.white, Find("Axe_Equip_0").transform.parent.GetComponent<Image>().color);
+    }
+
     // C4: a slot stays locked below its best-score target, unless the item is owned or the score is reached.
     [Fact]
     public void BestScoreLocksOpenAtTheTargetOrForAnOwnedItem()
@@ -130,7 +142,8 @@ public class Issue4ShopTests : GameTest
         Assert.Null(Find("Bow_Lock_10"));
     }
 
-    // C5: bought arrows go into the first empty slot of two; a third kind finds none; a slot empties on delete.
+    // C5: bought arrows go into the first empty slot of two; a third kind finds none; a slot empties on delete; the plain
+    // arrows' slot has no delete button.
     [Fact]
     public void BoughtArrowsFillTheTwoSlots()
     {
@@ -141,6 +154,7 @@ public class Issue4ShopTests : GameTest
         Assert.Equal(5, PlayerPrefs.GetInt("weapon_count_3"));
         Assert.Equal(1, PlayerPrefs.GetInt("weapon_slots_1"));
         Assert.Equal(2, PlayerPrefs.GetInt("weapon_slots_2"));
+        Assert.Null(Find("Weapon_Slot_Delete_0"));
         Run("tap Weapon_Slot_Delete_1", "tap Arrow_Equip_3");
         Assert.Equal(3, PlayerPrefs.GetInt("weapon_slots_1"));
         Relaunch(550);
@@ -148,7 +162,7 @@ public class Issue4ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // C6: a bought skill is saved as the current one and shown in the menu.
+    // C6: a bought skill is saved as the current one and shown in the menu; none is free.
     [Fact]
     public void ABoughtSkillBecomesTheCurrentOne()
     {
@@ -158,9 +172,9 @@ public class Issue4ShopTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("current_protective_skill"));
         Assert.Same(Stickman.skill_sprites[1], Stickman.current_skill.sprite);
         Assert.Null(Find("Skill_Equip_1"));
-        Run("tap Skill_Buy_2");
+        Run("tap Skill_Buy_0");
         Assert.Equal(1, PlayerPrefs.GetInt("current_protective_skill"));
-        Assert.Equal(0, PlayerPrefs.GetInt("protective_skill_2"));
+        Assert.Equal(0, PlayerPrefs.GetInt("protective_skill_0"));
     }
 
     // C7: the stickman fires an arrow at a drag, and after switching to the spear throws it.

@@ -34,8 +34,8 @@ public static partial class Scenes
         equip.empty_slot_img = new Sprite();
         var s = shop.transform;
         var arrows = Blanks(Build.Add<ArrowPanel>("ArrowPanel", s));
-        equip.delete_buttons = arrows.delete_buttons = Enumerable.Range(0, 3)
-            .Select(i => { int slot = i; return Build.Button("Weapon_Slot_Delete_" + i, slots, () => arrows.UnEquipArrow(slot)).gameObject; }).ToArray();
+        equip.delete_buttons = arrows.delete_buttons = Enumerable.Range(0, 3) // the plain arrows' slot 0 has none
+            .Select(i => i == 0 ? null : Build.Button("Weapon_Slot_Delete_" + i, slots, () => arrows.UnEquipArrow(i)).gameObject).ToArray();
         arrows.weapons_slots_icons = equip.weapons_slots_icons;
         arrows.icons_of_all_weapons = equip.icons_of_all_weapons;
         arrows.empty_slot_img = equip.empty_slot_img;
@@ -85,10 +85,14 @@ public static partial class Scenes
         axes.slots = Slots4("Axe", axes, 5, axes.Buy, b => { axes.EquipAxe(b); controller.ChangeWeaponTypeToAxe(); });
         axes.lock_bestscore_slots = new[] { axes.slots[4] };
         axes.target_bestscore_values = new[] { 90 };
+        // A second weapon's buy or equip clears the shuriken's and the axe's highlight when it is not theirs.
+        foreach (var slot in spears.slots.Concat(shurikens.slots).Concat(axes.slots))
+            foreach (var button in slot.GetComponentsInChildren<Button>(true))
+                button.onClick.AddListener(() => { shurikens.UnEquipButton(); axes.UnEquipButton(); });
 
         var skills = Blanks(Build.Add<SkillsPanel>("SkillsPanel", s));
         skills.equip_on_player = equip;
-        skills.skills_cost = Prices4(6, 1000);
+        skills.skills_cost = new[] { 1000, 1000, 2000, 3000, 4000, 5000 }; // no skill is a free default
         skills.slots_images = Enumerable.Range(0, 6).Select(i => Build.Image("Skill_Slot_" + i, skills.transform)).ToArray();
         skills.buy_buttons_for_skills = Enumerable.Range(0, 6).Select(i => Build.Button("Skill_Buy_" + i, skills.transform, () => skills.Buy(i))).ToArray();
         skills.equip_buttons_for_skills = Enumerable.Range(0, 6).Select(i => Build.Button("Skill_Equip_" + i, skills.transform, () => skills.EquipSkill(i))).ToArray();
@@ -97,8 +101,9 @@ public static partial class Scenes
     // Slot i costs i × step (slot 0 is the free default item).
     static int[] Prices4(int n, int step) { return Enumerable.Range(0, n).Select(i => i * step).ToArray(); }
 
-    // A panel's shop slots as the panels read them: "slot_N" (Substring(5) is N) with the buy button (child 2), the price tag (3, its text
-    // child 1), the equip button (4, its text child 0), the lock text (5) and the lock overlay (6).
+    // A panel's shop slots as the panels read them: "slot_N" (Substring(5) is N) with the "Buy" caption (child 2), the buy button that
+    // shows the price (3, its text child 1; hidden on owned items), the equip button (4, its text child 0), the lock text (5) and the
+    // lock overlay (6).
     static GameObject[] Slots4(string kind, MonoBehaviour panel, int n, Action<Button> buy, Action<Button> equip)
     {
         return Enumerable.Range(0, n).Select(i =>
@@ -106,11 +111,11 @@ public static partial class Scenes
             var slot = Build.Image("slot_" + i, panel.transform).transform;
             Build.Image(kind + "_Icon_" + i, slot);
             Build.Text(kind + "_Name_" + i, slot, kind + " " + i);
+            Build.Text(kind + "_Buy_Text_" + i, slot, "Buy");
             var b = Build.Button(kind + "_Buy_" + i, slot);
             b.onClick.AddListener(() => buy(b));
-            var price = Build.Ui(kind + "_Price_" + i, slot).transform;
-            Build.Image(kind + "_Coin_" + i, price);
-            Build.Text(kind + "_Cost_" + i, price);
+            Build.Image(kind + "_Coin_" + i, b.transform);
+            Build.Text(kind + "_Cost_" + i, b.transform);
             var e = Build.Button(kind + "_Equip_" + i, slot);
             e.onClick.AddListener(() => equip(e));
             Build.Text(kind + "_Equip_Text_" + i, e.transform, "Equip");
