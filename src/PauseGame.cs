@@ -169,6 +169,7 @@ public class PauseGame : MonoBehaviour
         GlobalVariables.IsExitOrReload = true;
 		GameInventoryPanel.instance.player_weapons.SaveWeapons();
 		Status_Scene.Inst.count_load_level1_scene++;
+		Time.timeScale = 1;
 	}
 
     public void Exit ()
@@ -181,6 +182,7 @@ public class PauseGame : MonoBehaviour
 
         GlobalVariables.IsExitOrReload = true;
 		GameInventoryPanel.instance.player_weapons.SaveWeapons();
+		Time.timeScale = 1;
 	}
 
     public void Exit2()
@@ -193,6 +195,7 @@ public class PauseGame : MonoBehaviour
 
         GlobalVariables.IsExitOrReload = true;
 		GameInventoryPanel.instance.player_weapons.SaveWeapons();
+		Time.timeScale = 1;
 		SELNONO_ScenesLoader.Instance.Load_Scene("[3]MainScene",true);
     }
 

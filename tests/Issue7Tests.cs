@@ -136,6 +136,17 @@ public class Issue7Tests : GameTest
     }
 
     [Fact]
+    public void ReloadOrExitFromThePauseLeavesTheNextLevelRunning()
+    {
+        Play();
+        Run("tap Pause", "tap Reload", "wait 1");
+        Assert.Equal(1f, Time.timeScale);
+        Run("tap Pause", "tap Exit", "wait 1", "tap Button_Play", "wait 1");
+        Assert.Equal("level1", Scene);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void TheFirstGameIsTheTutorialWhichLeadsOnToLevel1()
     {
         Play(false);
