@@ -132,6 +132,7 @@ public class ScoreController : MonoBehaviour
         }
         else
         {
+            _stopTimer = true;
             _continueCanvas.SetActive(false);
             GameOverCanvas.SetActive(value: true);
             score_text_in_game_over_panel.text = "Score: " + (qar + qar_k);

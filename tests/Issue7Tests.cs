@@ -117,6 +117,8 @@ public class Issue7Tests : GameTest
         Assert.True(int.Parse(score) >= 10);
         Assert.Equal("Score: " + score, Text("GameOverScore"));
         Assert.Null(Find("ContinueCanvas"));
+        Run("wait 3");
+        Assert.Equal(1, PlayerPrefs.GetInt("total_deaths"));
     }
 
     [Fact]
