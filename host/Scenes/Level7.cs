@@ -166,8 +166,9 @@ public static partial class Scenes
         sc.money_count_text = Build.Text("Coins", over.transform);
         sc.accuracy_text = Build.Text("Accuracy", over.transform);
         sc.double_money_count_text = Build.Text("DoubleCoins", over.transform);
-        sc.share_button = Build.Ui("share_button", over.transform);
-        sc.share_right = (RectTransform)Build.Ui("share_right", over.transform).transform;
+        var share = Build.Add<My_NativeShare>("My_NativeShare", over.transform);
+        sc.share_button = Build.Button("share_button", over.transform, share.ShareScreenshotWithText).gameObject;
+        sc.share_right = (RectTransform)Build.Button("share_right", over.transform, share.ShareScreenshotWithText).transform;
         sc.new_high_score = (RectTransform)Build.Ui("new_high_score", over.transform).transform;
         sc.money = (RectTransform)Build.Ui("money", over.transform).transform;
         sc.rewarted_button = (RectTransform)Build.Button("DoubleReward", over.transform, sc.ShowRewardVideo).transform;
