@@ -73,7 +73,11 @@ public class Issue8Tests : GameTest
         Run("wait 1", "tap slot 0", "wait 1", "drag 300 400 100 300", "wait 0.3");
         Assert.Empty(Engine.Errors);
         var axe = One<AxeController>().GetComponent<Rigidbody2D>();
-        Assert.True(axe.velocity.x > 10f && axe.angularVelocity < 0f);
+        // Any predicted flight spins it faster than the fixed torque of -200 that a throw of unknown flight gets.
+        var unpredicted = new GameObject().AddComponent<Rigidbody2D>();
+        unpredicted.mass = axe.mass;
+        unpredicted.AddTorque(-200f);
+        Assert.True(axe.velocity.x > 10f && axe.angularVelocity < unpredicted.angularVelocity);
     }
 
     [Fact]

@@ -206,6 +206,7 @@ public static partial class Scenes
         axe.point_end = Build.Obj("point_end", axe.blade.transform).transform;
         axe.point_end.localPosition = new Vector3(0.3f, 0f);
         axe.damage = 2f;
+        foreach (var t in root.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = LayerMask.NameToLayer("arrow");
         return root;
     }
 
