@@ -268,6 +268,20 @@ public class Issue8Tests : GameTest
     }
 
     [Fact]
+    public void TheAxeInTheDeadPlayersHandDrops()
+    {
+        Level(("player_second_weapon", 3));
+        Run("wait 1", "tap slot 0", "wait 1");
+        var axe = One<PlayerWeaponController>().axe;
+        Enemy(Spawner.swordsman, 0f);
+        Run("wait 5");
+        Assert.True(PlayerHp.isDead);
+        Assert.Empty(Engine.Errors);
+        Assert.Null(axe.transform.parent);
+        Assert.False(axe.GetComponent<Rigidbody2D>().isKinematic);
+    }
+
+    [Fact]
     public void FrozenSwordsmanStopsUntilTheThaw()
     {
         Level();

@@ -238,7 +238,11 @@ public static partial class Scenes
         controller.spear = Build.Obj("spear", s.R_arm);
         controller.shuriken = Build.Obj("shuriken", s.R_arm);
         controller.axe = Build.Obj("axe", s.R_arm);
-        foreach (var w in new[] { controller.spear, controller.shuriken, controller.axe }) w.SetActive(false);
+        foreach (var w in new[] { controller.spear, controller.shuriken, controller.axe })
+        {
+            w.AddComponent<Rigidbody2D>().isKinematic = true;
+            w.SetActive(false);
+        }
         controller.anim.AddEvents("spear_to_bow", (0.2f, "SpearToBow"), (0.4f, "AnyWeaponToBowEnd"));
         controller.anim.AddEvents("shuriken_to_bow", (0.2f, "ShurikenToBow"), (0.4f, "AnyWeaponToBowEnd"));
         controller.anim.AddEvents("bow_to_spear", (0.2f, "BowToSpear"), (0.4f, "BowToSpearEnd"));
