@@ -10,7 +10,7 @@ public class Issue7Tests : GameTest
     const string Shot = "drag 900 500 690 455";
 
     // From the menu's Play button, on a device where the tutorial was done (or not).
-    void Play(bool tutorialDone = true, int seed = 7)
+    void Play(bool tutorialDone = true, int seed = 5)
     {
         if (tutorialDone) PlayerPrefs.SetInt("tutorial_is_completed", 1);
         PlayerPrefs.Save();
@@ -161,6 +161,21 @@ public class Issue7Tests : GameTest
     }
 
     [Fact]
+    public void TheMenuShowsTheSavedBackdropAndThePauseChangesTheLevelsColour()
+    {
+        PlayerPrefs.SetInt("tutorial_is_completed", 1);
+        PlayerPrefs.SetInt("background_id", 2);
+        PlayerPrefs.Save();
+        Launch();
+        Run("wait 3.2");
+        Assert.Equal("background_2", Background.instance.GetComponent<SpriteRenderer>().sprite?.name);
+        Run("tap Button_Play", "wait 1", "tap Pause");
+        var colour = Camera.main.backgroundColor;
+        Run("tap ChangeColor");
+        Assert.NotEqual(colour, Camera.main.backgroundColor);
+    }
+
+    [Fact]
     public void ReloadOrExitFromThePauseLeavesTheNextLevelRunning()
     {
         Play();
@@ -188,7 +203,7 @@ public class Issue7Tests : GameTest
     public void TheMenuArchersShootEachOtherAndTheDeadOneComesBack()
     {
         Launch();
-        Random.InitState(3);
+        Random.InitState(5);
         Run("wait 3.2");
         var archers = Object.FindObjectsOfType<ME_HP>();
         Assert.Equal(2, archers.Length);

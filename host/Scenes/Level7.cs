@@ -54,7 +54,7 @@ public static partial class Scenes
     static GameObject Battle(out Transform canvas, out GameObject skills, out ContinueButton continue_button)
     {
         var cam = Build.MainCamera(15f);
-        Build.Set(Blanks(cam.gameObject.AddComponent<CameraController>()), "colors", new[] { Color.white }).cam = cam;
+        var colours = Colours(cam);
         Blanks(Build.Add<SoundEffects>("SoundEffects"));
         Build.Add<Banners_Controller>("Banners_Controller");
         Effects();
@@ -141,6 +141,7 @@ public static partial class Scenes
         pause.sound_img = Build.Button("Sound", pause.pause_panel.transform, pause.Sound).GetComponent<Image>();
         pause.music_img = Build.Button("Music", pause.pause_panel.transform, pause.Music).GetComponent<Image>();
         pause.background_text = Build.Text("bg", Build.Button("ChangeBackGround", pause.pause_panel.transform, pause.ChangeBackGround).transform);
+        Build.Button("ChangeColor", pause.pause_panel.transform, colours.ChangeColor);
         Build.Button("Resume", pause.pause_panel.transform, pause.Pause);
         Loads(Build.Button("Reload", pause.pause_panel.transform, pause.Reload), "level1");
         Build.Button("Exit", pause.pause_panel.transform, pause.Exit).gameObject.AddComponent<ButtonMainMenu>();
@@ -183,6 +184,15 @@ public static partial class Scenes
         continue_button.player_equipment = equipment;
         continue_button.spawn_particles = Engine.Prefab("spawn_particles");
         return player;
+    }
+
+    // The camera's CameraController: a backdrop colour of these at random, the next one on ChangeColor; it shows the backdrop.
+    static CameraController Colours(Camera cam)
+    {
+        var colours = cam.gameObject.AddComponent<CameraController>();
+        colours.cam = cam;
+        colours.colors = new[] { Color.white, new Color(0.75f, 0.9f, 1f), new Color(1f, 0.88f, 0.7f), new Color(0.8f, 0.95f, 0.8f) };
+        return colours;
     }
 
     // A button that loads a scene after its click sound (ButtonSound reads the clip in Awake).

@@ -5,7 +5,7 @@ public static partial class Scenes
 {
     public static void MainScene()
     {
-        Build.MainCamera();
+        Colours(Build.MainCamera());
         var canvas = Build.Ui("Canvas");
         canvas.AddComponent<Canvas>();
         var main = Build.Ui("Main_Panel", canvas.transform);
