@@ -10,7 +10,7 @@ public class Issue7Tests : GameTest
     const string Shot = "drag 900 500 690 455";
 
     // From the menu's Play button, on a device where the tutorial was done (or not).
-    void Play(bool tutorialDone = true, int seed = 7)
+    void Play(bool tutorialDone = true, int seed = 5)
     {
         if (tutorialDone) PlayerPrefs.SetInt("tutorial_is_completed", 1);
         PlayerPrefs.Save();
@@ -22,6 +22,17 @@ public class Issue7Tests : GameTest
     static E_hp[] Enemies { get { return Object.FindObjectsOfType<E_hp>(); } }
     static PlayerHPD Player { get { return Object.FindObjectOfType<PlayerHPD>(); } }
     static string Text(string name) { return Find(name).GetComponent<Text>().text; }
+
+    // What the game prints while these commands run.
+    string Printed(params string[] commands)
+    {
+        var was = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        Debug.Quiet = false;
+        try { Run(commands); } finally { System.Console.SetOut(was); Debug.Quiet = true; }
+        return log.ToString();
+    }
 
     [Fact]
     public void ShotsKillTheArcherScoreAPointAndTheNextArcherComes()
@@ -76,6 +87,18 @@ public class Issue7Tests : GameTest
     }
 
     [Fact]
+    public void TheNewBestIsSharedFromTheGameOverScreen()
+    {
+        Play(seed: 1);
+        Run(Shot, "wait 1.5", Shot, "wait 1.5");
+        for (int i = 0; i < 120 && !Player.isDead; i++) Run("wait 0.5");
+        string printed = Printed("wait 2", "tap share_right", "wait 0.1");
+        Assert.Contains("putExtra(EXTRA_STREAM", printed);
+        Assert.Contains("My record in game #TheArchers2 is 1 ", printed);
+        Assert.Contains("Click_Button_Share level1", printed);
+    }
+
+    [Fact]
     public void AHeadshotKillsWithOneArrowAndCountsInTheStatistics()
     {
         Play();
@@ -117,6 +140,8 @@ public class Issue7Tests : GameTest
         Assert.True(int.Parse(score) >= 10);
         Assert.Equal("Score: " + score, Text("GameOverScore"));
         Assert.Null(Find("ContinueCanvas"));
+        Run("wait 3");
+        Assert.Equal(1, PlayerPrefs.GetInt("total_deaths"));
     }
 
     [Fact]
@@ -136,6 +161,32 @@ public class Issue7Tests : GameTest
     }
 
     [Fact]
+    public void TheMenuShowsTheSavedBackdropAndThePauseChangesTheLevelsColour()
+    {
+        PlayerPrefs.SetInt("tutorial_is_completed", 1);
+        PlayerPrefs.SetInt("background_id", 2);
+        PlayerPrefs.Save();
+        Launch();
+        Run("wait 3.2");
+        Assert.Equal("background_2", Background.instance.GetComponent<SpriteRenderer>().sprite?.name);
+        Run("tap Button_Play", "wait 1", "tap Pause");
+        var colour = Camera.main.backgroundColor;
+        Run("tap ChangeColor");
+        Assert.NotEqual(colour, Camera.main.backgroundColor);
+    }
+
+    [Fact]
+    public void ReloadOrExitFromThePauseLeavesTheNextLevelRunning()
+    {
+        Play();
+        Run("tap Pause", "tap Reload", "wait 1");
+        Assert.Equal(1f, Time.timeScale);
+        Run("tap Pause", "tap Exit", "wait 1", "tap Button_Play", "wait 1");
+        Assert.Equal("level1", Scene);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void TheFirstGameIsTheTutorialWhichLeadsOnToLevel1()
     {
         Play(false);
@@ -152,7 +203,7 @@ public class Issue7Tests : GameTest
     public void TheMenuArchersShootEachOtherAndTheDeadOneComesBack()
     {
         Launch();
-        Random.InitState(3);
+        Random.InitState(5);
         Run("wait 3.2");
         var archers = Object.FindObjectsOfType<ME_HP>();
         Assert.Equal(2, archers.Length);

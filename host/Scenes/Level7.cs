@@ -54,7 +54,7 @@ public static partial class Scenes
     static GameObject Battle(out Transform canvas, out GameObject skills, out ContinueButton continue_button)
     {
         var cam = Build.MainCamera(15f);
-        Build.Set(Blanks(cam.gameObject.AddComponent<CameraController>()), "colors", new[] { Color.white }).cam = cam;
+        var colours = Colours(cam);
         Blanks(Build.Add<SoundEffects>("SoundEffects"));
         Build.Add<Banners_Controller>("Banners_Controller");
         Effects();
@@ -141,6 +141,7 @@ public static partial class Scenes
         pause.sound_img = Build.Button("Sound", pause.pause_panel.transform, pause.Sound).GetComponent<Image>();
         pause.music_img = Build.Button("Music", pause.pause_panel.transform, pause.Music).GetComponent<Image>();
         pause.background_text = Build.Text("bg", Build.Button("ChangeBackGround", pause.pause_panel.transform, pause.ChangeBackGround).transform);
+        Build.Button("ChangeColor", pause.pause_panel.transform, colours.ChangeColor);
         Build.Button("Resume", pause.pause_panel.transform, pause.Pause);
         Loads(Build.Button("Reload", pause.pause_panel.transform, pause.Reload), "level1");
         Build.Button("Exit", pause.pause_panel.transform, pause.Exit).gameObject.AddComponent<ButtonMainMenu>();
@@ -166,8 +167,9 @@ public static partial class Scenes
         sc.money_count_text = Build.Text("Coins", over.transform);
         sc.accuracy_text = Build.Text("Accuracy", over.transform);
         sc.double_money_count_text = Build.Text("DoubleCoins", over.transform);
-        sc.share_button = Build.Ui("share_button", over.transform);
-        sc.share_right = (RectTransform)Build.Ui("share_right", over.transform).transform;
+        var share = Build.Add<My_NativeShare>("My_NativeShare", over.transform);
+        sc.share_button = Build.Button("share_button", over.transform, share.ShareScreenshotWithText).gameObject;
+        sc.share_right = (RectTransform)Build.Button("share_right", over.transform, share.ShareScreenshotWithText).transform;
         sc.new_high_score = (RectTransform)Build.Ui("new_high_score", over.transform).transform;
         sc.money = (RectTransform)Build.Ui("money", over.transform).transform;
         sc.rewarted_button = (RectTransform)Build.Button("DoubleReward", over.transform, sc.ShowRewardVideo).transform;
@@ -182,6 +184,15 @@ public static partial class Scenes
         continue_button.player_equipment = equipment;
         continue_button.spawn_particles = Engine.Prefab("spawn_particles");
         return player;
+    }
+
+    // The camera's CameraController: a backdrop colour of these at random, the next one on ChangeColor; it shows the backdrop.
+    static CameraController Colours(Camera cam)
+    {
+        var colours = cam.gameObject.AddComponent<CameraController>();
+        colours.cam = cam;
+        colours.colors = new[] { Color.white, new Color(0.75f, 0.9f, 1f), new Color(1f, 0.88f, 0.7f), new Color(0.8f, 0.95f, 0.8f) };
+        return colours;
     }
 
     // A button that loads a scene after its click sound (ButtonSound reads the clip in Awake).
@@ -237,7 +248,11 @@ public static partial class Scenes
         controller.spear = Build.Obj("spear", s.R_arm);
         controller.shuriken = Build.Obj("shuriken", s.R_arm);
         controller.axe = Build.Obj("axe", s.R_arm);
-        foreach (var w in new[] { controller.spear, controller.shuriken, controller.axe }) w.SetActive(false);
+        foreach (var w in new[] { controller.spear, controller.shuriken, controller.axe })
+        {
+            w.AddComponent<Rigidbody2D>().isKinematic = true;
+            w.SetActive(false);
+        }
         controller.anim.AddEvents("spear_to_bow", (0.2f, "SpearToBow"), (0.4f, "AnyWeaponToBowEnd"));
         controller.anim.AddEvents("shuriken_to_bow", (0.2f, "ShurikenToBow"), (0.4f, "AnyWeaponToBowEnd"));
         controller.anim.AddEvents("bow_to_spear", (0.2f, "BowToSpear"), (0.4f, "BowToSpearEnd"));
