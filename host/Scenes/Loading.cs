@@ -20,12 +20,12 @@ public static partial class Scenes
     {
         Build.Add<SELNONO_ScenesLoader>("SELNONO_ScenesLoader");
         Build.Add<Status_Scene>("Status_Scene");
-        Services3();
-        Services5();
-        Services6();
+        ServicesAnalyticsMusicBackdropAndManagers();
+        ServicesAdsAndStore();
+        ServicesCloudSaveAndReminder();
     }
 
-    static partial void Services3();
-    static partial void Services5();
-    static partial void Services6();
+    static partial void ServicesAnalyticsMusicBackdropAndManagers();
+    static partial void ServicesAdsAndStore();
+    static partial void ServicesCloudSaveAndReminder();
 }

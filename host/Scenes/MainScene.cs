@@ -15,18 +15,17 @@ public static partial class Scenes
         var sc = Build.Add<Scene0Controller>("Scene0Controller");
         sc.main_Panel = main;
         sc.shop_panel = shop;
-        Menu3(canvas.transform, main, shop);
-        Menu4(canvas.transform, main, shop);
-        Menu5(canvas.transform, main, shop);
-        Menu6(canvas.transform, main, shop);
-        Menu7(canvas.transform, main, shop);
+        MenuNavigationAndSettings(canvas.transform, main, shop);
+        MenuShopAndStickman(canvas.transform, main, shop);
+        MenuAdsAndPurchases(canvas.transform, main, shop);
+        MenuLeaderboardShareAndDailyReward(canvas.transform, main, shop);
+        MenuBackgroundBattle(canvas.transform, main, shop);
     }
 
-    // The menu's parts: 3 navigation, settings, sound and info; 4 shop and stickman; 5 ads, purchases and coin shop;
-    // 6 daily reward, cloud, leaderboard, share; 7 the background battle.
-    static partial void Menu3(Transform canvas, GameObject main, GameObject shop);
-    static partial void Menu4(Transform canvas, GameObject main, GameObject shop);
-    static partial void Menu5(Transform canvas, GameObject main, GameObject shop);
-    static partial void Menu6(Transform canvas, GameObject main, GameObject shop);
-    static partial void Menu7(Transform canvas, GameObject main, GameObject shop);
+    // The menu's parts, each built in the file of its name.
+    static partial void MenuNavigationAndSettings(Transform canvas, GameObject main, GameObject shop);
+    static partial void MenuShopAndStickman(Transform canvas, GameObject main, GameObject shop);
+    static partial void MenuAdsAndPurchases(Transform canvas, GameObject main, GameObject shop);
+    static partial void MenuLeaderboardShareAndDailyReward(Transform canvas, GameObject main, GameObject shop);
+    static partial void MenuBackgroundBattle(Transform canvas, GameObject main, GameObject shop);
 }

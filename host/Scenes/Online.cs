@@ -1,11 +1,11 @@
-// Part 11: the online lobby "Main" (sign-in, quick game, invitations) and the online match "MainGame_2" (two archers,
-// the turn bar, the health bars and score). Nothing in the menu loads the lobby: it is opened by name, as the editor does.
+// The online lobby "Main" (sign-in, quick game, invitations) and the online match "MainGame_2" (two archers,
+// the turn bar, the health bars and score). The menu's Button_Online loads the lobby; it can also be opened by name.
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static partial void Register11()
+    static partial void RegisterOnline()
     {
         Engine.RegisterScene("Main", Lobby);
         Engine.RegisterScene("MainGame_2", OnlineMatch);

@@ -8,14 +8,14 @@ public static partial class Scenes
     {
         Engine.RegisterScene(Host.LoadingScene, Loading);
         Engine.RegisterScene("[3]MainScene", MainScene);
-        Register7();
-        Register9();
-        Register10();
-        Register11();
+        RegisterLevelAndTutorial();
+        RegisterTwoPlayers();
+        RegisterOneScreenDuel();
+        RegisterOnline();
     }
 
-    static partial void Register7();
-    static partial void Register9();
-    static partial void Register10();
-    static partial void Register11();
+    static partial void RegisterLevelAndTutorial();
+    static partial void RegisterTwoPlayers();
+    static partial void RegisterOneScreenDuel();
+    static partial void RegisterOnline();
 }

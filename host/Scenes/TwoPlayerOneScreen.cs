@@ -1,7 +1,7 @@
 // "Two_Player_On_A_One_Screen": the timed duel on one screen (the _K classes). Player one stands at the left edge and
 // aims with a finger on the left half of the screen, player two at the right edge with the right half. Health bars,
 // scores, timer, special-arrow slots, the flying bonus box, moving platforms, the obstacles the score brings, pause and
-// game-over canvases. Nothing in the menu loads it; it is opened by name.
+// game-over canvases. The menu's Button_OneScreen loads it; it can also be opened by name.
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static partial void Register10()
+    static partial void RegisterOneScreenDuel()
     {
         Engine.RegisterScene("Two_Player_On_A_One_Screen", OneScreen);
     }

@@ -1,13 +1,13 @@
 // "TwoPlayers": two archers on one screen (player 1 on the left, player 2 on the right), each with his weapon panel,
 // hearts and start shield; the heart bonus; the round's end; pause, reload and exit. The stick figures, arrows and
-// effects are the level's (Level7.cs).
+// effects are the level's (LevelAndTutorial.cs).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static partial void Register9()
+    static partial void RegisterTwoPlayers()
     {
         Engine.RegisterScene("TwoPlayers", TwoPlayers);
     }

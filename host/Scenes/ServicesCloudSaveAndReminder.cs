@@ -1,7 +1,7 @@
-// Part 6's services that live across scenes: the cloud save of purchased coins and the reminder notification.
+// The services that live across scenes: the cloud save of purchased coins and the reminder notification.
 public static partial class Scenes
 {
-    static partial void Services6()
+    static partial void ServicesCloudSaveAndReminder()
     {
         Build.Add<Unity_SavedGame>("Unity_SavedGame");
         Build.Add<SELNONO_Notification>("SELNONO_Notification");

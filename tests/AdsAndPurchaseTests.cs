@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue5Tests : GameTest
+public class AdsAndPurchaseTests : GameTest
 {
     void Menu() { Launch(); Run("wait 3.2"); }
 

@@ -1,10 +1,10 @@
-// Issue 7's share of "[3]MainScene": the background battle, two archers shooting at each other (ME_*), respawned
+// "[3]MainScene": the background battle, two archers shooting at each other (ME_*), respawned
 // by ME_Spawner; the winter pair (enemies 2 and 3) with helmet 35.
 using UnityEngine;
 
 public static partial class Scenes
 {
-    static partial void Menu7(Transform canvas, GameObject main, GameObject shop)
+    static partial void MenuBackgroundBattle(Transform canvas, GameObject main, GameObject shop)
     {
         var zone = Solid("EnemyDestroyer", null, new Vector2(0f, -24f), new Vector2(200f, 2f));
         zone.GetComponent<Collider2D>().isTrigger = true;

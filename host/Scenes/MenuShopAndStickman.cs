@@ -1,4 +1,4 @@
-// Issue 4's share of "[3]MainScene": the saved inventory, the coin label, the shop's panels and the menu stickman.
+// "[3]MainScene": the saved inventory, the coin label, the shop's panels and the menu stickman.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static partial void Menu4(Transform canvas, GameObject main, GameObject shop)
+    static partial void MenuShopAndStickman(Transform canvas, GameObject main, GameObject shop)
     {
         Build.Add<LoadInventory>("LoadInventory"); // before the shop and the stickman read the inventory
         var coins = Build.Ui("Coins", canvas);
@@ -17,10 +17,10 @@ public static partial class Scenes
         indicator.money_count_text = Build.Text("Coins_Text", coins.transform);
         Build.Button("Debug_AddCoins", coins.transform, indicator.AddCoins); // B9's debug button: +500000
         shop.AddComponent<Shop>();
-        Resources4();
+        ShopResources();
 
         var equip = Build.Add<EquipOnPlayer>("EquipOnPlayer");
-        var controller = Stickman4(equip);
+        var controller = MenuStickman(equip);
         var m = main.transform;
         equip.second_weapon_img = Build.Image("Second_Weapon", m);
         equip.current_skill = Build.Image("Current_Skill", m);
@@ -49,15 +49,15 @@ public static partial class Scenes
 
         var bows = Blanks(Build.Add<BowsPanel>("BowsPanel", s));
         bows.equip_on_player = equip;
-        bows.prices = Prices4(11, 500);
-        bows.slots = Slots4("Bow", bows, 11, bows.Buy, b => { bows.EquipBow(b); controller.ChangeWeaponTypeToBow(); });
+        bows.prices = Prices(11, 500);
+        bows.slots = ShopSlots("Bow", bows, 11, bows.Buy, b => { bows.EquipBow(b); controller.ChangeWeaponTypeToBow(); });
         bows.lock_bestscore_slots = new[] { bows.slots[9], bows.slots[10] };
         bows.target_bestscore_values = new[] { 50, 100 };
 
         var helmets = Blanks(Build.Add<HelmetsPanel>("HelmetsPanel", s));
         helmets.equip_on_player = equip;
-        helmets.helmets_cost = Prices4(36, 200);
-        helmets.slots = Slots4("Helmet", helmets, 36, helmets.Buy, helmets.EquipHelmet);
+        helmets.helmets_cost = Prices(36, 200);
+        helmets.slots = ShopSlots("Helmet", helmets, 36, helmets.Buy, helmets.EquipHelmet);
         helmets.lock_bestscore_slots = new[] { helmets.slots[2], helmets.slots[3], helmets.slots[4] };
         helmets.target_bestscore_values = new[] { 10, 20, 30 };
         helmets.lock_apples_slots = new[] { helmets.slots[5], helmets.slots[6] };
@@ -67,22 +67,22 @@ public static partial class Scenes
 
         var spears = Blanks(Build.Add<SpearsPanel>("SpearsPanel", s));
         spears.equip_on_player = equip;
-        spears.prices = Prices4(14, 400);
-        spears.slots = Slots4("Spear", spears, 14, spears.Buy, b => { spears.EquipSpear(b); controller.ChangeWeaponTypeToSpear(); });
+        spears.prices = Prices(14, 400);
+        spears.slots = ShopSlots("Spear", spears, 14, spears.Buy, b => { spears.EquipSpear(b); controller.ChangeWeaponTypeToSpear(); });
         spears.lock_bestscore_slots = new[] { spears.slots[12], spears.slots[13] };
         spears.target_bestscore_values = new[] { 60, 120 };
 
         var shurikens = Blanks(Build.Add<ShurikenPanel>("ShurikenPanel", s));
         shurikens.equip_on_player = equip;
-        shurikens.prices = Prices4(10, 400);
-        shurikens.slots = Slots4("Shuriken", shurikens, 10, shurikens.Buy, b => { shurikens.EquipShuriken(b); controller.ChangeWeaponTypeToShuriken(); });
+        shurikens.prices = Prices(10, 400);
+        shurikens.slots = ShopSlots("Shuriken", shurikens, 10, shurikens.Buy, b => { shurikens.EquipShuriken(b); controller.ChangeWeaponTypeToShuriken(); });
         shurikens.lock_bestscore_slots = new[] { shurikens.slots[9] };
         shurikens.target_bestscore_values = new[] { 80 };
 
         var axes = Blanks(Build.Add<AxePanel>("AxePanel", s));
         axes.equip_on_player = equip;
-        axes.prices = Prices4(5, 600);
-        axes.slots = Slots4("Axe", axes, 5, axes.Buy, b => { axes.EquipAxe(b); controller.ChangeWeaponTypeToAxe(); });
+        axes.prices = Prices(5, 600);
+        axes.slots = ShopSlots("Axe", axes, 5, axes.Buy, b => { axes.EquipAxe(b); controller.ChangeWeaponTypeToAxe(); });
         axes.lock_bestscore_slots = new[] { axes.slots[4] };
         axes.target_bestscore_values = new[] { 90 };
         // A second weapon's buy or equip clears the shuriken's and the axe's highlight when it is not theirs.
@@ -99,12 +99,12 @@ public static partial class Scenes
     }
 
     // Slot i costs i × step (slot 0 is the free default item).
-    static int[] Prices4(int n, int step) { return Enumerable.Range(0, n).Select(i => i * step).ToArray(); }
+    static int[] Prices(int n, int step) { return Enumerable.Range(0, n).Select(i => i * step).ToArray(); }
 
     // A panel's shop slots as the panels read them: "slot_N" (Substring(5) is N) with the "Buy" caption (child 2), the buy button that
     // shows the price (3, its text child 1; hidden on owned items), the equip button (4, its text child 0), the lock text (5) and the
     // lock overlay (6).
-    static GameObject[] Slots4(string kind, MonoBehaviour panel, int n, Action<Button> buy, Action<Button> equip)
+    static GameObject[] ShopSlots(string kind, MonoBehaviour panel, int n, Action<Button> buy, Action<Button> equip)
     {
         return Enumerable.Range(0, n).Select(i =>
         {
@@ -126,7 +126,7 @@ public static partial class Scenes
     }
 
     // What EquipOnPlayer loads: helmets that sit on the head, and the thrown weapons the aimers instantiate.
-    static void Resources4()
+    static void ShopResources()
     {
         for (int i = 1; i < 36; i++)
         {
@@ -150,7 +150,7 @@ public static partial class Scenes
 
     // The menu stickman (the _0 family): it aims and fires at a drag on the background and switches weapons with the
     // animations' events; its sprites and thrown weapons are EquipOnPlayer's.
-    static PlayerWeaponController_0 Stickman4(EquipOnPlayer equip)
+    static PlayerWeaponController_0 MenuStickman(EquipOnPlayer equip)
     {
         var root = Build.Obj("Menu_Stickman");
         root.transform.position = new Vector3(-8f, -6f);

@@ -1,11 +1,11 @@
-// Part 5's services that live across scenes: ads, store, purchase status, billing, the banner plate; the packs' data.
+// The services that live across scenes: ads, store, purchase status, billing, the banner plate; the packs' data.
 using System.Collections.Generic;
 using UniArmy;
 using UnityEngine;
 
 public static partial class Scenes
 {
-    static partial void Services5()
+    static partial void ServicesAdsAndStore()
     {
         Build.Add<Start_Admob>("Start_Admob");
         Build.Add<Unity_PurchaiseIAP>("Unity_PurchaiseIAP");
@@ -16,7 +16,7 @@ public static partial class Scenes
     }
 
     // The packs the item-pack window offers.
-    static partial void Managers5(Transform managers)
+    static partial void PacksManagerData(Transform managers)
     {
         Build.Set(managers.GetComponentsInChildren<PacksManager>(true)[0], "Packs", new List<PackInfo>
         {

@@ -1,5 +1,5 @@
 // "level1" (single-player survival) and "Tutorial": the player, the enemy archers the spawner makes, the arrows, the
-// score, continue, game-over and pause canvases. Issue 8 adds its arsenal, enemy kinds and skills through Level8.
+// score, continue, game-over and pause canvases. LevelArsenalAndEnemies.cs adds the arsenal, enemy kinds and skills.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static partial void Register7()
+    static partial void RegisterLevelAndTutorial()
     {
         Engine.RegisterScene("level1", Level1);
         Engine.RegisterScene("Tutorial", Tutorial);
@@ -18,8 +18,8 @@ public static partial class Scenes
         Resources.Register("Prefabs/FloatingText", text);
     }
 
-    /// <summary>Issue 8's share of "level1": spears, shurikens, axes, helmets, shields, swordsmen, mages, skills.</summary>
-    static partial void Level8(GameObject player, Transform canvas, GameObject skills_canvas, EnemySpawner spawner, ContinueButton continue_button);
+    /// <summary>The arsenal and enemies of "level1": spears, shurikens, axes, helmets, shields, swordsmen, mages, skills.</summary>
+    static partial void LevelArsenalAndEnemies(GameObject player, Transform canvas, GameObject skills_canvas, EnemySpawner spawner, ContinueButton continue_button);
 
     static void Level1()
     {
@@ -32,7 +32,7 @@ public static partial class Scenes
         enemy.with_apple = true;
         enemy.GetComponent<E_dead>().apple = Build.Obj("apple", enemy.head).transform;
         continue_button.enemy_spawner = spawner;
-        Level8(player, canvas, skills, spawner, continue_button);
+        LevelArsenalAndEnemies(player, canvas, skills, spawner, continue_button);
     }
 
     // Two archers that do not shoot, one after the other; then the level the player chose.

@@ -1,4 +1,4 @@
-// Issue 3's share of the services that live across scenes: analytics, music, backdrop, and the managers' chain
+// The services that live across scenes: analytics, music, backdrop, and the managers' chain
 // (UniArmy.ManagersHolderSingleton inits its children one after another, in this order).
 using System.Collections.Generic;
 using Managers;
@@ -7,21 +7,21 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    static partial void Services3()
+    static partial void ServicesAnalyticsMusicBackdropAndManagers()
     {
         Build.Add<My_GoogleAnalytics>("My_GoogleAnalytics");
 
         var music = Build.Obj("BackgroundMusic");
         music.SetActive(false);
         var source = music.AddComponent<AudioSource>();
-        source.clip = Clip3("music", 120f);
+        source.clip = BlankClip("music", 120f);
         source.loop = true;
         source.Play(); // play on awake
         music.AddComponent<BackgroundMusic>().bg_audio_source = source;
         music.SetActive(true);
 
         var background = Build.Add<SpriteRenderer>("Background").gameObject.AddComponent<Background>();
-        background.background_sprites = new[] { Sprite3("background_1"), Sprite3("background_2"), Sprite3("background_3"), Sprite3("background_4") };
+        background.background_sprites = new[] { BlankSprite("background_1"), BlankSprite("background_2"), BlankSprite("background_3"), BlankSprite("background_4") };
 
         var holder = Build.Obj("Managers");
         holder.SetActive(false);
@@ -39,9 +39,9 @@ public static partial class Scenes
         Build.Add<ItemsManager>("ItemsManager", t);
         Build.Set(Build.Add<PacksManager>("PacksManager", t), "Packs", new List<PackInfo>());
         var play = Build.Add<AudioSource>("PlaySound", t).gameObject.AddComponent<PlaySound>();
-        Build.Set(play, "ClickSound", Clip3("click", 0.1f));
-        Build.Set(play, "CoinsSound", Clip3("coins", 0.5f));
-        Build.Set(play, "NoCoinsSound", Clip3("no_coins", 0.5f));
+        Build.Set(play, "ClickSound", BlankClip("click", 0.1f));
+        Build.Set(play, "CoinsSound", BlankClip("coins", 0.5f));
+        Build.Set(play, "NoCoinsSound", BlankClip("no_coins", 0.5f));
         Build.Add<SoundsManager>("SoundsManager", t);
         Build.Add<PrefabsManager>("PrefabsManager", t);
         var popups = Build.Add<PopupsManager>("PopupsManager", t);
@@ -51,7 +51,7 @@ public static partial class Scenes
         var fadeCanvas = Build.Ui("FadeCanvas", fade.transform).AddComponent<Canvas>();
         Build.Set(fade, "Canvas", fadeCanvas);
         Build.Set(fade, "GunImage", Build.Image("GunImage", fadeCanvas.transform));
-        Build.Set(fade, "GunSprites", new[] { Sprite3("gun") });
+        Build.Set(fade, "GunSprites", new[] { BlankSprite("gun") });
         Build.Add<FocusManager>("FocusManager", t);
         Build.Add<Interstitial>("Interstitial", t);
         Build.Add<AnalyticsManager>("AnalyticsManager", t);
@@ -59,19 +59,16 @@ public static partial class Scenes
         Build.Add<MultiplayerManager>("MultiplayerManager", t);
         Build.Add<LevelsManager>("LevelsManager", t);
         Build.Add<QuestsManager>("QuestsManager", t);
-        Managers4(t);
-        Managers5(t);
+        PacksManagerData(t);
         holder.AddComponent<ManagersHolderSingleton>();
         holder.SetActive(true);
     }
 
-    // Issues 4 and 5 give their managers (ItemsManager, PrefabsManager; PacksManager, PopupsManager) their data here,
-    // before the chain starts.
-    static partial void Managers4(Transform managers);
-    static partial void Managers5(Transform managers);
+    // PacksManager gets its packs here, before the chain starts.
+    static partial void PacksManagerData(Transform managers);
 
     // Blank placeholders for a sound and a sprite of the scene files.
-    static AudioClip Clip3(string name, float length) { return new AudioClip { name = name, length = length }; }
+    static AudioClip BlankClip(string name, float length) { return new AudioClip { name = name, length = length }; }
 
-    static Sprite Sprite3(string name) { return new Sprite { name = name }; }
+    static Sprite BlankSprite(string name) { return new Sprite { name = name }; }
 }

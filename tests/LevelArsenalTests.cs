@@ -1,10 +1,10 @@
-// Issue 8: the single-player arsenal, enemy kinds, bonuses and skills in "level1".
+// The single-player arsenal, enemy kinds, bonuses and skills in "level1".
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue8Tests : GameTest
+public class LevelArsenalTests : GameTest
 {
     // From the menu's Play button, with these PlayerPrefs saved (the tutorial done, the hand hint seen).
     void Level(params (string key, int value)[] prefs)

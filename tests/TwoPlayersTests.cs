@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue9TwoPlayersTests : GameTest
+public class TwoPlayersTests : GameTest
 {
     const string P1Shot = "drag 600 500 305 448", P2Shot = "drag 1320 500 1615 448";
 

@@ -1,4 +1,4 @@
-// Part 5's share of "[3]MainScene": banners, the coin shop (a prefab the spawner opens), the No-Ads offer, the items
+// "[3]MainScene": banners, the coin shop (a prefab the spawner opens), the No-Ads offer, the items
 // shown only while ads are on, and the item-pack window.
 using System;
 using System.Collections;
@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static partial void Menu5(Transform canvas, GameObject main, GameObject shop)
+    static partial void MenuAdsAndPurchases(Transform canvas, GameObject main, GameObject shop)
     {
         Build.Add<Banners_Controller>("Banners_Controller");
 

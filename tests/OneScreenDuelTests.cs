@@ -1,10 +1,10 @@
-// Issue 10: the timed duel on one screen ("Two_Player_On_A_One_Screen"), driven by fingers on each half of the screen.
+// The timed duel on one screen ("Two_Player_On_A_One_Screen"), driven by fingers on each half of the screen.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue10DuelTests : GameTest
+public class OneScreenDuelTests : GameTest
 {
     // Player one (left half) pulls back to the left; player two (right half) pulls back to the right, mirrored.
     private const string BodyShotOne = "drag 400 540 191 484", HeadShotOne = "drag 400 540 191 474", HeadShotTwo = "drag 1520 540 1729 474";
@@ -51,7 +51,7 @@ public class Issue10DuelTests : GameTest
         Assert.Null(Find("GameOverCanvas"));
         Run("wait 1.5");
         Assert.Equal("00:00", Shown("Time"));
-        // (The "WINNER!" text goes to the canvas FloatingTextController found at the start: see the issue 10 report.)
+        // (The "WINNER!" text goes to the canvas FloatingTextController found at the start.)
         Assert.True(Find("Win_Player_One").GetComponent<ParticleSystem>().isPlaying);
         Assert.False(Find("Win_Player_Two").GetComponent<ParticleSystem>().isPlaying);
         Run("wait 2");

@@ -1,10 +1,10 @@
-// Issue 3: the main menu's navigation, settings, sound, info and the services that live across scenes.
+// The main menu's navigation, settings, sound, info and the services that live across scenes.
 using Assets.All_Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue3MenuTests : GameTest
+public class MenuTests : GameTest
 {
     private void Menu()
     {

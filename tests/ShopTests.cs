@@ -1,10 +1,10 @@
-// Issue 4: coins, the shop's panels, locks, the weapon slots, skills and the menu stickman ("[3]MainScene", group C).
+// Coins, the shop's panels, locks, the weapon slots, skills and the menu stickman ("[3]MainScene", group C).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue4ShopTests : GameTest
+public class ShopTests : GameTest
 {
     // The menu with the shop open and this many coins in the wallet.
     private void Shop(int coins)
@@ -193,7 +193,7 @@ public class Issue4ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // A3: coming back to the menu in the same launch reads the inventory afresh (slip 24).
+    // A3: coming back to the menu in the same launch reads the inventory afresh.
     [Fact]
     public void ReturningToTheMenuReadsTheInventoryAfresh()
     {
@@ -205,7 +205,7 @@ public class Issue4ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // The second weapon a daily reward or a pack equips is saved with it (GAPS 4.3).
+    // The second weapon a daily reward or a pack equips is saved with it.
     [Fact]
     public void AnItemEquippedOutsideTheShopKeepsItsSecondWeaponAfterARelaunch()
     {

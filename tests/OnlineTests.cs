@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue11OnlineTests : GameTest
+public class OnlineTests : GameTest
 {
     // The lobby opened by name, signed in, a quick game found: the match scene with the room connected.
     private void InMatch()

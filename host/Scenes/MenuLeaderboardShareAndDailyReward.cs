@@ -1,10 +1,10 @@
-// Part 6's share of "[3]MainScene": the leaderboard button, the two share buttons with their watermark, and the daily
+// "[3]MainScene": the leaderboard button, the two share buttons with their watermark, and the daily
 // reward window with its tiles.
 using UnityEngine;
 
 public static partial class Scenes
 {
-    static partial void Menu6(Transform canvas, GameObject main, GameObject shop)
+    static partial void MenuLeaderboardShareAndDailyReward(Transform canvas, GameObject main, GameObject shop)
     {
         var board = Build.Add<Leaderboard>("Leaderboard", main.transform);
         Build.Button("LeaderboardButton", main.transform, board.ShowLeaderboard);

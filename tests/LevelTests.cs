@@ -1,10 +1,10 @@
-// Issue 7: the single-player level ("level1"), the tutorial and the menu's background battle, played from the menu.
+// The single-player level ("level1"), the tutorial and the menu's background battle, played from the menu.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue7Tests : GameTest
+public class LevelTests : GameTest
 {
     // A pull back and down from anywhere on the screen: the arrow flies right and a little up, into the first archer.
     const string Shot = "drag 900 500 690 455";

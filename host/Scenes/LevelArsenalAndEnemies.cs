@@ -1,4 +1,4 @@
-// Issue 8's share of "level1": the player's spear, shuriken and axe with their throws (animation events), the explosive
+// "level1"'s arsenal and enemies: the player's spear, shuriken and axe with their throws (animation events), the explosive
 // arrow, helmets, the enemy kinds the spawner makes (helmeted archers, spearmen, swordsmen with shields, mages), the
 // bonus box and the protective skills with their buttons.
 using System.Linq;
@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static partial void Level8(GameObject player, Transform canvas, GameObject skills_canvas, EnemySpawner spawner, ContinueButton continue_button)
+    static partial void LevelArsenalAndEnemies(GameObject player, Transform canvas, GameObject skills_canvas, EnemySpawner spawner, ContinueButton continue_button)
     {
         Arsenal(player);
         Arsenal(continue_button.player_instace);
