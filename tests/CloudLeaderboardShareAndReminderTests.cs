@@ -6,16 +6,6 @@ using Xunit;
 
 public class CloudLeaderboardShareAndReminderTests : GameTest
 {
-    // What the stand-ins print (sign-in, leaderboard, notifications, Android calls) while the commands run.
-    static string Printed(Action run)
-    {
-        var was = Console.Out;
-        var sw = new StringWriter();
-        Console.SetOut(sw);
-        try { run(); } finally { Console.SetOut(was); }
-        return sw.ToString();
-    }
-
     // A cloud save record as the game writes it: version 1, 'A', the coin total as a float.
     static void CloudHolds(float coins)
     {
@@ -57,10 +47,10 @@ public class CloudLeaderboardShareAndReminderTests : GameTest
         Launch();
         Run("wait 3.2");
         PlayGamesPlatform.Instance.SignOut();
-        var printed = Printed(() => Run("tap LeaderboardButton"));
+        var printed = Logged("tap LeaderboardButton");
         Assert.Contains("signed in", printed);
         Assert.DoesNotContain("leaderboard", printed);
-        printed = Printed(() => Run("tap LeaderboardButton"));
+        printed = Logged("tap LeaderboardButton");
         Assert.Contains("leaderboard LEADERBOARD_ID_PLACEHOLDER", printed);
     }
 
@@ -76,11 +66,11 @@ public class CloudLeaderboardShareAndReminderTests : GameTest
     public void LeavingTheAppPlansTheReminderAt1915ThreeDaysOnAndReturningCancelsIt()
     {
         Launch();
-        var printed = Printed(() => Run("focus off"));
+        var printed = Logged("focus off");
         Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(15), ReminderAt(printed));
         var id = PlayerPrefs.GetInt("timeLeft");
         Assert.Contains("[Notifications] " + id + " scheduled", printed);
-        printed = Printed(() => Run("focus on"));
+        printed = Logged("focus on");
         Assert.Contains(id + " cancelled", printed);
         Assert.False(PlayerPrefs.HasKey("timeLeft"));
     }
@@ -91,7 +81,7 @@ public class CloudLeaderboardShareAndReminderTests : GameTest
         Launch();
         RemoteSettings.Server["notificationTime_Hours"] = 20;
         RemoteSettings.Server["notificationTime_Minutes"] = 40;
-        var printed = Printed(() => Run("focus off"));
+        var printed = Logged("focus off");
         Assert.Equal(DateTime.Today.AddDays(3).AddHours(19).AddMinutes(40), ReminderAt(printed));
     }
 
@@ -100,7 +90,7 @@ public class CloudLeaderboardShareAndReminderTests : GameTest
     {
         Launch();
         Run("wait 3.2");
-        var printed = Printed(() => Run("tap ShareButton", "wait 0.1"));
+        var printed = Logged("tap ShareButton", "wait 0.1");
         Assert.Contains("putExtra(EXTRA_STREAM, getUriForFile)", printed);
         Assert.Contains("putExtra(EXTRA_TEXT, The Archers 2 - a great game.", printed);
         Assert.Contains("currentActivity.startActivity", printed);

@@ -23,17 +23,6 @@ public class LevelTests : GameTest
     static PlayerHPD Player { get { return Object.FindObjectOfType<PlayerHPD>(); } }
     static string Text(string name) { return Find(name).GetComponent<Text>().text; }
 
-    // What the game prints while these commands run.
-    string Printed(params string[] commands)
-    {
-        var was = System.Console.Out;
-        var log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
-        Debug.Quiet = false;
-        try { Run(commands); } finally { System.Console.SetOut(was); Debug.Quiet = true; }
-        return log.ToString();
-    }
-
     [Fact]
     public void ShotsKillTheArcherScoreAPointAndTheNextArcherComes()
     {
@@ -92,7 +81,7 @@ public class LevelTests : GameTest
         Play(seed: 1);
         Run(Shot, "wait 1.5", Shot, "wait 1.5");
         for (int i = 0; i < 120 && !Player.isDead; i++) Run("wait 0.5");
-        string printed = Printed("wait 2", "tap share_right", "wait 0.1");
+        string printed = Logged("wait 2", "tap share_right", "wait 0.1");
         Assert.Contains("putExtra(EXTRA_STREAM", printed);
         Assert.Contains("My record in game #TheArchers2 is 1 ", printed);
         Assert.Contains("Click_Button_Share level1", printed);

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,25 +11,14 @@ public class OnlineTests : GameTest
         Run("wait 1", "tap Button_Multiplaer", "wait 1", "tap Button_Find_Opponent", "wait 1");
     }
 
-    // Runs the commands; what the game and the Play Games stand-in printed meanwhile (the messages sent).
-    private string Sending(params string[] commands)
-    {
-        var old = Console.Out;
-        var sent = new StringWriter();
-        Console.SetOut(sent);
-        Debug.Quiet = false;
-        try { Run(commands); } finally { Console.SetOut(old); Debug.Quiet = true; }
-        return sent.ToString();
-    }
-
     private static float Bar(string name) { return Find(name).GetComponent<Scrollbar>().size; }
 
     [Fact]
     public void LobbyAndMatchShowTheSmallBanner()
     {
         Launch("Main");
-        Assert.Contains("[Ads] small banner shown", Sending("wait 1", "tap Button_Multiplaer", "wait 1"));
-        Assert.Contains("[Ads] small banner shown", Sending("tap Button_Find_Opponent", "wait 1"));
+        Assert.Contains("[Ads] small banner shown", Logged("wait 1", "tap Button_Multiplaer", "wait 1"));
+        Assert.Contains("[Ads] small banner shown", Logged("tap Button_Find_Opponent", "wait 1"));
     }
 
     [Fact]
@@ -47,7 +34,7 @@ public class OnlineTests : GameTest
     public void LocalShotSendsItsMessageAndHitsTheOpponent()
     {
         InMatch();
-        string sent = Sending("drag 400 590 100 590", "wait 0.5");
+        string sent = Logged("drag 400 590 100 590", "wait 0.5");
         Assert.Contains("sent reliable: O 180.7", sent);
         Assert.Contains("sent reliable: I 1", sent);
         Assert.Equal("Wait", Find("text_wait").GetComponent<Text>().text);
@@ -58,7 +45,7 @@ public class OnlineTests : GameTest
     public void SecondHitKillsTheOpponentScoresAndTellsHim()
     {
         InMatch();
-        string sent = Sending("drag 400 590 100 590", "wait 0.5", "drag 400 590 100 590", "wait 0.5");
+        string sent = Logged("drag 400 590 100 590", "wait 0.5", "drag 400 590 100 590", "wait 0.5");
         Assert.Equal("1", Find("Text_Score_Left").GetComponent<Text>().text);
         Assert.Contains("sent reliable: D", sent);
     }
@@ -82,7 +69,7 @@ public class OnlineTests : GameTest
         Run("drag 400 590 100 590", "opponent D", "wait 1");
         Assert.Equal("1", Find("Text_Score_Right").GetComponent<Text>().text);
         Assert.NotNull(Find("Particle_for_smile"));
-        Assert.DoesNotContain("left the room", Sending("wait 2.1"));
+        Assert.DoesNotContain("left the room", Logged("wait 2.1"));
         Assert.NotSame(dead, Find("Archer_Left_Full"));
         Assert.Equal(1f, Bar("Live_Scrol_Player"));
         Assert.Equal(1f, Bar("Live_Scrol_Enemy"));
@@ -96,7 +83,7 @@ public class OnlineTests : GameTest
     public void LeavingTheRoomReturnsToTheLobby()
     {
         InMatch();
-        Assert.Contains("left the room", Sending("tap Button_Exit", "wait 0.5"));
+        Assert.Contains("left the room", Logged("tap Button_Exit", "wait 0.5"));
         Assert.Equal("Main", Scene);
         Assert.NotNull(Find("Button_Multiplaer"));
     }
@@ -127,10 +114,10 @@ public class OnlineTests : GameTest
         Assert.Null(Find("Text_inviter"));
         Run("wait 0.5");
         Assert.Equal("Bob", Find("Text_inviter").GetComponent<Text>().text);
-        Assert.Contains("invitation inv_Bob declined", Sending("tap Button_Close_invitation"));
+        Assert.Contains("invitation inv_Bob declined", Logged("tap Button_Close_invitation"));
         Run("opponent invite Ann", "wait 3", "tap Button_Accept", "wait 1");
         Assert.Equal("MainGame_2", Scene);
-        Assert.Contains("invitation inv_Cid declined", Sending("opponent invite Cid"));
+        Assert.Contains("invitation inv_Cid declined", Logged("opponent invite Cid"));
         Run("opponent leave");
         Assert.Equal("Opponent left the game", Find("Text_Massage").GetComponent<Text>().text);
         Assert.Empty(Engine.Errors);

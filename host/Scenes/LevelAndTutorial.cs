@@ -330,8 +330,6 @@ public static partial class Scenes
         public LineRenderer bowstring;
     }
 
-    // A stick figure standing on its root: body and head are the hit zones (tagged), the arms hold the bow on the
-    // side it faces (dir 1 right, -1 left) and the arrow lies on the bow.
     // The arm, head, body and animator that the spear and shuriken aimers read.
     static void AimerParts(MonoBehaviour aimer, MonoBehaviour controller, Body s, Animator anim)
     {
@@ -361,6 +359,8 @@ public static partial class Scenes
         return hp;
     }
 
+    // A stick figure standing on its root: body and head are the hit zones (tagged), the arms hold the bow on the
+    // side it faces (dir 1 right, -1 left) and the arrow lies on the bow.
     static Body Stickman(GameObject root, float dir, string tag)
     {
         var s = new Body();
