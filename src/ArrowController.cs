@@ -15,9 +15,10 @@ public class ArrowController : MonoBehaviour
     public GameObject mini_explosion;
     public bool who_shot_this_arrow;
     bool bool_Send_Massage_Opponent_for_him_step = true;
+    Tween delayed_destroy;
     void Start()
     {
-        DOVirtual.DelayedCall(3, () =>
+        delayed_destroy = DOVirtual.DelayedCall(3, () =>
         {
             if (!isStack)
             {
@@ -189,6 +190,10 @@ public class ArrowController : MonoBehaviour
     void OnDisable()
     {
         Game_Send_Massage_Controller.Kill_all_arrow -= Kill_arrow;
+    }
+    void OnDestroy()
+    {
+        if (delayed_destroy != null) delayed_destroy.Kill();
     }
     void Kill_arrow()
     {

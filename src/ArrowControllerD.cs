@@ -71,6 +71,10 @@ public class ArrowControllerD : MonoBehaviour {
             if (!isStack) {
                 isStack = true;
                 isFollowTrajectory = false;
+                // A player's arrow in the ground is a miss; being stuck, it is not counted again in OnDestroy.
+                if (gameObject.CompareTag("Arrow")) {
+                    Player_statistics.ArrowHit(false, false, false);
+                }
             }
 
            
@@ -327,10 +331,10 @@ public class ArrowControllerD : MonoBehaviour {
             StartCoroutine(TransferArrowImpact(hit.transform.GetComponent<Rigidbody2D>(), rgb.velocity * 30f, hit.collider.name));
             rgb.velocity = Vector2.zero;
             if (isSpear) {
-                rgb.AddTorque(Random.Range(100f, 100f));
+                rgb.AddTorque(Random.Range(-100f, 100f));
             }
             else {
-                rgb.AddTorque(Random.Range(500f, 500f));
+                rgb.AddTorque(Random.Range(-500f, 500f));
             }
         }
 

@@ -60,7 +60,9 @@ public class Arrrow_Controller_K : MonoBehaviour
             {
                 isStack = true;
                 isFollowTrajectory = false;
-                // Arrows in the ground are removed after 5 seconds.
+                // An arrow in the ground is a miss (being stuck, it is not counted again when
+                // destroyed); arrows in the ground are removed after 5 seconds.
+                if (this.tag == "Arrow") { Player_statistics.ArrowHit(false, false, false); }
                 Destroy(this.gameObject, 5);
             }
             GetComponentInChildren<Collider2D>().enabled = false;
@@ -168,6 +170,7 @@ public class Arrrow_Controller_K : MonoBehaviour
 
                     GameObject effect = Instantiate(mini_explosion, hits[i].point, this.transform.rotation);
                     Destroy(effect, 0.04f);
+                    Destroy(gameObject, 4);
                     break;
                 }
             }

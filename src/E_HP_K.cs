@@ -237,8 +237,8 @@ public class E_HP_K : MonoBehaviour {
             FreezeEnemy();
         }
 
-        // A new status replaces the old one without clearing it. A poison effect that is still
-        // showing is not destroyed here.
+        // A new status replaces the old one; the state methods clear a poison effect that is still
+        // showing.
         if (damage_type == 3)
         {
             PoisonEnemy();
@@ -252,6 +252,8 @@ public class E_HP_K : MonoBehaviour {
 
         Debug.Log("BurnEnemy");
 
+        if (current_state == states.poisoned)
+            Destroy(poison);
         current_state = states.on_fire;
 
         if (transform.GetComponent<Player_Aiming_K>())
@@ -294,6 +296,8 @@ public class E_HP_K : MonoBehaviour {
     {
 		 Debug.Log("FreezeEnemy");
 
+        if (current_state == states.poisoned)
+            Destroy(poison);
         current_state = states.frozen;
 
         if (transform.GetComponent<Player_Aiming_K>())
@@ -375,6 +379,8 @@ public class E_HP_K : MonoBehaviour {
             return;
 
 
+        if (current_state == states.poisoned)
+            Destroy(poison);
         current_state = states.poisoned;
 
         if (transform.GetComponent<Player_Aiming_K>())

@@ -137,7 +137,10 @@ public class PlayerHPD : MonoBehaviour {
 			return;
 		}
 		hp -= damage;
-		Dead();
+		if(hp <= 0f)
+		{
+			Dead();
+		}
 	}
 
 	//получить урон
@@ -245,6 +248,10 @@ public class PlayerHPD : MonoBehaviour {
 			return;
 		}
 
+		if(current_state == states.poisoned)
+		{
+			Destroy(poison);
+		}
 		current_state = states.on_fire;
 		birning_time = 2f;
 	}
@@ -254,6 +261,10 @@ public class PlayerHPD : MonoBehaviour {
 		if(current_state == states.on_fire)
 		{
 			return;
+		}
+		if(current_state == states.poisoned)
+		{
+			Destroy(poison);
 		}
 		current_state = states.on_fire;
 		birning_time = 2f;
@@ -295,6 +306,10 @@ public class PlayerHPD : MonoBehaviour {
 
 	void FreezeEnemy()
 	{
+		if(current_state == states.poisoned)
+		{
+			Destroy(poison);
+		}
 		current_state = states.frozen;
 
 		freezing_time = 2f;
@@ -492,7 +507,7 @@ public class PlayerHPD : MonoBehaviour {
 		if(use_in_two_players_mode == false)
 		{
 			hp += value;
-			max_hp = hp;
+			max_hp += value;
 		}
 	}
 

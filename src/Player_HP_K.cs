@@ -53,6 +53,7 @@ public class Player_HP_K : MonoBehaviour
         {
             Instantiate(heal_Particle, transform.position, heal_Particle.transform.rotation);
             hp = 4;
+            scb_one_player.DOValue(hp, 0.5f);
 
             if (GlobalVariables.Sound)
                 AudioSource.PlayClipAtPoint(heal_sound, Vector3.zero);
@@ -74,6 +75,7 @@ public class Player_HP_K : MonoBehaviour
     public Slider scb_one_player;
     public void TakeDamage(float damage)
     {
+        if (isDead) return;
         hp -= damage;
         
         Debug.Log("kjkjkh");
@@ -81,8 +83,7 @@ public class Player_HP_K : MonoBehaviour
         // Slider animates toward the new hp, which may go below 0.
         scb_one_player.DOValue(hp, 0.5f);
 
-        // Each hit at or below zero calls Dead again; only DoHeal and TakeExplosionDamage check
-        // isDead.
+        // A dead player takes no more hits, so Dead runs once.
         if (hp <= 0)
         {
             Dead();

@@ -61,6 +61,7 @@ public class Player_Two_HP_K : MonoBehaviour
         if (hp < 4){
             Instantiate(heal_Particle, transform.position, heal_Particle.transform.rotation);
             hp = 4;
+            scb_two_player.DOValue(hp, 0.5f);
 
             if (GlobalVariables.Sound)
             {
@@ -83,6 +84,10 @@ public class Player_Two_HP_K : MonoBehaviour
     public void TakeDamage(float damage)
     {
         //take health
+        if (isDead)
+        {
+            return;
+        }
 
         hp -= damage;
         Debug.Log("kjkjkh");

@@ -35,6 +35,11 @@ public class ShurikenController : MonoBehaviour {
             if (!isStack)
             {
                 isStack = true;
+                // A player's shuriken in the ground is a miss; being stuck, it is not counted again in OnDestroy.
+                if (gameObject.CompareTag("Arrow"))
+                {
+                    Player_statistics.ArrowHit(false, false, false);
+                }
             }
             GetComponent<PolygonCollider2D>().enabled = false;
             rgb.simulated = false;

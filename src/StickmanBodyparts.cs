@@ -70,16 +70,19 @@ public class StickmanBodyparts : MonoBehaviour {
 		Bodyparts.Add(lFootPart);
 		Bodyparts.Add(rLegPart);
 		Bodyparts.Add(rFootPart);
+		// Parts with no object assigned are left out, so lookups of their type give null.
+		Bodyparts.RemoveAll((part) => part.GameObject == null);
 
 		Debug.Log("Bodyparts linked");
 	}
 
 	/// <summary>
-	/// Returns null when no object is assigned. Components the object lacks stay null in the info.
+	/// When no object is assigned, returns an empty info that OnValidate links and then leaves out.
+	/// Components the object lacks stay null in the info.
 	/// </summary>
 	static BodypartInfo AddPartInList(BodypartType type, GameObject go) {
 		if (go == null)
-			return null;
+			return new BodypartInfo();
 
 		return new BodypartInfo() {
 			Type = type,

@@ -15,6 +15,7 @@ public class Strela_Controller : MonoBehaviour
     private static Dictionary<string, int> wr;
     bool stat_live = true;
     bool one_hit = true;
+    Tween delayed_destroy;
 
     void Start()
     {
@@ -34,7 +35,7 @@ public class Strela_Controller : MonoBehaviour
             gameObject.GetComponent<TrailRenderer>().enabled = true;
             gameObject.transform.parent = null;
             isFollowTrajectory = true;
-            DOVirtual.DelayedCall(2.5f, () => Destroy_This_obj());
+            delayed_destroy = DOVirtual.DelayedCall(2.5f, () => Destroy_This_obj());
         }
     }
     void Destroy_This_obj()
@@ -43,6 +44,10 @@ public class Strela_Controller : MonoBehaviour
         {
             Destroy(gameObject);
         }
+    }
+    void OnDestroy()
+    {
+        if (delayed_destroy != null) delayed_destroy.Kill();
     }
     private void FixedUpdate()
     {

@@ -203,4 +203,15 @@ public class LevelTests : GameTest
         Assert.Equal(2, now.Count(a => a.hp > 0));
         Assert.Contains(now, a => !archers.Contains(a));
     }
+
+    [Fact]
+    public void AnArrowThatFallsShortIntoTheGroundIsAMissAndEndsTheHeadshotStreak()
+    {
+        Play();
+        Run("drag 900 500 690 442", "wait 1.5");
+        Assert.Equal(1, Player_statistics.headshots_in_row);
+        Run("drag 900 500 850 500", "wait 1.5");
+        Assert.Contains(Object.FindObjectsOfType<ArrowControllerD>(), a => a.isStack && a.CompareTag("Arrow") && a.transform.parent == null);
+        Assert.Equal(0, Player_statistics.headshots_in_row);
+    }
 }

@@ -215,5 +215,7 @@ namespace DG.Tweening
     {
         public static bool IsComplete(this Tween t) { return t.complete; }
         public static int CompletedLoops(this Tween t) { return t.completedLoops; }
+        // Stops the tween where it is; its callbacks no longer run.
+        public static void Kill(this Tween t) { t.active = false; }
     }
 }
