@@ -311,7 +311,7 @@ public class AimTips : MonoBehaviour
             {
                 // In red mode each point is turned to the arc's direction at time fTime, so the
                 // marks follow the curve.
-                trajectoryPoints[i].transform.eulerAngles = new Vector3(0, 0, (Mathf.Atan2(pVelocity.y - Physics.gravity.magnitude * fTime, pVelocity.x)*Mathf.Rad2Deg));
+                trajectoryPoints[i].transform.eulerAngles = new Vector3(0, 0, (Mathf.Atan2(pVelocity.y - Physics2D.gravity.magnitude * fTime, pVelocity.x)*Mathf.Rad2Deg));
             }
          
             // A zero-direction raycast only reports a collider lying under the point.

@@ -58,7 +58,7 @@ public class PlayerAimingBow : MonoBehaviour {
 
 
         float dist = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float div  = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        float div  = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         k = dist / div;
 
 
@@ -163,6 +163,7 @@ public class PlayerAimingBow : MonoBehaviour {
             return;
 
         bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
+        Reset_R_arm_part();
 
         arrow.SetActive(false);
         arrow_is_active = false;
@@ -188,7 +189,7 @@ public class PlayerAimingBow : MonoBehaviour {
     public void ResetBowString()
     {
         bowstring.SetPosition(0, new Vector3(-0.4f, 1.38f, 0));
-        bowstring.SetPosition(1, new Vector3(-0.4f, 0.1f, 0));
+        bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
     }
 

@@ -49,7 +49,7 @@ public class PlayerAimingBow_0 : MonoBehaviour
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
 
         float a = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float b = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        float b = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         k = a / b;
     }
     
@@ -178,6 +178,7 @@ public class PlayerAimingBow_0 : MonoBehaviour
         }
 
         bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
+        Reset_R_arm_part();
         arrow.SetActive(false);
         arrow_is_active = false;
 
@@ -188,7 +189,7 @@ public class PlayerAimingBow_0 : MonoBehaviour
     public void ResetBowString ()
     {
         bowstring.SetPosition(0, new Vector3(-0.4f, 1.38f, 0));
-        bowstring.SetPosition(1, new Vector3(-0.4f, 0.1f, 0));
+        bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
     }
 

@@ -87,7 +87,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour
         bowstring.SetPosition(2, new Vector3(-0.40f, -1.38f, 0));
 
         float R_arm_to_L_arm = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float L_arm_to_bow = Mathf.Abs(transform. TransformPoint(L_arm.transform.position).x - transform. TransformPoint(bow_point.transform.position).x);
+        float L_arm_to_bow = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         // k is the ratio of the horizontal arm spacing to the L_arm-to-bow distance. Rotating and
         // Rotating2 need it for the law-of-sines step.
         k = R_arm_to_L_arm / L_arm_to_bow;
@@ -269,6 +269,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour
         }
 
         bowstring.SetPosition(1, new Vector3(-0.40f, -0.10f, 0));
+        Reset_R_arm_part();
 
         arrow.SetActive(false);
         arrow_is_active = false;
@@ -285,7 +286,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour
     public void ResetBowString()
     {
         bowstring.SetPosition(0, new Vector3(-0.40f, 1.38f, 0));
-        bowstring.SetPosition(1, new Vector3(-0.40f, 0.10f, 0));
+        bowstring.SetPosition(1, new Vector3(-0.40f, -0.10f, 0));
         bowstring.SetPosition(2, new Vector3(-0.40f, -1.38f, 0));
 
     }
@@ -406,7 +407,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour
     void LaunchPowerArrow()
     {
         //l1
-        bulletInstance = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
+        bulletInstance = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, player_weapon_controller.player_number == 1 ? arrow.transform.rotation : arrow_for_2d_player.rotation);
         force = directionVector * vDistance.magnitude * power;
         bulletInstance.GetComponent<Rigidbody2D>().AddForce(force);
         if (GlobalVariables.Sound)

@@ -62,7 +62,7 @@ public class PlayerAimingD : MonoBehaviour
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
 
         float one = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float two = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        float two = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         // Ratio of the right-to-left arm spacing over the left-arm-to-bow-point spacing; Rotating
         // feeds it into Asin, so the left arm and bow only pose correctly while k times the sine
         // of the angle stays within -1 to 1.
@@ -101,9 +101,10 @@ public class PlayerAimingD : MonoBehaviour
             if(!isAiming)  { return; }
 
             isAiming = false;
-            // The string is pulled back to rest before firing, so it never stays drawn after
-            // release.
+            // The string and the drawing arm go back to rest before firing, so neither stays drawn
+            // after release.
             bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
+            Reset_R_arm_part();
             LunchArrow();
         }
     }
@@ -227,8 +228,7 @@ public class PlayerAimingD : MonoBehaviour
     void ResetBowString()
     {
         bowstring.SetPosition(0, new Vector3(-0.4f, 1.38f, 0));
-        // Middle vertex goes to +0.1 here, not the -0.1 rest value used in Start and on release.
-        bowstring.SetPosition(1, new Vector3(-0.4f, 0.1f, 0));
+        bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
     }
 

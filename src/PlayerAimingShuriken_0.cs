@@ -116,10 +116,11 @@ public class PlayerAimingShuriken_0 : MonoBehaviour
 
     void ReleaseShurikenAfterDeath()
     {
-        player_weapon_controller.shuriken.transform.SetParent(null);
-        player_weapon_controller.shuriken.GetComponent<Rigidbody2D>().isKinematic = false;
+        GameObject held = player_weapon_controller.current_weapon_type == PlayerWeaponController_0.weapons_type.axe ? player_weapon_controller.axe : player_weapon_controller.shuriken;
+        held.transform.SetParent(null);
+        held.GetComponent<Rigidbody2D>().isKinematic = false;
 
-        player_weapon_controller.shuriken.GetComponent<Rigidbody2D>().velocity = player_weapon_controller.r_arm_part.GetComponent<Rigidbody2D>().velocity;
+        held.GetComponent<Rigidbody2D>().velocity = player_weapon_controller.r_arm_part.GetComponent<Rigidbody2D>().velocity;
     }
 
     public void LaunchSimpleShuriken()
@@ -168,6 +169,7 @@ public class PlayerAimingShuriken_0 : MonoBehaviour
     {
         CancelInvoke("FindAngleAndPower");
         CancelInvoke("LaunchingArrow");
+        CancelInvoke("ShowShuriken");
 
 
 

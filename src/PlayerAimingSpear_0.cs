@@ -110,6 +110,7 @@ public class PlayerAimingSpear_0 : MonoBehaviour {
 	public void KillPlayer(){
 		CancelInvoke("FindAngleAndPower");
 		CancelInvoke("LaunchingArrow");
+		CancelInvoke("ShowSpear");
 		Invoke("ReleaseSpearAfterDeath", Random.Range(0.1f, 0.3f));
 	}
 

@@ -281,7 +281,7 @@ public class PlayerAimingSpear_TwoPlayers : MonoBehaviour
     void LaunchPowerArrow() {
         spear.SetActive(false);
 
-        spearInstance = Instantiate(power_bullet, spear.transform.position, spear.transform.rotation);
+        spearInstance = Instantiate(power_bullet, spear.transform.position, player_weapon_controller.player_number == 1 ? spear.transform.rotation : spear_for_2d_player.rotation);
 
         force = directionVector * 6f * 852f;
 

@@ -32,7 +32,7 @@ public class PlayerBowShooting : MonoBehaviour {
 
 		float a, e;
 		a = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-		e = Mathf.Abs(this.transform.TransformPoint(L_arm.transform.position).x - this.transform.TransformPoint(bow_point.transform.position).x);
+		e = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
 
 		k = a/e;
 	}
@@ -65,6 +65,7 @@ public class PlayerBowShooting : MonoBehaviour {
 			isAiming = false;
 
 			bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0f));
+			Reset_R_arm_part();
 			LunchArrow();
 		}
 	}
@@ -162,7 +163,7 @@ public class PlayerBowShooting : MonoBehaviour {
 
 	void ResetBowString(){
 		bowstring.SetPosition(0, new Vector3(-0.4f, 1.38f, 0f));
-		bowstring.SetPosition(1, new Vector3(-0.4f, 0.1f, 0f));
+		bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0f));
 		bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0f));
 	}
 

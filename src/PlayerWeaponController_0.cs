@@ -115,8 +115,10 @@ public class PlayerWeaponController_0 : MonoBehaviour {
 
 						if (current_weapon_type == weapons_type.bow){
 							player_aiming_bow.RotateAimingBlog(pos1, pos2);
-						} else {
+						} else if (current_weapon_type == weapons_type.spear){
 							player_aiming_spear.RotateAimingBlog(pos1, pos2);
+						} else {
+							player_aiming_shuriken.RotateAimingBlog(pos1, pos2);
 						}
 
 					}

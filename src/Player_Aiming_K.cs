@@ -50,7 +50,7 @@ public class Player_Aiming_K : MonoBehaviour
         // k is the ratio of arm spacing to the left-arm-to-bow distance, used as the sine ratio in
         // Rotating.
         var A = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        var B = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        var B = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         k = A / B;
     }
 
@@ -198,6 +198,8 @@ public class Player_Aiming_K : MonoBehaviour
         if (power < 20+51) return;
         arrow.SetActive(false);
         arrow_is_active = false;
+        ResetBowString();
+        Reset_R_arm_part();
 
         // Bullet prefab index equals current weapon id; id 0 is the plain arrow and is not
         // counted.
@@ -228,7 +230,7 @@ public class Player_Aiming_K : MonoBehaviour
     void ResetBowString()
     {
         bowstring.SetPosition(0, new Vector3(-0.4f, 1.38f, 0));
-        bowstring.SetPosition(1, new Vector3(-0.4f, 0.10f, 0));
+        bowstring.SetPosition(1, new Vector3(-0.4f, -0.10f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
     }
     void Reset_R_arm_part()

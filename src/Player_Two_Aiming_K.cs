@@ -49,7 +49,7 @@ public class Player_Two_Aiming_K : MonoBehaviour
         var A = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
         // k is the arm spacing over the left-arm-to-bow distance, used as the sine ratio in
         // Rotating.
-        var B = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        var B = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         k = A / B;
     }
 
@@ -166,6 +166,8 @@ public class Player_Two_Aiming_K : MonoBehaviour
         if (power < 20+51) return;
         arrow.SetActive(false);
         arrow_is_active = false;
+        ResetBowString();
+        Reset_R_arm_part();
 
         GameObject tmp = Instantiate(bullets[Current_Weapon_Player_Two_K.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation);
 
@@ -196,7 +198,7 @@ public class Player_Two_Aiming_K : MonoBehaviour
     void ResetBowString()
     {
         bowstring.SetPosition(0, new Vector3(-0.4f, 1.38f, 0));
-        bowstring.SetPosition(1, new Vector3(-0.4f, 0.10f, 0));
+        bowstring.SetPosition(1, new Vector3(-0.4f, -0.10f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
     }
     void Reset_R_arm_part()

@@ -95,7 +95,7 @@ public class Ruka_Controller : MonoBehaviour
                 // meanwhile.
                 DOVirtual.DelayedCall(0.12f, () => {
 
-                    Start_Send_Fire();
+                    if (default_strela != null) Start_Send_Fire();
 
                 });
             }

@@ -203,4 +203,15 @@ public class LevelTests : GameTest
         Assert.Equal(2, now.Count(a => a.hp > 0));
         Assert.Contains(now, a => !archers.Contains(a));
     }
+
+    // After the shot the drawing hand is back on the bow and shown, not left pulled back.
+    [Fact]
+    public void TheDrawingArmComesBackToTheBowAfterAShot()
+    {
+        Play();
+        var bow = Object.FindObjectOfType<PlayerAimingBow>();
+        Run(Shot, "wait 0.1");
+        Assert.Equal(bow.R_arm.InverseTransformPoint(bow.bow_point.position).y + 1.607f, bow.R_arm_part.localPosition.y, 3);
+        Assert.True(bow.R_arm_spr_rnd.enabled);
+    }
 }

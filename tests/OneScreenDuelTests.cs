@@ -175,4 +175,23 @@ public class OneScreenDuelTests : GameTest
         Run(HeadShotOne, "wait 7");
         Assert.Same(Find("Player_Two(Clone)").GetComponent<E_HP_K>(), Player_Spawner_K.Instance.TwoPlayer);
     }
+
+    // After each player's shot his bowstring and drawing hand are back at rest, the hand shown.
+    [Fact]
+    public void TheBowstringAndTheDrawingArmComeBackAfterAShot()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1", BodyShotOne, "drag 1520 540 1729 484", "wait 0.1");
+        var one = Player_Aiming_K.Instance;
+        var two = Player_Two_Aiming_K.Instance;
+        AtRest(one.bowstring, one.R_arm, one.R_arm_part, one.bow_point, one.R_arm_spr_rnd);
+        AtRest(two.bowstring, two.R_arm, two.R_arm_part, two.bow_point, two.R_arm_spr_rnd);
+    }
+
+    private static void AtRest(LineRenderer bowstring, Transform arm, Transform hand, Transform bow_point, SpriteRenderer shown)
+    {
+        Assert.Equal(-0.4f, bowstring.GetPosition(1).x, 3);
+        Assert.Equal(arm.InverseTransformPoint(bow_point.position).y + 1.607f, hand.localPosition.y, 3);
+        Assert.True(shown.enabled);
+    }
 }

@@ -148,4 +148,18 @@ public class TwoPlayersTests : GameTest
         Assert.Equal("[3]MainScene", Scene);
         Assert.Equal(1f, Time.timeScale);
     }
+
+    // After each archer's shot his drawing hand is back on the bow and shown.
+    [Fact]
+    public void TheDrawingArmComesBackToTheBowAfterAShot()
+    {
+        StartRound();
+        Run(P1Shot, P2Shot, "wait 0.1");
+        foreach (var n in new[] { 1, 2 })
+        {
+            var bow = Find("Player_" + n).GetComponent<PlayerAimingBow_TwoPlayer>();
+            Assert.Equal(bow.R_arm.InverseTransformPoint(bow.bow_point.position).y + 1.607f, bow.R_arm_part.localPosition.y, 3);
+            Assert.True(bow.R_arm_spr_rnd.enabled);
+        }
+    }
 }
