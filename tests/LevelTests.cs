@@ -214,4 +214,15 @@ public class LevelTests : GameTest
         Assert.Contains(Object.FindObjectsOfType<ArrowControllerD>(), a => a.isStack && a.CompareTag("Arrow") && a.transform.parent == null);
         Assert.Equal(0, Player_statistics.headshots_in_row);
     }
+
+    // After the shot the drawing hand is back on the bow and shown, not left pulled back.
+    [Fact]
+    public void TheDrawingArmComesBackToTheBowAfterAShot()
+    {
+        Play();
+        var bow = Object.FindObjectOfType<PlayerAimingBow>();
+        Run(Shot, "wait 0.1");
+        Assert.Equal(bow.R_arm.InverseTransformPoint(bow.bow_point.position).y + 1.607f, bow.R_arm_part.localPosition.y, 3);
+        Assert.True(bow.R_arm_spr_rnd.enabled);
+    }
 }
