@@ -16,6 +16,7 @@ public class E_EnergyShield : MonoBehaviour
 
 	public bool is_reflects_arrows;
 	public Sprite reflecting_sprite;
+	private Tween deactivation;
 
 
     void Start()
@@ -46,7 +47,7 @@ public class E_EnergyShield : MonoBehaviour
 				shield_coll.enabled =true;
 			});
 
-		DOVirtual.DelayedCall(life_time,delegate 
+		deactivation = DOVirtual.DelayedCall(life_time,delegate 
 		{
 			Deactivate();
         }, false);
@@ -56,6 +57,7 @@ public class E_EnergyShield : MonoBehaviour
 
 	public void Deactivate ()
 	{
+		deactivation.Kill();
 		shield_coll.enabled =false;
 		transform.DOScale (0f, 0.3f).SetEase (Ease.InBack).OnComplete (() => 
 			{
@@ -100,8 +102,9 @@ public class E_EnergyShield : MonoBehaviour
                 {
                     other.tag = "e_arrow";
                 }
-                other.parent.GetComponent<Rigidbody2D>().velocity = new Vector2(-other.parent.GetComponent<Rigidbody2D>().velocity.x,
-                                                                                -other.transform.parent.GetComponent<Rigidbody2D>().velocity.y);
+                Transform arrow = other.parent != null ? other.parent : other;
+                arrow.GetComponent<Rigidbody2D>().velocity = new Vector2(-arrow.GetComponent<Rigidbody2D>().velocity.x,
+                                                                                -arrow.GetComponent<Rigidbody2D>().velocity.y);
             }
             else
             {

@@ -126,6 +126,8 @@ public class E_hp : MonoBehaviour {
 
 	private void BurnEnemy()
 	{
+		if (current_state == states.frozen)
+			UnFreezeEnemy();
 		current_state = states.on_fire;
 		birning_time = CurrentWeapon.instance.fire_damage_duration;
 	}
@@ -202,6 +204,8 @@ public class E_hp : MonoBehaviour {
 		if (isDead)
 			return;
 
+		if (current_state == states.frozen)
+			UnFreezeEnemy();
 		current_state = states.poisoned;
 		poisoning_time = CurrentWeapon.instance.poison_damage_duration;
 

@@ -109,7 +109,7 @@ public class EnemyAiming : MonoBehaviour
         {
             float t = (Time.time - startTime) / 0.5f;
             if (t > 1) { t = 1; }
-            current_angle = Mathf.Lerp(previousAngle, angle, t);
+            current_angle = t == 1 ? angle : Mathf.Lerp(previousAngle, angle, t);
             float current_distance = Mathf.Lerp(0, distance, t);
             // Вращаем руки и лук
             RotateHandsAndBow(current_angle, current_distance);

@@ -292,6 +292,8 @@ public class EnemyAimingD : MonoBehaviour {
 
     public void UnFreeze(){
         is_frozen = false;
+        CancelInvoke ("FindAngleAndPower");
+        CancelInvoke ("LaunchingArrow");
         StartShooting();
     }
 

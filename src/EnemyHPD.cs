@@ -201,6 +201,8 @@ public class EnemyHPD : MonoBehaviour
 	private void BurnEnemy()
 	{
 		Debug.Log("BurnEnemy");
+		if(current_state == states.frozen)
+			UnFreezeEnemy();
 		current_state = states.on_fire;
 		// A repeat burn resets the timer to 2 s rather than adding to it.
 		birning_time = 2f;
@@ -381,6 +383,8 @@ public class EnemyHPD : MonoBehaviour
 	public void PoisonEnemy()
 	{	
 		Debug.Log("PoisonEnemy");
+		if(current_state == states.frozen)
+			UnFreezeEnemy();
 		current_state = states.poisoned;
 		// Public so EnemyCriticalPointD.ToPoison can call it. A repeat poisoning resets the timer
 		// to 4 s.

@@ -30,6 +30,7 @@ public class EnergyShield : MonoBehaviour
 	public Sprite reflecting_sprite;		//спрайт отражающего щита
 
 	private Rigidbody2D other_rgb;			//Твердое тело стрелы
+	private Tween deactivation;			//отложенная деактивация
 
 	private void Start () 
 	{
@@ -57,9 +58,9 @@ public class EnergyShield : MonoBehaviour
 		is_active = true;
 		shield_coll.enabled = true;
 
-		// The delay is fixed here. Deactivate runs after life_time seconds even if hits already
-		// shut the shield down.
-		DOVirtual.DelayedCall (life_time, () => {
+		// The delay is fixed here. Deactivate runs after life_time seconds unless hits already
+		// shut the shield down (Deactivate kills this call).
+		deactivation = DOVirtual.DelayedCall (life_time, () => {
 			Deactivate ();
 		});
 	}
@@ -67,6 +68,7 @@ public class EnergyShield : MonoBehaviour
 	//Деактивировать энергокупол
 	public void Deactivate () 
 	{
+		deactivation.Kill ();
 		is_active = false;
 
 		// The collider stays on until the 0.3 s shrink ends, so arrows can still hit during it.

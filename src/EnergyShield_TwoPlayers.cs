@@ -133,7 +133,7 @@ public class EnergyShield_TwoPlayers : MonoBehaviour
 		}else{						//если щит имеет отражение стрелы
 			Instantiate(collition_effect_2,other.transform.position,other.transform.rotation);		//создать эффект при соударении
 
-			other_rgb = other.transform.parent.GetComponent<Rigidbody2D>();
+			other_rgb = (other.transform.parent != null ? other.transform.parent : other.transform).GetComponent<Rigidbody2D>();
 			// The arrow's velocity is reversed with its speed scaled by 0.9 to 1.1.
 			other_rgb.velocity = -other_rgb.velocity * Random.Range(0.9f, 1.1f);		//отразить скорость стрелы
 		}

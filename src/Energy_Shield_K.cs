@@ -20,14 +20,16 @@ public class Energy_Shield_K : MonoBehaviour {
 
 	public string PlayerName;
 
+	private Tween deactivation;
+
 	// Use this for initialization
 	void Start () {
 
 	}
 
 	/// <summary>
-	/// Hit points are refilled each time the shield is activated. The delayed Deactivate still runs
-	/// even if the shield breaks sooner.
+	/// Hit points are refilled each time the shield is activated. The delayed Deactivate is dropped
+	/// if the shield breaks sooner.
 	/// </summary>
 	public void Activate(float life = life_time)
 	{
@@ -36,7 +38,7 @@ public class Energy_Shield_K : MonoBehaviour {
 		this.transform.DOScale(1f, .3f).SetEase(Ease.OutBounce);
 		is_active = true;
 
-		DOVirtual.DelayedCall(life, () =>
+		deactivation = DOVirtual.DelayedCall(life, () =>
 		{
 			Deactivate();
 
@@ -45,6 +47,7 @@ public class Energy_Shield_K : MonoBehaviour {
 
 	public void Deactivate()
 	{
+		deactivation.Kill();
 		is_active = false;
 
 		this.transform.DOScale(0, .3f).SetEase(Ease.InBack);

@@ -95,6 +95,7 @@ public class SwordsmanMove : MonoBehaviour
             Attack();
         }
 
+        CancelInvoke("RepeatAttack");
         Invoke("RepeatAttack", 1f);
     }
 
@@ -182,6 +183,7 @@ public class SwordsmanMove : MonoBehaviour
     public void Freeze()
     {
         StopMove();
+        CancelInvoke("RepeatAttack");
     }
 
     public void UnFreeze()

@@ -377,4 +377,97 @@ public class LevelArsenalTests : GameTest
         Assert.True(arrow.GetComponent<Rigidbody2D>().velocity.x > 0f);
         Assert.Equal(4f, PlayerHp.hp);
     }
+
+    [Fact]
+    public void FireArrowThawsAFrozenArcher()
+    {
+        Level();
+        var enemy = Enemy(Spawner.archer);
+        var hp = enemy.GetComponent<E_hp>();
+        hp.hp = 10f; // lives through both hits and the burn
+        Shot(2, 0f, -7.75f);
+        Run("wait 0.3");
+        Assert.Equal(E_hp.states.frozen, hp.current_state);
+        Shot(1, 0f, -7.75f);
+        Run("wait 0.3");
+        // The fire melts the ice: the archer burns, looks as before and aims again.
+        Assert.Equal(E_hp.states.on_fire, hp.current_state);
+        Assert.False(enemy.GetComponent<EnemyAimingD>().is_frozen);
+        Assert.Equal(Effects.instance.body_sprites[0], hp.body_sprites[0].sprite);
+        foreach (var a in All<ArrowControllerD>().Where(a => a.CompareTag("e_arrow"))) Object.Destroy(a.gameObject);
+        Run("wait 3");
+        Assert.False(hp.isDead);
+        Assert.Contains(All<ArrowControllerD>(), a => a.CompareTag("e_arrow"));
+    }
+
+    static readonly string[] SwordAttacks = { "attack_1", "attack_2", "attack_with_shield_1", "attack_with_shield_2" };
+
+    // A swordsman on its way to the player from x; its blade cuts nothing, so the player lives through its attacks.
+    static Animator Swordsman(GameObject prefab, float x)
+    {
+        var enemy = Enemy(prefab, x);
+        Object.DestroyImmediate(enemy.GetComponentInChildren<SwordController>());
+        var anim = enemy.GetComponent<E_hp>().anim;
+        for (int i = 0; i < 100 && !SwordAttacks.Any(anim.GetBool); i++) Host.Command("wait 0.1");
+        Assert.Contains(SwordAttacks, anim.GetBool);
+        return anim;
+    }
+
+    // The tenths of a second, in these seconds, in which the swordsman's animator got an attack trigger.
+    static int Attacks(Animator anim, float seconds)
+    {
+        int n = 0;
+        for (int i = 0; i < seconds * 10; i++)
+        {
+            foreach (var a in SwordAttacks) anim.ResetTrigger(a);
+            Host.Command("wait 0.1");
+            if (SwordAttacks.Any(anim.GetBool)) n++;
+        }
+        return n;
+    }
+
+    [Fact]
+    public void FrozenSwordsmanStopsAttackingUntilTheThaw()
+    {
+        Level();
+        var anim = Swordsman(Spawner.swordsman, 0f);
+        var hp = anim.GetComponent<E_hp>();
+        Shot(2, hp.body_trs.position.x - 1.5f, -7.75f);
+        Run("wait 0.1");
+        Assert.Equal(E_hp.states.frozen, hp.current_state);
+        // Frozen for 2 s: no attack, then one a second again.
+        Assert.Equal(0, Attacks(anim, 1.7f));
+        Run("wait 0.3");
+        Assert.Equal(E_hp.states.normal, hp.current_state);
+        Assert.InRange(Attacks(anim, 3f), 2, 4);
+    }
+
+    [Fact]
+    public void SwordsmanWhoseShieldBreaksMidAttackAttacksOnceASecond()
+    {
+        Level();
+        var anim = Swordsman(Spawner.swordsman_with_shield, 0f);
+        anim.GetComponentInChildren<Shield>().TakeHit(0, 2f);
+        Assert.InRange(Attacks(anim, 4f), 3, 5);
+    }
+
+    [Fact]
+    public void EnergyShieldBrokenByArrowsReloadsForItsFullTime()
+    {
+        Level(("current_protective_skill", 0));
+        Quiet();
+        var shield = One<EnergyShield>();
+        // Three arrows break the dome (3 hp) long before its 5 s are up; it reloads for 6 s from the break.
+        Run("tap Shield1", "wait 0.4");
+        for (int i = 0; i < 3; i++) { EnemyShot(); Run("wait 0.5"); }
+        Assert.False(shield.is_active);
+        Run("wait 6.3", "tap Shield1", "wait 0.4");
+        Assert.True(shield.is_active);
+        for (int i = 0; i < 3; i++) { EnemyShot(); Run("wait 0.5"); }
+        Assert.False(shield.is_active);
+        // About 1.5 s after the second break the button is still reloading.
+        Run("wait 1.4", "tap Shield1");
+        Assert.False(shield.is_active);
+        Assert.Equal(4f, PlayerHp.hp);
+    }
 }

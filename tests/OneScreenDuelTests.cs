@@ -175,4 +175,22 @@ public class OneScreenDuelTests : GameTest
         Run(HeadShotOne, "wait 7");
         Assert.Same(Find("Player_Two(Clone)").GetComponent<E_HP_K>(), Player_Spawner_K.Instance.TwoPlayer);
     }
+
+    [Fact]
+    public void AnEnergyShieldBrokenAndGivenAgainLastsItsFullTime()
+    {
+        Launch("Two_Player_On_A_One_Screen");
+        Run("wait 1");
+        var shield = Find("Player_One").GetComponent<Shield_Translator_K>().Energy_Shield.GetComponent<Energy_Shield_K>();
+        // A shield bonus, broken by three quick arrows of the opponent, then a second shield bonus.
+        shield.Activate(5);
+        for (int i = 0; i < 3; i++) Run(HeadShotTwo + " 0.2", "wait 0.3");
+        Run("wait 1.4");
+        Assert.False(shield.is_active);
+        shield.Activate(5);
+        // The first shield's 5 s run out; the second's are not up.
+        Run("wait 3");
+        Assert.True(shield.is_active);
+        Assert.Equal(4f, Bar("Slider_HP_Player_One"));
+    }
 }

@@ -215,5 +215,7 @@ namespace DG.Tweening
     {
         public static bool IsComplete(this Tween t) { return t.complete; }
         public static int CompletedLoops(this Tween t) { return t.completedLoops; }
+        // Stops the tween where it is (complete = true first sends it to its end and calls OnComplete); a null or dead tween is left alone.
+        public static void Kill(this Tween t, bool complete = false) { if (t == null || !t.active) return; if (complete) t.Finish(); else t.active = false; }
     }
 }
