@@ -35,7 +35,7 @@ public class EnemyAiming : MonoBehaviour
     {
         //Вычисление Коэффициента (если его не будет то как только конечка правой руки потянеться то левая начнет неестественно повораиваться)
         float hand_distance = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float bow_point_distance = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        float bow_point_distance = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         k = hand_distance / bow_point_distance;
 
         target = GameObject.FindGameObjectWithTag("Player").transform;
@@ -109,7 +109,7 @@ public class EnemyAiming : MonoBehaviour
         {
             float t = (Time.time - startTime) / 0.5f;
             if (t > 1) { t = 1; }
-            current_angle = Mathf.Lerp(previousAngle, angle, t);
+            current_angle = t == 1 ? angle : Mathf.Lerp(previousAngle, angle, t);
             float current_distance = Mathf.Lerp(0, distance, t);
             // Вращаем руки и лук
             RotateHandsAndBow(current_angle, current_distance);

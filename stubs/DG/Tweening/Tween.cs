@@ -215,7 +215,7 @@ namespace DG.Tweening
     {
         public static bool IsComplete(this Tween t) { return t.complete; }
         public static int CompletedLoops(this Tween t) { return t.completedLoops; }
-        // Stops the tween where it is; its callbacks no longer run.
-        public static void Kill(this Tween t) { t.active = false; }
+        // Stops the tween where it is; its callbacks no longer run. A null or dead tween is left alone.
+        public static void Kill(this Tween t) { if (t != null) t.active = false; }
     }
 }
