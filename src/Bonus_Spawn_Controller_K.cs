@@ -26,6 +26,7 @@ public class Bonus_Spawn_Controller_K : MonoBehaviour
 		// The delay is picked again on every round, so a new bonus appears every 30 to 45 seconds
 		// for as long as the object lives; the final false makes DOTween's time scale apply to the
 		// wait.
+		if (!this) return;
 		DOVirtual.DelayedCall(Random.Range(30, 45), SpawnBonus, false)
 			.OnComplete(ActivateBonus);
 	}
@@ -34,6 +35,7 @@ public class Bonus_Spawn_Controller_K : MonoBehaviour
 
 	void SpawnBonus()
 	{
+		if (!this) return;
 		Bonus.SetActive(true);
 
 		// A coin flip picks the side: the bonus runs from x = -26 to 26 or back, 52 units in 10

@@ -277,7 +277,8 @@ public class MultiplayerController : RealTimeMultiplayerListener
                             mIncomingInvitation.Inviter.DisplayName : "Someone";
 
 
-                        Texture2D somePicture = mIncomingInvitation.Inviter.Player.image;
+                        Texture2D somePicture = (mIncomingInvitation.Inviter != null && mIncomingInvitation.Inviter.Player != null) ?
+                            mIncomingInvitation.Inviter.Player.image : null;
 
 
                         DOVirtual.DelayedCall(3, () =>
@@ -863,7 +864,8 @@ public class MultiplayerController : RealTimeMultiplayerListener
                                     mIncomingInvitation.Inviter.DisplayName : "Someone";
 
 
-                                Texture2D somePicture = mIncomingInvitation.Inviter.Player.image;
+                                Texture2D somePicture = (mIncomingInvitation.Inviter != null && mIncomingInvitation.Inviter.Player != null) ?
+                                    mIncomingInvitation.Inviter.Player.image : null;
 
                                 DOVirtual.DelayedCall(0.5f, () =>
                                 {

@@ -91,6 +91,7 @@ public class My_NativeShare : MonoBehaviour
             // A fixed file name means each share overwrites the previous screenshot.
             string filePath = Path.Combine(Application.temporaryCachePath, "ScreenShare.png");
             File.WriteAllBytes(filePath, ss.EncodeToPNG());
+            Destroy(ss);
             if (watermark != null)
             {
                 watermark.SetActive(false);

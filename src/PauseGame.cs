@@ -102,13 +102,14 @@ public class PauseGame : MonoBehaviour
             score_text.SetActive(false);
             pause_button.SetActive(false);
 
-            // Time keeps running for one second before it freezes. The delayed call uses unscaled
-            // time, so it still fires if time is stopped in the meantime.
+            // Time keeps running for one second before it freezes, unless the game is resumed
+            // meanwhile. The delayed call uses unscaled time, so it still fires if time is stopped
+            // in the meantime.
             Time.timeScale = 1;
 
             DOVirtual.DelayedCall(1f, () =>
             {
-                Time.timeScale = 0;
+                if (isPaused) Time.timeScale = 0;
             }, true);
             
         }            

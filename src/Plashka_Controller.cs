@@ -54,6 +54,8 @@ public class Plashka_Controller : MonoBehaviour {
 		{
 			if(Application.platform != RuntimePlatform.Android)
 			{
+				WidthPixels = Screen.width;
+				HeightPixels = Screen.height;
 				return;
 			}
 			using(var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))

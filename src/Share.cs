@@ -48,6 +48,7 @@ public class Share : MonoBehaviour {
 		RenderTexture.active = null; 
 		Destroy(rt);
 		byte[] bytes = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		
 		// Fixed file name, so each share overwrites the previous screenshot.
 		string path = Application.persistentDataPath + "/Screenshot.png";

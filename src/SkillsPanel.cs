@@ -123,7 +123,7 @@ public class SkillsPanel : MonoBehaviour
 
 
         if (PlayerInventory.protective_skills[id] != 0)
-            EquipSkill(id);
+            CheckEquipButtons(id);
         
     }
 

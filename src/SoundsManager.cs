@@ -104,7 +104,7 @@ public class SoundsManager : Manager
 		source.clip = clip;
         source.pitch = Random.Range(0.95f, 1.05f);
 		source.Play();
-		_this.Invoke(clip.length + 0.1f, () =>
+		_this.Invoke(clip.length / source.pitch + 0.1f, () =>
 		{
 			source.clip = null;
             source.gameObject.name = "AudioChannel";

@@ -23,7 +23,7 @@ public partial class StorageManager : Manager
 
     private static string JoinKeyValue<T1, T2>(KeyValuePair<T1, T2> kv)
 	{
-		return kv.Key + "&" + kv.Value;
+		return Uri.EscapeDataString(Convert.ToString(kv.Key)) + "&" + Uri.EscapeDataString(Convert.ToString(kv.Value));
 	}
 
     public override void Init()
@@ -163,6 +163,8 @@ public partial class StorageManager : Manager
 		for (int i = 0; i < array.Length; i++)
 		{
 			string[] array2 = array[i].Split("&"[0]);
+			array2[0] = Uri.UnescapeDataString(array2[0]);
+			array2[1] = Uri.UnescapeDataString(array2[1]);
 			if (dictionary.GetType() == typeof(Dictionary<string, int>))
 			{
 				dictionary.Add((T1)((object)array2[0]), (T2)((object)int.Parse(array2[1])));

@@ -130,4 +130,17 @@ public class OnlineTests : GameTest
         Run("wait 1", "tap Button_Exit", "wait 1");
         Assert.Equal("[3]MainScene", Scene);
     }
+
+    [Fact]
+    public void InvitationFromAnUnknownInviterIsShownAsSomeone()
+    {
+        Launch("Main");
+        Run("wait 1", "tap Button_Multiplaer", "wait 1");
+        var invitation = (GooglePlayGames.BasicApi.Multiplayer.Invitation)System.Activator.CreateInstance(
+            typeof(GooglePlayGames.BasicApi.Multiplayer.Invitation),
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new object[] { "inv_x", null }, null);
+        MultiplayerController.Instance.OnInvitationReceived(invitation, false);
+        Run("wait 3.5");
+        Assert.Equal("Someone", Find("Text_inviter").GetComponent<Text>().text);
+    }
 }

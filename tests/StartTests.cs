@@ -39,4 +39,18 @@ public class StartTests : GameTest
         Assert.Equal(4, Storage.GetInt("rd"));
         Assert.Equal("1.2", Storage.GetString("cv"));
     }
+
+    [Fact]
+    public void SavedUpgradesAreReadBackOnTheNextLaunch()
+    {
+        Launch();
+        UniArmy.ItemsManager.upgrades["Weapons_0"] = 2f;
+        UniArmy.ItemsManager.upgrades["Helmets_0"] = 3f;
+        UniArmy.ItemsManager.Save();
+        Run("quit");
+        Launch();
+        Assert.Equal(2f, UniArmy.ItemsManager.upgrades["Weapons_0"]);
+        Assert.Equal(3f, UniArmy.ItemsManager.upgrades["Helmets_0"]);
+        Assert.Empty(Engine.Errors);
+    }
 }

@@ -53,7 +53,7 @@ namespace Managers
 
         public static void RuntimeQuit()
         {
-            if (focusStatus == Application.isFocused)
+            if (!focusStatus)
                 return;
 
             if (onFocusChanged != null)

@@ -151,6 +151,7 @@ namespace Managers
         {
             IsTimerOver = false;
             Delay       = _instance.RewardDelaySec;
+            _instance.StopAllCoroutines();
             CountDown();
         }
 

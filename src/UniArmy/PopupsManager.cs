@@ -106,6 +106,7 @@ namespace UniArmy
 
         private static void ReturnPopup(GameObject popup, Stack<GameObject> stack)
         {
+            if (stack.Contains(popup)) return;
             popup.transform.SetParent(_this.transform);
             stack.Push(popup);
             popup.SetActive(false);
