@@ -163,7 +163,7 @@ public class BowsPanel : MonoBehaviour
         {
 
 			//выключить кнопки
-			CheckEquipButtons (id);
+			CheckEquipButtons (0);
 			
 			//записывает в инвентарь
 			PlayerInventory.current_bow_id = 0;
