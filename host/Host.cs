@@ -61,7 +61,7 @@ public static class Host
                 case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1])); Engine.Step(); break;
                 case "wait": Engine.Run(F(p[1])); break;
                 case "show": Out.Write(Show()); break;
-                case "focus": Engine.SendToAll("OnApplicationFocus", p[1] == "on"); Engine.Step(); break;
+                case "focus": Engine.Focused = p[1] == "on"; Engine.SendToAll("OnApplicationFocus", Engine.Focused); Engine.Step(); break;
                 case "prefs": foreach (var kv in PlayerPrefs.All()) Out.WriteLine("  " + kv.Key + " = " + kv.Value); break;
                 case "opponent":
                     Action deliver;

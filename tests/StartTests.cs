@@ -53,4 +53,14 @@ public class StartTests : GameTest
         Assert.Equal(3f, UniArmy.ItemsManager.upgrades["Helmets_0"]);
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void LeavingTheAppRecordsTheVersionPlayed()
+    {
+        Launch();
+        Run("wait 1");
+        Assert.False(Storage.HasKey("cv"));
+        Run("focus off");
+        Assert.Equal(Application.version, Storage.GetString("cv"));
+    }
 }

@@ -98,7 +98,7 @@ namespace UnityEngine
         static Application() { Engine.OnReset += () => OpenedUrls.Clear(); }
         public static int targetFrameRate = -1;
         public static bool isEditor { get { return false; } }
-        public static bool isFocused { get { return true; } }
+        public static bool isFocused { get { return Engine.Focused; } }
         public static string version { get { return "1.0"; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }

@@ -21,6 +21,8 @@ namespace UnityEngine
         public static bool QuitRequested { get; private set; }
         public static readonly List<Exception> Errors = new List<Exception>();
         public static string UiPointerObject;
+        /// <summary>Whether the app has focus (the host's focus command).</summary>
+        public static bool Focused = true;
 
         internal class Invocation { public string name; public float time; }
         private class PendingDestroy { public Object obj; public float time; }
@@ -407,7 +409,7 @@ namespace UnityEngine
             if (!QuitRequested) Quit();
             foreach (var go in objects.ToList()) { go.destroyed = true; foreach (var c in go.components) Kill(c); }
             objects.Clear(); destroyQueue.Clear(); builders.Clear(); sceneOrder.Clear(); Errors.Clear();
-            pendingScene = null; activeScene = new Scene("", -1); QuitRequested = false; UiPointerObject = null;
+            pendingScene = null; activeScene = new Scene("", -1); QuitRequested = false; UiPointerObject = null; Focused = true;
             Time.ResetClock(); Input.Clear(); PlayerPrefs.Reload(); SceneManager.ClearEvents(); Resources.Clear();
             OnReset?.Invoke();
         }
