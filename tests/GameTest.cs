@@ -41,6 +41,13 @@ public abstract class GameTest : IDisposable
 
     protected static GameObject Find(string name) { return Host.FindActive(name); }
 
+    // The drawing hand is back at its rest place beside the bow, and shown.
+    protected static void HandAtRest(Transform arm, Transform hand, Transform bow_point, SpriteRenderer shown)
+    {
+        Assert.Equal(arm.InverseTransformPoint(bow_point.position).y + 1.607f, hand.localPosition.y, 3);
+        Assert.True(shown.enabled);
+    }
+
     public void Dispose()
     {
         Engine.Reset();

@@ -222,7 +222,6 @@ public class LevelTests : GameTest
         Play();
         var bow = Object.FindObjectOfType<PlayerAimingBow>();
         Run(Shot, "wait 0.1");
-        Assert.Equal(bow.R_arm.InverseTransformPoint(bow.bow_point.position).y + 1.607f, bow.R_arm_part.localPosition.y, 3);
-        Assert.True(bow.R_arm_spr_rnd.enabled);
+        HandAtRest(bow.R_arm, bow.R_arm_part, bow.bow_point, bow.R_arm_spr_rnd);
     }
 }

@@ -191,8 +191,7 @@ public class OneScreenDuelTests : GameTest
     private static void AtRest(LineRenderer bowstring, Transform arm, Transform hand, Transform bow_point, SpriteRenderer shown)
     {
         Assert.Equal(-0.4f, bowstring.GetPosition(1).x, 3);
-        Assert.Equal(arm.InverseTransformPoint(bow_point.position).y + 1.607f, hand.localPosition.y, 3);
-        Assert.True(shown.enabled);
+        HandAtRest(arm, hand, bow_point, shown);
     }
 
     [Fact]

@@ -158,8 +158,7 @@ public class TwoPlayersTests : GameTest
         foreach (var n in new[] { 1, 2 })
         {
             var bow = Find("Player_" + n).GetComponent<PlayerAimingBow_TwoPlayer>();
-            Assert.Equal(bow.R_arm.InverseTransformPoint(bow.bow_point.position).y + 1.607f, bow.R_arm_part.localPosition.y, 3);
-            Assert.True(bow.R_arm_spr_rnd.enabled);
+            HandAtRest(bow.R_arm, bow.R_arm_part, bow.bow_point, bow.R_arm_spr_rnd);
         }
     }
 }
