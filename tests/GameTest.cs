@@ -41,6 +41,9 @@ public abstract class GameTest : IDisposable
 
     protected static GameObject Find(string name) { return Host.FindActive(name); }
 
+    // The text of the active UI object of that name.
+    protected static string Text(string name) { return Find(name).GetComponent<UnityEngine.UI.Text>().text; }
+
     // The drawing hand is back at its rest place beside the bow, and shown.
     protected static void HandAtRest(Transform arm, Transform hand, Transform bow_point, SpriteRenderer shown)
     {

@@ -21,7 +21,6 @@ public class LevelTests : GameTest
 
     static E_hp[] Enemies { get { return Object.FindObjectsOfType<E_hp>(); } }
     static PlayerHPD Player { get { return Object.FindObjectOfType<PlayerHPD>(); } }
-    static string Text(string name) { return Find(name).GetComponent<Text>().text; }
 
     [Fact]
     public void ShotsKillTheArcherScoreAPointAndTheNextArcherComes()

@@ -18,11 +18,9 @@ public class MenuTests : GameTest
         Menu();
     }
 
-    private static string Label(string name) { return Find(name).GetComponent<Text>().text; }
-
     private static bool IsOn(string name) { return Find(name).GetComponent<Toggle>().isOn; }
 
-    // A1 + A4 + A6: the loading scene starts the services; they and the music live on in the menu.
+    // The loading scene starts the services; they and the music live on in the menu.
     [Fact]
     public void ServicesStartInTheLoadingSceneAndLiveOnInTheMenu()
     {
@@ -37,7 +35,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // A4: the chain reaches StatisticsManager on every launch; its counter is kept in Storage.
+    // The chain reaches StatisticsManager on every launch; its counter is kept in Storage.
     [Fact]
     public void EveryLaunchCountsAGameRun()
     {
@@ -46,7 +44,7 @@ public class MenuTests : GameTest
         Assert.Equal(2, StatisticsManager.totalRuns);
     }
 
-    // B1: before the tutorial is completed, Play goes to the tutorial and remembers level1.
+    // Before the tutorial is completed, Play goes to the tutorial and remembers level1.
     [Fact]
     public void PlayTakesTheTutorialDetourOnce()
     {
@@ -62,7 +60,7 @@ public class MenuTests : GameTest
         Assert.True(GlobalVariables.StatusShowTutorialScene);
     }
 
-    // B1 + B8: once the tutorial is completed, the mode buttons load their scene, with one click per tap.
+    // Once the tutorial is completed, the mode buttons load their scene, with one click per tap.
     [Fact]
     public void ModeButtonsLoadTheirSceneOnceTheTutorialIsDone()
     {
@@ -76,7 +74,7 @@ public class MenuTests : GameTest
         Assert.Single(AudioSource.Played, clip => clip.EndsWith("click"));
     }
 
-    // B1 + A8: Exit asks, then sends the analytics event and quits.
+    // Exit asks, then sends the analytics event and quits.
     [Fact]
     public void ExitSendsTheSessionEndAndQuits()
     {
@@ -85,7 +83,7 @@ public class MenuTests : GameTest
         Assert.True(Engine.QuitRequested);
     }
 
-    // B2: each setting switches its label and is still set after a relaunch.
+    // Each setting switches its label and is still set after a relaunch.
     [Fact]
     public void SettingsSwitchAndPersistAcrossARelaunch()
     {
@@ -93,10 +91,10 @@ public class MenuTests : GameTest
         int background = GlobalVariables.BackgroundId;
         Run("tap Button_Settings", "tap Sound", "tap Music", "tap PlayerPotision", "tap AimingTip", "tap ChangeBackground", "tap Invitation");
         Assert.False(BackgroundMusic.Instance.bg_audio_source.isPlaying);
-        Assert.Equal("Right hand", Label("PlayerPotision_Text"));
-        Assert.Equal("Aiming Tip", Label("AimingTip_Text"));
+        Assert.Equal("Right hand", Text("PlayerPotision_Text"));
+        Assert.Equal("Aiming Tip", Text("AimingTip_Text"));
         string bg = background == 4 ? "Background OFF" : "Background " + (background + 1);
-        Assert.Equal(bg, Label("Background_Text"));
+        Assert.Equal(bg, Text("Background_Text"));
         Assert.Equal(background == 4 ? null : "background_" + (background + 1), Background.instance.sprite_renderer.sprite?.name);
         Relaunch();
         Run("tap Button_Settings");
@@ -105,12 +103,12 @@ public class MenuTests : GameTest
         Assert.Equal("sound_off", Find("Sound").GetComponent<Image>().sprite.name);
         Assert.Equal("music_off", Find("Music").GetComponent<Image>().sprite.name);
         Assert.False(BackgroundMusic.Instance.bg_audio_source.isPlaying);
-        Assert.Equal("Right hand", Label("PlayerPotision_Text"));
-        Assert.Equal("Aiming Tip", Label("AimingTip_Text"));
-        Assert.Equal(bg, Label("Background_Text"));
+        Assert.Equal("Right hand", Text("PlayerPotision_Text"));
+        Assert.Equal("Aiming Tip", Text("AimingTip_Text"));
+        Assert.Equal(bg, Text("Background_Text"));
     }
 
-    // B2: the hand side flips the marked objects and the camera flag, and back.
+    // The hand side flips the marked objects and the camera flag, and back.
     [Fact]
     public void HandSideFlipsTheScreen()
     {
@@ -125,17 +123,17 @@ public class MenuTests : GameTest
         Assert.True(Status_Scene.Inst.MainCamera_orientation);
     }
 
-    // B2: only the first aiming-tip press of the screen is reported.
+    // Only the first aiming-tip press of the screen is reported.
     [Fact]
     public void OnlyTheFirstAimingTipPressIsReported()
     {
         Menu();
         var log = Logged("tap Button_Settings", "tap AimingTip", "tap AimingTip");
         Assert.Single(log.Split('\n'), l => l.StartsWith("Analytics: Aming_Tip"));
-        Assert.Equal("Aiming Tip", Label("AimingTip_Text"));
+        Assert.Equal("Aiming Tip", Text("AimingTip_Text"));
     }
 
-    // B2: the parallel toggles keep their own Storage values across a relaunch.
+    // The parallel toggles keep their own Storage values across a relaunch.
     [Fact]
     public void ParallelTogglesPersist()
     {
@@ -152,7 +150,7 @@ public class MenuTests : GameTest
         Assert.Equal(0, Storage.GetInt("snd"));
     }
 
-    // B3: the consent toggle is saved on submit and read back; the policy opens.
+    // The consent toggle is saved on submit and read back; the policy opens.
     [Fact]
     public void ConsentIsSavedOnSubmit()
     {
@@ -168,18 +166,18 @@ public class MenuTests : GameTest
         Assert.False(IsOn("Toggle_AdMob"));
     }
 
-    // B4: the about window shows the version and opens the links.
+    // The about window shows the version and opens the links.
     [Fact]
     public void AboutWindowShowsTheVersionAndOpensLinks()
     {
         Menu();
         Run("tap Button_Info", "tap Facebook", "tap RateApp");
-        Assert.Equal("Version: 1.0", Label("Version"));
+        Assert.Equal("Version: 1.0", Text("Version"));
         Assert.Contains("https://www.facebook.com/ExampleStudio", Application.OpenedUrls);
         Assert.Contains("market://details?id=com.selnono.TheArchers2", Application.OpenedUrls);
     }
 
-    // B4: a sister-app button pays once, then the next one shows.
+    // A sister-app button pays once, then the next one shows.
     [Fact]
     public void SisterAppButtonPaysOnceThenTheNextShows()
     {
@@ -193,7 +191,7 @@ public class MenuTests : GameTest
         Assert.NotNull(Find("App2"));
     }
 
-    // B4: the banner pops in on runs 2 to 4 only; Install stops it for good.
+    // The banner pops in on runs 2 to 4 only; Install stops it for good.
     [Fact]
     public void GunnerBannerShowsOnTheSecondRun()
     {
@@ -208,7 +206,7 @@ public class MenuTests : GameTest
         Assert.Equal(999, PlayerPrefs.GetInt("ganabana"));
     }
 
-    // A7 + B7: the back key closes the open panel, opens the exit question on the main panel, and leaves the shop
+    // The back key closes the open panel, opens the exit question on the main panel, and leaves the shop
     // without also pressing the main panel's back button.
     [Fact]
     public void BackKeyClosesTheTopPanel()
@@ -227,7 +225,7 @@ public class MenuTests : GameTest
         Assert.NotNull(Find("Exit_Panel"));
     }
 
-    // B5: the statistics panel and the best-score label show the saved totals.
+    // The statistics panel and the best-score label show the saved totals.
     [Fact]
     public void StatisticsShowTheSavedTotals()
     {
@@ -238,13 +236,13 @@ public class MenuTests : GameTest
         PlayerPrefs.SetInt("b_qar", 7);
         Relaunch();
         Run("tap Button_Statistic");
-        Assert.Equal("12", Label("Stat_Kills"));
-        Assert.Equal("25%", Label("Stat_Accuracy"));
-        Assert.Equal("Best score: 7", Label("Stat_BestScore"));
-        Assert.Equal("Best score: 7", Label("BestScore"));
+        Assert.Equal("12", Text("Stat_Kills"));
+        Assert.Equal("25%", Text("Stat_Accuracy"));
+        Assert.Equal("Best score: 7", Text("Stat_BestScore"));
+        Assert.Equal("Best score: 7", Text("BestScore"));
     }
 
-    // B7: registered menu items move off screen around a popup and come back.
+    // Registered menu items move off screen around a popup and come back.
     [Fact]
     public void MenuItemsHideAroundPopups()
     {
@@ -257,7 +255,7 @@ public class MenuTests : GameTest
         Assert.Equal(at, modes.position);
     }
 
-    // B8: buttons click while sound is on, and not once it is off.
+    // Buttons click while sound is on, and not once it is off.
     [Fact]
     public void ButtonsClickOnlyWithSoundOn()
     {
@@ -270,7 +268,7 @@ public class MenuTests : GameTest
         Assert.DoesNotContain("click", AudioSource.Played);
     }
 
-    // B9: debug shows the FPS overlay; Reset items wipes the saved items and quits.
+    // Debug shows the FPS overlay; Reset items wipes the saved items and quits.
     [Fact]
     public void DebugToggleShowsFpsAndResetWipesItems()
     {
@@ -286,7 +284,7 @@ public class MenuTests : GameTest
         Assert.True(Engine.QuitRequested);
     }
 
-    // B10: the title takes the camera's colour.
+    // The title takes the camera's colour.
     [Fact]
     public void TitleTakesTheCameraColour()
     {

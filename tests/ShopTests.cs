@@ -21,30 +21,28 @@ public class ShopTests : GameTest
         Shop(coins);
     }
 
-    private static string Label(string name) { return Find(name).GetComponent<Text>().text; }
-
     private static EquipOnPlayer Stickman { get { return Object.FindObjectOfType<EquipOnPlayer>(); } }
 
-    // C1: the label follows the wallet and the wallet is saved.
+    // The label follows the wallet and the wallet is saved.
     [Fact]
     public void CoinLabelFollowsTheWalletAcrossARelaunch()
     {
         Shop(1234);
-        Assert.Equal("1234", Label("Coins_Text"));
+        Assert.Equal("1234", Text("Coins_Text"));
         Run("quit");
         Launch("[3]MainScene");
         Run("wait 0.1");
-        Assert.Equal("1234", Label("Coins_Text"));
+        Assert.Equal("1234", Text("Coins_Text"));
         Assert.Empty(Engine.Errors);
     }
 
-    // C2 with enough coins: the price is taken once, the bow is owned, equipped and on the stickman.
+    // With enough coins: the price is taken once, the bow is owned, equipped and on the stickman.
     [Fact]
     public void BuyingABowTakesItsPriceAndEquipsIt()
     {
         Shop(2200);
         Run("tap Bow_Buy_2", "tap Bow_Buy_2");
-        Assert.Equal("1200", Label("Coins_Text"));
+        Assert.Equal("1200", Text("Coins_Text"));
         Assert.Equal(1, PlayerPrefs.GetInt("bow_2"));
         Assert.Equal(2, PlayerPrefs.GetInt("current_bow_id"));
         Assert.Null(Find("Bow_Equip_2"));
@@ -53,13 +51,13 @@ public class ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // C2 with too few coins: nothing is bought and the coin indicator pulses.
+    // With too few coins: nothing is bought and the coin indicator pulses.
     [Fact]
     public void TooFewCoinsBuyNothingAndPulseTheCoins()
     {
         Shop(999);
         Run("tap Bow_Buy_2", "wait 0.2");
-        Assert.Equal("999", Label("Coins_Text"));
+        Assert.Equal("999", Text("Coins_Text"));
         Assert.Equal(0, PlayerPrefs.GetInt("bow_2"));
         Assert.True(Find("Coins").transform.localScale.x > 1.01f);
         Run("wait 1.2");
@@ -67,7 +65,7 @@ public class ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // C2 second weapon: a bought spear becomes the saved second weapon, with its icon, after a relaunch too.
+    // Second weapon: a bought spear becomes the saved second weapon, with its icon, after a relaunch too.
     [Fact]
     public void ABoughtSpearIsTheSecondWeaponAfterARelaunch()
     {
@@ -82,7 +80,7 @@ public class ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // C3: equipping an owned helmet puts it on the stickman's head; helmet 35 brings the snow.
+    // Equipping an owned helmet puts it on the stickman's head; helmet 35 brings the snow.
     [Fact]
     public void EquippingAnOwnedHelmetPutsItOnTheHead()
     {
@@ -101,7 +99,7 @@ public class ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // C3: equipping one second weapon clears the highlight of the one equipped before.
+    // Equipping one second weapon clears the highlight of the one equipped before.
     [Fact]
     public void EquippingASecondWeaponClearsTheOthersHighlight()
     {
@@ -114,7 +112,7 @@ public class ShopTests : GameTest
         Assert.Equal(Color.white, Find("Axe_Equip_0").transform.parent.GetComponent<Image>().color);
     }
 
-    // C4: a slot stays locked below its best-score target, unless the item is owned or the score is reached.
+    // A slot stays locked below its best-score target, unless the item is owned or the score is reached.
     [Fact]
     public void BestScoreLocksOpenAtTheTargetOrForAnOwnedItem()
     {
@@ -123,13 +121,13 @@ public class ShopTests : GameTest
         Shop(0);
         Assert.Null(Find("Bow_Lock_9"));
         Assert.Null(Find("Bow_Lock_10"));
-        Assert.Equal("Best score: 60/120", Label("Spear_Lock_Text_13"));
+        Assert.Equal("Best score: 60/120", Text("Spear_Lock_Text_13"));
         Assert.Null(Find("Spear_Buy_13"));
-        Assert.Equal("Hit 0/10", Label("Helmet_Lock_Text_5"));
-        Assert.Equal("Make 0/10", Label("Helmet_Lock_Text_7"));
+        Assert.Equal("Hit 0/10", Text("Helmet_Lock_Text_5"));
+        Assert.Equal("Make 0/10", Text("Helmet_Lock_Text_7"));
     }
 
-    // C4 in debug: every lock is open.
+    // In debug: every lock is open.
     [Fact]
     public void DebugOpensEveryLock()
     {
@@ -142,14 +140,14 @@ public class ShopTests : GameTest
         Assert.Null(Find("Bow_Lock_10"));
     }
 
-    // C5: bought arrows go into the first empty slot of two; a third kind finds none; a slot empties on delete; the plain
+    // Bought arrows go into the first empty slot of two; a third kind finds none; a slot empties on delete; the plain
     // arrows' slot has no delete button.
     [Fact]
     public void BoughtArrowsFillTheTwoSlots()
     {
         Shop(1000);
         Run("tap Arrow_Buy_1", "tap Arrow_Buy_2", "tap Arrow_Buy_3");
-        Assert.Equal("x 5", Label("Arrow_Count_3"));
+        Assert.Equal("x 5", Text("Arrow_Count_3"));
         Assert.Equal(550, PlayerInventory.money_count);
         Assert.Equal(5, PlayerPrefs.GetInt("weapon_count_3"));
         Assert.Equal(1, PlayerPrefs.GetInt("weapon_slots_1"));
@@ -162,7 +160,7 @@ public class ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // C6: a bought skill is saved as the current one and shown in the menu; none is free.
+    // A bought skill is saved as the current one and shown in the menu; none is free.
     [Fact]
     public void ABoughtSkillBecomesTheCurrentOne()
     {
@@ -177,7 +175,7 @@ public class ShopTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("protective_skill_0"));
     }
 
-    // C7: the stickman fires an arrow at a drag, and after switching to the spear throws it.
+    // The stickman fires an arrow at a drag, and after switching to the spear throws it.
     [Fact]
     public void TheStickmanShootsAndThrowsTheSpear()
     {
@@ -193,7 +191,7 @@ public class ShopTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // A3: coming back to the menu in the same launch reads the inventory afresh.
+    // Coming back to the menu in the same launch reads the inventory afresh.
     [Fact]
     public void ReturningToTheMenuReadsTheInventoryAfresh()
     {
@@ -230,7 +228,7 @@ public class ShopTests : GameTest
         Assert.True(AimTips.instance.use_red_line);
     }
 
-    // E5's coin reward pops up "+N" over the level's canvas.
+    // A kill's coin reward pops up "+N" over the level's canvas.
     [Fact]
     public void CoinsAddedInTheLevelPopUpAsText()
     {

@@ -22,7 +22,6 @@ public class TwoPlayersTests : GameTest
     }
 
     static float Hp(int n) { return Find("Player_" + n).GetComponent<PlayerHPD>().hp; }
-    static string Text(string name) { return Find(name).GetComponent<Text>().text; }
 
     [Fact]
     public void BothArchersGetTheirSlotsAndSecondWeapon()

@@ -15,7 +15,7 @@ public static partial class Scenes
         coins.AddComponent<NoMoneyAttract>();
         var indicator = coins.AddComponent<MoneyIndicator>();
         indicator.money_count_text = Build.Text("Coins_Text", coins.transform);
-        Build.Button("Debug_AddCoins", coins.transform, indicator.AddCoins); // B9's debug button: +500000
+        Build.Button("Debug_AddCoins", coins.transform, indicator.AddCoins); // The debug button: +500000
         shop.AddComponent<Shop>();
         ShopResources();
 
