@@ -51,7 +51,7 @@ public class Settings : Manager
     {
         base.Init();
         Application.targetFrameRate = 60;
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         _this = this;
         SoundsEnabled = true;
