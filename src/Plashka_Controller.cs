@@ -84,8 +84,8 @@ public class Plashka_Controller : MonoBehaviour {
 
 		Vector2 banner_size = new Vector2(AdSize.Banner.Width, AdSize.Banner.Height);
 
-		float WidthEkranEstJoguStanart = (float)Camera.main.pixelWidth; /* Ширина Экрана Главной камеры в pixel */
-		float HeightEkranEstJoguStanart = (float)Camera.main.pixelHeight;/* Высота Экрана Главной камеры в pixel */
+		float WidthEkranEstJoguStanart = Camera.main.pixelWidth; /* Ширина Экрана Главной камеры в pixel */
+		float HeightEkranEstJoguStanart = Camera.main.pixelHeight;/* Высота Экрана Главной камеры в pixel */
 
 		// Это ширина и высота экрана в пикселях на Android
 		float WidthEkranEstAndroid = DisplayMetricsAndroid.WidthPixels;

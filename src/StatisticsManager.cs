@@ -29,7 +29,7 @@ public class StatisticsManager : Manager
     public static int levelHeadshots { get; private set; }
 	public static int levelShots { get; private set; }
 	public static int levelHits { get; private set; }
-	public static float levelAccuracy { get { return levelHits == 0 ? 0 : (float)levelHits / (float)levelShots * 100; } }
+	public static float levelAccuracy { get { return levelHits == 0 ? 0 : (float)levelHits / levelShots * 100; } }
 
 	public static int totalMoney { get { return AnalyticsManager.moneyEarnedTotal; } }
 
@@ -38,7 +38,7 @@ public class StatisticsManager : Manager
     public static int totalDeaths { get { return statistics.deaths; } }
 	public static int TotalShots { get { return statistics.shots; } }
 	public static int totalHits { get { return statistics.hits; } }
-	public static float totalAccuracy { get { return totalHits == 0 ? 0 : (float)totalHits / (float)TotalShots * 100; } }
+	public static float totalAccuracy { get { return totalHits == 0 ? 0 : (float)totalHits / TotalShots * 100; } }
 
 	public static int bestScore { get { return statistics.bestscore; } set { if (value > statistics.bestscore) statistics.bestscore = value; } }
     public static int totalRuns { get { return statistics.gameruns; } }
