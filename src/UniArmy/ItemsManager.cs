@@ -176,7 +176,7 @@ namespace UniArmy
             return skins[id];
         }
 
-        private void ItemBoughtHanlder(Outfit outfit)
+        private void ItemBoughtHandler(Outfit outfit)
         {
             if (outfit == null) return;
             if (purchased.ids.IndexOf(outfit.ID) >= 0) return;
