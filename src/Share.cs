@@ -30,7 +30,7 @@ public class Share : MonoBehaviour {
 	}
 	
 	
-	IEnumerator Share_2()
+	IEnumerator ShareScreenshot()
 	{
 		// Waits for the end of the frame so the watermark enabled in OnShareTextWithImage is drawn
 		// before capture.
@@ -131,7 +131,7 @@ public class Share : MonoBehaviour {
 		else
 			My_GoogleAnalytics.Instance.Click_Button_Share(false);
 		
-	    StartCoroutine(Share_2());
+	    StartCoroutine(ShareScreenshot());
 		
 	}
 
