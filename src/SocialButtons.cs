@@ -107,9 +107,9 @@ public class SocialButtons : MonoBehaviour
     }
 
     bool IsAppInstalled(string bundleID) {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject packageManager = ca.Call<AndroidJavaObject> ("getPackageManager");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject> ("getPackageManager");
   
         Debug.Log(" ********LaunchOtherApp ");
         AndroidJavaObject launchIntent = null;
