@@ -55,21 +55,21 @@ public partial class StorageManager : Manager
 		{
 			SaveData();
 		}
-		PlayerPrefsStoreData g = JsonUtility.FromJson<PlayerPrefsStoreData>(PlayerPrefs.GetString("SaveData"));
-		integersDict = DeserializeDictionary<string, int>(g.i);
-		floatsDict = DeserializeDictionary<string, float>(g.f);
-		stringsDict = DeserializeDictionary<string, string>(g.s);
+		PlayerPrefsStoreData data = JsonUtility.FromJson<PlayerPrefsStoreData>(PlayerPrefs.GetString("SaveData"));
+		integersDict = DeserializeDictionary<string, int>(data.i);
+		floatsDict = DeserializeDictionary<string, float>(data.f);
+		stringsDict = DeserializeDictionary<string, string>(data.s);
 	}
 
 	private static void SaveData()
 	{
-		PlayerPrefsStoreData isd = new PlayerPrefsStoreData
+		PlayerPrefsStoreData data = new PlayerPrefsStoreData
 		{
 			i = SerializeDictionary(integersDict),
 			f = SerializeDictionary(floatsDict),
 			s = SerializeDictionary(stringsDict)
 		};
-		PlayerPrefs.SetString("SaveData", JsonUtility.ToJson(isd));
+		PlayerPrefs.SetString("SaveData", JsonUtility.ToJson(data));
 	}
 
 	public static bool HasKey(string key)
@@ -159,23 +159,23 @@ public partial class StorageManager : Manager
 		{
 			return dictionary;
 		}
-		string[] array = str.Split("|"[0]);
-		for (int i = 0; i < array.Length; i++)
+		string[] entries = str.Split("|"[0]);
+		for (int i = 0; i < entries.Length; i++)
 		{
-			string[] array2 = array[i].Split("&"[0]);
-			array2[0] = Uri.UnescapeDataString(array2[0]);
-			array2[1] = Uri.UnescapeDataString(array2[1]);
+			string[] keyAndValue = entries[i].Split("&"[0]);
+			keyAndValue[0] = Uri.UnescapeDataString(keyAndValue[0]);
+			keyAndValue[1] = Uri.UnescapeDataString(keyAndValue[1]);
 			if (dictionary.GetType() == typeof(Dictionary<string, int>))
 			{
-				dictionary.Add((T1)((object)array2[0]), (T2)((object)int.Parse(array2[1])));
+				dictionary.Add((T1)((object)keyAndValue[0]), (T2)((object)int.Parse(keyAndValue[1])));
 			}
 			if (dictionary.GetType() == typeof(Dictionary<string, string>))
 			{
-				dictionary.Add((T1)((object)array2[0]), (T2)((object)array2[1]));
+				dictionary.Add((T1)((object)keyAndValue[0]), (T2)((object)keyAndValue[1]));
 			}
 			if (dictionary.GetType() == typeof(Dictionary<string, float>))
 			{
-				dictionary.Add((T1)((object)array2[0]), (T2)((object)float.Parse(array2[1])));
+				dictionary.Add((T1)((object)keyAndValue[0]), (T2)((object)float.Parse(keyAndValue[1])));
 			}
 		}
 		return dictionary;
