@@ -269,8 +269,6 @@ public class Unity_SavedGame : MonoBehaviour
 
     private byte[] Send_DATA(float count_coins = 77444) // Пакевание данных в Облако
     {
-        float value = count_coins;
-
         // СОЗДАЕМ МАССИВ ДЛЯ ОТПРАВКИ В ОБЛАКО КОИНОВ
         List<byte> byteList = new List<byte>(length_save); // Список буфферов ()
 
@@ -280,12 +278,10 @@ public class Unity_SavedGame : MonoBehaviour
         // 2-5 the coin total as a float in BitConverter byte order. Get_DATA reads it back at
         // offset 2, so the order and length_save must change together.
         byteList.Add((byte)'A');  // 1 Метка
-        byteList.AddRange(BitConverter.GetBytes(value)); // монеты COINS  4 байта
+        byteList.AddRange(BitConverter.GetBytes(count_coins)); // монеты COINS  4 байта
 
 
-        byte[] forWrite = byteList.ToArray();
-
-        return forWrite;
+        return byteList.ToArray();
     }
 
     private void Get_DATA(byte[] data)
