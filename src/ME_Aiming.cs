@@ -133,7 +133,7 @@ public class ME_Aiming: MonoBehaviour
         }
 
         // The bow is held at full draw for 0.5 s before release.
-        Invoke("LaunchingArrow", (float)0.5);
+        Invoke("LaunchingArrow", 0.5f);
     }
 
     void RotateHandsAndBow(float a, float d)
@@ -264,8 +264,8 @@ public class ME_Aiming: MonoBehaviour
 
         R_arm_spr_rnd.enabled = true;
 
-        Invoke("ReleaseArrow", (float)Random.Range(0.1f, 0.3f));
-        Invoke("ReleaseBow", (float)Random.Range(0.1f, 0.3f));
+        Invoke("ReleaseArrow", Random.Range(0.1f, 0.3f));
+        Invoke("ReleaseBow", Random.Range(0.1f, 0.3f));
     }
 
 

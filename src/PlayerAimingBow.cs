@@ -238,15 +238,15 @@ public class PlayerAimingBow : MonoBehaviour {
 
     void LaunchSimpleArrow()
     {
-        bulletInstance = Instantiate(bullets[CurrentWeapon.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation) as GameObject;
+        bulletInstance = Instantiate(bullets[CurrentWeapon.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation);
 
         force = directionVector * vDistance.magnitude * power;
         bulletInstance.GetComponent<Rigidbody2D>().AddForce(force);
         player_weapon_controller.PlayLaunchingArrowSound();
 		if (CurrentWeapon.instance.current_weapon_id == 5)
         {
-            GameObject d = Instantiate(bullets[CurrentWeapon.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation) as GameObject;
-            GameObject e = Instantiate(bullets[CurrentWeapon.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation) as GameObject;
+            GameObject d = Instantiate(bullets[CurrentWeapon.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation);
+            GameObject e = Instantiate(bullets[CurrentWeapon.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation);
             d.GetComponent<Rigidbody2D>().AddForce(new Vector2(force.x, force.y + 400));
             e.GetComponent<Rigidbody2D>().AddForce(new Vector2(force.x, force.y - 400));
 
@@ -269,7 +269,7 @@ public class PlayerAimingBow : MonoBehaviour {
 
     void LaunchPowerArrow()
     {
-        bulletInstance = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation) as GameObject;
+        bulletInstance = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
 
         force = directionVector * vDistance.magnitude * power;
 
@@ -282,8 +282,8 @@ public class PlayerAimingBow : MonoBehaviour {
 
         if (PlayerInventory.current_bow_id == 1)
         {
-            GameObject second_bulletInstance01 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation) as GameObject;
-            GameObject second_bulletInstance02 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation) as GameObject;
+            GameObject second_bulletInstance01 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
+            GameObject second_bulletInstance02 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
 
             second_bulletInstance01.GetComponent<Rigidbody2D>().AddForce(new Vector2(force.x, force.y + 400));
             second_bulletInstance02.GetComponent<Rigidbody2D>().AddForce(new Vector2(force.x, force.y - 400));
@@ -291,10 +291,10 @@ public class PlayerAimingBow : MonoBehaviour {
 
         if (PlayerInventory.current_bow_id == 5)
         {
-            GameObject second_bulletInstance01 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation) as GameObject;
-            GameObject second_bulletInstance02 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation) as GameObject;
-            GameObject second_bulletInstance03 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation) as GameObject;
-            GameObject second_bulletInstance04 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation) as GameObject;
+            GameObject second_bulletInstance01 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
+            GameObject second_bulletInstance02 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
+            GameObject second_bulletInstance03 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
+            GameObject second_bulletInstance04 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
 
             second_bulletInstance01.GetComponent<Rigidbody2D>().AddForce(new Vector2(force.x, force.y + 250));
             second_bulletInstance02.GetComponent<Rigidbody2D>().AddForce(new Vector2(force.x, force.y - 250));
@@ -305,7 +305,7 @@ public class PlayerAimingBow : MonoBehaviour {
 
         if (PlayerInventory.current_bow_id == 9)
         {
-            GameObject second_bulletInstance01 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation) as GameObject;
+            GameObject second_bulletInstance01 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
 
             second_bulletInstance01.GetComponent<Rigidbody2D>().AddForce(new Vector2(force.x, force.y + 450 * (Random.value < 0.5f ? -1 : 1)));
         }
@@ -314,7 +314,7 @@ public class PlayerAimingBow : MonoBehaviour {
 
         if (PlayerInventory.current_bow_id == 2 || PlayerInventory.current_bow_id == 3)
         {
-            GameObject second_bulletInstance01 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation) as GameObject;
+            GameObject second_bulletInstance01 = Instantiate(power_bullets[PlayerInventory.current_bow_id - 1], arrow.transform.position, arrow.transform.rotation);
 
             if (Random.value > 0.5f)
             {

@@ -237,9 +237,9 @@ public class PlayerAimingBow_0 : MonoBehaviour
 
     void LaunchSimpleArrow()
     {
-        bulletInstance = Instantiate(bullets[0], arrow.transform.position, arrow.transform.rotation) as GameObject;
+        bulletInstance = Instantiate(bullets[0], arrow.transform.position, arrow.transform.rotation);
 
-        force = (Vector2)(directionVector * vDistance.magnitude) * power;
+        force = directionVector * vDistance.magnitude * power;
         bulletInstance.GetComponent<Rigidbody2D>().AddForce(force);
 
 

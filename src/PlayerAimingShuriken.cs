@@ -172,7 +172,7 @@ public class PlayerAimingShuriken : MonoBehaviour
         if (player_weapon_controller.current_weapon_type == PlayerWeaponController.weapons_type.shuriken)
         {
             shuriken.SetActive(false);
-            shurikenInstance = Instantiate(shuriken_bullet, player_weapon_controller.shuriken.transform.position, player_weapon_controller.shuriken.transform.rotation) as GameObject;
+            shurikenInstance = Instantiate(shuriken_bullet, player_weapon_controller.shuriken.transform.position, player_weapon_controller.shuriken.transform.rotation);
             shurikenInstance.GetComponent<ShurikenController>().CollideWithEnemyImmediately();
             force = directionVector * 6f * (142f * 6f);
 
@@ -201,7 +201,7 @@ public class PlayerAimingShuriken : MonoBehaviour
 
             force = directionVector * vDistance.magnitude * vDistance.magnitude * 142f;
             
-            shurikenInstance = Instantiate(axe_bullet, axe_aiming_start_point.transform.position, axe.transform.rotation) as GameObject;
+            shurikenInstance = Instantiate(axe_bullet, axe_aiming_start_point.transform.position, axe.transform.rotation);
             var distMAGNITUDEEXTENT = shurikenInstance.GetComponent<Rigidbody2D>().centerOfMass.magnitude;
             float distTIME = GetTime(q_pos, directionVector * vDistance.magnitude * vDistance.magnitude * 142f);
             var distEXT = shurikenInstance.GetComponent<PolygonCollider2D>().bounds.extents.y;

@@ -128,16 +128,16 @@ public class PlayerAimingShuriken_0 : MonoBehaviour
         if (player_weapon_controller.current_weapon_type == PlayerWeaponController_0.weapons_type.axe)
         {
             player_weapon_controller.axe.SetActive(false);
-            shurikenInstance = Instantiate(axe_bullet, player_weapon_controller.shuriken.transform.position, player_weapon_controller.shuriken.transform.rotation) as GameObject;
+            shurikenInstance = Instantiate(axe_bullet, player_weapon_controller.shuriken.transform.position, player_weapon_controller.shuriken.transform.rotation);
         }
         else
         {
             player_weapon_controller.shuriken.SetActive(false);
-            shurikenInstance = Instantiate(shuriken_bullet, player_weapon_controller.shuriken.transform.position, player_weapon_controller.shuriken.transform.rotation) as GameObject;
+            shurikenInstance = Instantiate(shuriken_bullet, player_weapon_controller.shuriken.transform.position, player_weapon_controller.shuriken.transform.rotation);
             shurikenInstance.GetComponent<ShurikenController>().CollideWithEnemyImmediately();
         }
 
-        force = (Vector2)(directionVector * 6) * 852;
+        force = directionVector * 6 * 852;
         shurikenInstance.GetComponent<Rigidbody2D>().AddForce(force);
 
         shurikenInstance.GetComponent<Rigidbody2D>().AddTorque(-400);

@@ -200,7 +200,7 @@ public class SpearAiming : MonoBehaviour {
 	public void LaunchSimpleSpear()
 	{	
 		spear.SetActive(false);
-		spearInstance = (GameObject)Instantiate(spears[0], spear.transform.position, spear.transform.rotation);
+		spearInstance = Instantiate(spears[0], spear.transform.position, spear.transform.rotation);
 		
 		// The force is always 6 * 142 * 6 = 5112 along the aim direction. Drag length only decides
 		// whether a throw happens.
