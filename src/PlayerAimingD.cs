@@ -191,7 +191,7 @@ public class PlayerAimingD : MonoBehaviour
         R_arm.rotation = Quaternion.AngleAxis(angle + 90, Vector3.forward);
         
         // Поворот левой руки
-        D = k * Mathf.Sin(angle * 0.017453292f);
+        D = k * Mathf.Sin(angle * Mathf.Deg2Rad);
         // The left arm angle comes from a law-of-sines step over the right arm, left arm and bow
         // point, so the bow stays between both hands.
         deg = Mathf.Asin(D) * 57.29578f;
@@ -203,7 +203,7 @@ public class PlayerAimingD : MonoBehaviour
         //Поворот лука
         bow.localRotation = Quaternion.Euler(new Vector3(0, 0, -(90 + deg) ));
 
-        directionVector = new Vector2(Mathf.Cos(angle * 0.017453292f), Mathf.Sin(angle * 0.017453292f));
+        directionVector = new Vector2(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad));
 
         AimTips.instance.ShowAimingTip(pos2, distance, directionVector, arrow.transform.position);
     }
