@@ -26,7 +26,7 @@ public class PlayerWeaponController : MonoBehaviour {
     private bool can_change_weapon_type = true;
     private bool first_weapon_was_saved;
 
-    private bool qqq;
+    private bool weapon_switch_pending;
 
     public Transform body;
     public Transform head;
@@ -212,7 +212,7 @@ public class PlayerWeaponController : MonoBehaviour {
     }
 
     public void ChangeWeaponTypeToBow () {
-        if (!can_change_weapon_type) { qqq = true; current_weapon_type = weapons_type.bow; return; }
+        if (!can_change_weapon_type) { weapon_switch_pending = true; current_weapon_type = weapons_type.bow; return; }
         current_weapon_type = weapons_type.bow;
         SwitchWeapon ();
     }
@@ -220,7 +220,7 @@ public class PlayerWeaponController : MonoBehaviour {
     public void ChangeWeaponType () {
         if (!can_change_weapon_type) { return; }
         if (first_weapon_was_saved) {
-            qqq = false;
+            weapon_switch_pending = false;
             first_weapon_was_saved = false;
             if (current_weapon_type != first_weapons_type) {
                 current_weapon_type = first_weapons_type;
@@ -288,8 +288,8 @@ public class PlayerWeaponController : MonoBehaviour {
 
     private void CanChangeWeaponType () {
         can_change_weapon_type = true;
-        if (qqq) {
-            qqq = false;
+        if (weapon_switch_pending) {
+            weapon_switch_pending = false;
             SwitchWeapon();
         }
     }

@@ -20,7 +20,7 @@ public class PlayerWeaponController_0 : MonoBehaviour {
 	PlayerAimingShuriken_0 player_aiming_shuriken;
 	bool first_weapon_was_saved;
 
-	bool qqq;
+	bool weapon_switch_pending;
 
 	// bow // spear // shurikens
 	public Transform r_arm_part, body, head;
@@ -179,7 +179,7 @@ public class PlayerWeaponController_0 : MonoBehaviour {
 	public void ChangeWeaponTypeToBow(){
 		ActivateFirstWeapon();
 		if (!can_change_weapon_type){
-			qqq = true;
+			weapon_switch_pending = true;
 			next_weapons_type = weapons_type.bow;
 			return;
 		}
@@ -191,7 +191,7 @@ public class PlayerWeaponController_0 : MonoBehaviour {
 	public void ChangeWeaponTypeToSpear(){
 		ActivateSecondWeapon();
 		if (!can_change_weapon_type){
-			qqq = true;
+			weapon_switch_pending = true;
 			next_weapons_type = weapons_type.spear;
 			return;
 		}
@@ -203,7 +203,7 @@ public class PlayerWeaponController_0 : MonoBehaviour {
 	public void ChangeWeaponTypeToShuriken(){
 		ActivateSecondWeapon();
 		if (!can_change_weapon_type){
-			qqq = true;
+			weapon_switch_pending = true;
 			next_weapons_type = weapons_type.shuriken;
 			return;
 		}
@@ -215,7 +215,7 @@ public class PlayerWeaponController_0 : MonoBehaviour {
 	public void ChangeWeaponTypeToAxe(){
 		ActivateSecondWeapon();
 		if (!can_change_weapon_type){
-			qqq = true;
+			weapon_switch_pending = true;
 			next_weapons_type = weapons_type.axe;
 			return;
 		}
@@ -306,8 +306,8 @@ public class PlayerWeaponController_0 : MonoBehaviour {
 	void CanChangeWeaponType(){
 		can_change_weapon_type = true;
 
-		if (qqq){
-			qqq = false;
+		if (weapon_switch_pending){
+			weapon_switch_pending = false;
 			SwitchWeapon();
 		}
 	}
