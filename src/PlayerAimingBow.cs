@@ -57,9 +57,9 @@ public class PlayerAimingBow : MonoBehaviour {
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
 
 
-        float dist = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float div  = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
-        k = dist / div;
+        float hand_distance = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
+        float bow_point_distance = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
+        k = hand_distance / bow_point_distance;
 
 
         current_arrow_holding_time = base_arrow_holding_time;

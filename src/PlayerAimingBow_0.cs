@@ -48,9 +48,9 @@ public class PlayerAimingBow_0 : MonoBehaviour
         bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
 
-        float a = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float b = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
-        k = a / b;
+        float hand_distance = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
+        float bow_point_distance = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
+        k = hand_distance / bow_point_distance;
     }
     
 

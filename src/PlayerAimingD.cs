@@ -61,12 +61,12 @@ public class PlayerAimingD : MonoBehaviour
         bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
 
-        float one = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float two = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
+        float hand_distance = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
+        float bow_point_distance = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         // Ratio of the right-to-left arm spacing over the left-arm-to-bow-point spacing; Rotating
         // feeds it into Asin, so the left arm and bow only pose correctly while k times the sine
         // of the angle stays within -1 to 1.
-        k = one/two;
+        k = hand_distance/bow_point_distance;
 
         current_arrow_holding_time = base_arrow_holding_time;
         second_current_arrow_holding_time = second_base_arrow_holding_time;

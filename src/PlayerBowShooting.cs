@@ -30,11 +30,11 @@ public class PlayerBowShooting : MonoBehaviour {
 		bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0f));
 		bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0f));
 
-		float a, e;
-		a = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-		e = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
+		float hand_distance, bow_point_distance;
+		hand_distance = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
+		bow_point_distance = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
 
-		k = a/e;
+		k = hand_distance/bow_point_distance;
 	}
 
 	void Update () {
