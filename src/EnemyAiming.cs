@@ -197,10 +197,10 @@ public class EnemyAiming : MonoBehaviour
         GameObject new_bullet = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
 
         //Создает вектор силы для стрелы
-        Vector2 _vec = new Vector2(x_vec * 195 * power, y_vec * 195 * power);
+        Vector2 force = new Vector2(x_vec * 195 * power, y_vec * 195 * power);
 
         //Дает импульс стрелы
-        new_bullet.GetComponent<Rigidbody2D>().AddForce(_vec);
+        new_bullet.GetComponent<Rigidbody2D>().AddForce(force);
 
         Reset_R_arm_part();
         ResetBowString();

@@ -186,8 +186,8 @@ public class EnemyAimingD : MonoBehaviour {
         float yy = Mathf.Sin (angle * Mathf.Deg2Rad);
         GameObject projectile = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
         power += GetPowerOffset ();
-        Vector2 OFC = new Vector2 (xx * 195f * power, yy * 195f * power);
-        projectile.GetComponent<Rigidbody2D>().AddForce(OFC);
+        Vector2 force = new Vector2 (xx * 195f * power, yy * 195f * power);
+        projectile.GetComponent<Rigidbody2D>().AddForce(force);
 
         if (GlobalVariables.Sound) {
             AudioSource.PlayClipAtPoint (lunching_arrow_sound [UnityEngine.Random.Range (0, lunching_arrow_sound.Length)], Vector3.zero);

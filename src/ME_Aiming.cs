@@ -215,11 +215,11 @@ public class ME_Aiming: MonoBehaviour
         // The integer Range adds whole-number jitter from -4 to 3.
         power += Random.Range(-4, 4);
 
-        GameObject tmp = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
+        GameObject projectile = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
         // For example, angle 0 and power 10 give a force of (1950, 0).
-        Vector2 vector = new Vector2(d1 * 195 * power, d2 * 195 * power);
+        Vector2 force = new Vector2(d1 * 195 * power, d2 * 195 * power);
 
-        tmp.GetComponent<Rigidbody2D>().AddForce(vector);
+        projectile.GetComponent<Rigidbody2D>().AddForce(force);
 
         // The clip array must not be empty while sound is on.
         if (GlobalVariables.Sound)
