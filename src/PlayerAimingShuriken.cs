@@ -53,7 +53,7 @@ public class PlayerAimingShuriken : MonoBehaviour
     
     public List<GameObject> trajectoryPoints = new List<GameObject>();
 
-    private Vector2 q_pos;
+    private Vector2 throw_start_pos;
 
     public void Init()
     {
@@ -162,7 +162,7 @@ public class PlayerAimingShuriken : MonoBehaviour
         if (power < 71f || !can_throw_shuriken)
             return;
 
-        q_pos = axe_aiming_start_point.transform.position;
+        throw_start_pos = axe_aiming_start_point.transform.position;
         anim.SetTrigger("throw_shuriken");
         can_throw_shuriken = false;
     }
@@ -203,19 +203,19 @@ public class PlayerAimingShuriken : MonoBehaviour
             
             shurikenInstance = Instantiate(axe_bullet, axe_aiming_start_point.transform.position, axe.transform.rotation);
             var distMAGNITUDEEXTENT = shurikenInstance.GetComponent<Rigidbody2D>().centerOfMass.magnitude;
-            float distTIME = GetTime(q_pos, directionVector * vDistance.magnitude * vDistance.magnitude * 142f);
+            float flight_time = GetTime(throw_start_pos, directionVector * vDistance.magnitude * vDistance.magnitude * 142f);
             var distEXT = shurikenInstance.GetComponent<PolygonCollider2D>().bounds.extents.y;
             
-            float a;
-            if (distTIME < 0.42f)
-                a = -200f;
-            else if (distTIME > 4f)
-                a = -400f;
+            float torque;
+            if (flight_time < 0.42f)
+                torque = -200f;
+            else if (flight_time > 4f)
+                torque = -400f;
             else
-                a = (0.88f / distTIME) * -720f * 1.4f;
+                torque = (0.88f / flight_time) * -720f * 1.4f;
             
             shurikenInstance.GetComponent<Rigidbody2D>().AddForce(force);
-            shurikenInstance.GetComponent<Rigidbody2D>().AddTorque(a);
+            shurikenInstance.GetComponent<Rigidbody2D>().AddTorque(torque);
             player_weapon_controller.PlayLaunchingArrowSound();
             Player_statistics.arrows_count += 1;
             
