@@ -202,9 +202,7 @@ public class PlayerAimingShuriken : MonoBehaviour
             force = directionVector * vDistance.magnitude * vDistance.magnitude * 142f;
             
             shurikenInstance = Instantiate(axe_bullet, axe_aiming_start_point.transform.position, axe.transform.rotation);
-            var distMAGNITUDEEXTENT = shurikenInstance.GetComponent<Rigidbody2D>().centerOfMass.magnitude;
             float flight_time = GetTime(throw_start_pos, directionVector * vDistance.magnitude * vDistance.magnitude * 142f);
-            var distEXT = shurikenInstance.GetComponent<PolygonCollider2D>().bounds.extents.y;
             
             float torque;
             if (flight_time < 0.42f)
