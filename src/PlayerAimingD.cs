@@ -61,12 +61,12 @@ public class PlayerAimingD : MonoBehaviour
         bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
 
-        float one = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float two = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
+        float hand_distance = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
+        float bow_point_distance = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         // Ratio of the right-to-left arm spacing over the left-arm-to-bow-point spacing; Rotating
         // feeds it into Asin, so the left arm and bow only pose correctly while k times the sine
         // of the angle stays within -1 to 1.
-        k = one/two;
+        k = hand_distance/bow_point_distance;
 
         current_arrow_holding_time = base_arrow_holding_time;
         second_current_arrow_holding_time = second_base_arrow_holding_time;
@@ -191,7 +191,7 @@ public class PlayerAimingD : MonoBehaviour
         R_arm.rotation = Quaternion.AngleAxis(angle + 90, Vector3.forward);
         
         // Поворот левой руки
-        D = k * Mathf.Sin(angle * 0.017453292f);
+        D = k * Mathf.Sin(angle * Mathf.Deg2Rad);
         // The left arm angle comes from a law-of-sines step over the right arm, left arm and bow
         // point, so the bow stays between both hands.
         deg = Mathf.Asin(D) * 57.29578f;
@@ -203,7 +203,7 @@ public class PlayerAimingD : MonoBehaviour
         //Поворот лука
         bow.localRotation = Quaternion.Euler(new Vector3(0, 0, -(90 + deg) ));
 
-        directionVector = new Vector2(Mathf.Cos(angle * 0.017453292f), Mathf.Sin(angle * 0.017453292f));
+        directionVector = new Vector2(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad));
 
         AimTips.instance.ShowAimingTip(pos2, distance, directionVector, arrow.transform.position);
     }
