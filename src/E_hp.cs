@@ -25,7 +25,7 @@ public class E_hp : MonoBehaviour {
 
 	private E_dead e_dead;
 
-	private float birning_time;
+	private float burning_time;
 	private float freezing_time;
 	private float poisoning_time;
 
@@ -40,9 +40,9 @@ public class E_hp : MonoBehaviour {
 
 		if (current_state == states.on_fire)
 		{
-			if (birning_time > 0)
+			if (burning_time > 0)
 			{
-				birning_time -= Time.deltaTime;
+				burning_time -= Time.deltaTime;
 				TakeDamageFromFire(CurrentWeapon.instance.fire_damage_per_second);
 			}
 			else
@@ -129,7 +129,7 @@ public class E_hp : MonoBehaviour {
 		if (current_state == states.frozen)
 			UnFreezeEnemy();
 		current_state = states.on_fire;
-		birning_time = CurrentWeapon.instance.fire_damage_duration;
+		burning_time = CurrentWeapon.instance.fire_damage_duration;
 	}
 
 	public void InstantlyBurnEnemy()

@@ -44,7 +44,7 @@ public class EnemyHPD : MonoBehaviour
 	public GameObject[] ice_crystals;
 	public GameObject poison, poison_dead, poison_bullets;
 	
-	private float birning_time = 0, freezing_time = 0, poisoning_time = 0;
+	private float burning_time = 0, freezing_time = 0, poisoning_time = 0;
 	
 	public HingeJoint2D[] hinge_joins;
 	
@@ -72,9 +72,9 @@ public class EnemyHPD : MonoBehaviour
 		// poison over 4 s about 4 hp. Frost deals nothing.
 		if(current_state == states.on_fire)
 		{	
-			if(birning_time > 0)
+			if(burning_time > 0)
 			{	
-				birning_time -= Time.deltaTime;
+				burning_time -= Time.deltaTime;
 				TakeDamageFromFire(1);
 			}
 			else
@@ -205,7 +205,7 @@ public class EnemyHPD : MonoBehaviour
 			UnFreezeEnemy();
 		current_state = states.on_fire;
 		// A repeat burn resets the timer to 2 s rather than adding to it.
-		birning_time = 2f;
+		burning_time = 2f;
 	}
 	
 	private void UnBurnEnemyOff()

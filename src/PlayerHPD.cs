@@ -12,7 +12,7 @@ public class PlayerHPD : MonoBehaviour {
 	
 	public Animator anim;
 
-	private float birning_time;
+	private float burning_time;
 	private float freezing_time;
 	private float poisoning_time;
 
@@ -82,9 +82,9 @@ public class PlayerHPD : MonoBehaviour {
 
 		if(current_state == states.on_fire)
 		{
-			if(birning_time > 0)
+			if(burning_time > 0)
 			{
-				birning_time -= Time.deltaTime;
+				burning_time -= Time.deltaTime;
 				TakeDamageFromFire(2f);
 			}
 			else
@@ -244,7 +244,7 @@ public class PlayerHPD : MonoBehaviour {
 
 		if(current_state == states.on_fire)
 		{
-			birning_time = 2f;
+			burning_time = 2f;
 			return;
 		}
 
@@ -253,7 +253,7 @@ public class PlayerHPD : MonoBehaviour {
 			Destroy(poison);
 		}
 		current_state = states.on_fire;
-		birning_time = 2f;
+		burning_time = 2f;
 	}
 
 	public void InstantlyBurnEnemy()
@@ -267,7 +267,7 @@ public class PlayerHPD : MonoBehaviour {
 			Destroy(poison);
 		}
 		current_state = states.on_fire;
-		birning_time = 2f;
+		burning_time = 2f;
 
 		Instantiate(Effects.instance.instantly_burn_fire,body_trs.position,body_trs.rotation,body_trs);
 
