@@ -30,7 +30,7 @@ public class EnemyCriticalPointD : MonoBehaviour {
 		// enemy.
 		if(hp.hp <= damage && hp.hp > 0)
 		{	
-			ShowDamegeEffect();
+			ShowDamageEffect();
 		}
 		
 		hp.TakeDamage(damage, damage_type);	
@@ -66,7 +66,7 @@ public class EnemyCriticalPointD : MonoBehaviour {
 		
 	}
 	
-	private void ShowDamegeEffect()
+	private void ShowDamageEffect()
 	{	
 		if(show_damage_effect == false)
 			return;
