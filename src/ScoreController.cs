@@ -141,15 +141,15 @@ public class ScoreController : MonoBehaviour
 
 			// Must run before ShowMiniStatistic, which saves the best score it reads from b_qar +
 			// b_qar_k.
-			UptadeBestScore();
+			UpdateBestScore();
 
 			ShowMiniStatistic ();
 
-			ShowRewartedButton ();
+			ShowRewardedButton ();
 		}
 	}
 
-	void UptadeBestScore()
+	void UpdateBestScore()
 	{
 		if (qar + qar_k > b_qar + b_qar_k) {
 			b_qar = qar;
@@ -195,7 +195,7 @@ public class ScoreController : MonoBehaviour
         new_high_score.localScale = Vector3.zero;
     }
 
-    private void ShowRewartedButton()
+    private void ShowRewardedButton()
     {
         // Needs a loaded reward video and at least 20 collected coins.
         if (Start_Admob.Instance.RewardVideoIsLoaded() && GameInventoryPanel.coinsCollected >= 0 && GameInventoryPanel.coinsCollected >= 20)
