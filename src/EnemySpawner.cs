@@ -33,7 +33,7 @@ public class EnemySpawner : MonoBehaviour
     private bool we_can_spawn_swordsmans;
     private bool we_start_spawn_second_enemy;
 
-    private int test;
+    private int swordsmans_spawn_start_value;
     private int archers_count;
     private int mages_count;
     private int mages_spawn_start_value;
@@ -60,7 +60,7 @@ public class EnemySpawner : MonoBehaviour
 
         SpawnPosition.Init();
 
-        test = UnityEngine.Random.Range(11, 20); //Time to spawn first swordsmans
+        swordsmans_spawn_start_value = UnityEngine.Random.Range(11, 20); //Time to spawn first swordsmans
 
         mages_spawn_start_value = UnityEngine.Random.Range(30, 40);
         two_enemies_spawn_start_value = UnityEngine.Random.Range(5, 10);
@@ -146,7 +146,7 @@ public class EnemySpawner : MonoBehaviour
 
         spawned_enemy_count += 1;
 
-        if(spawned_enemy_count >= test && !we_can_spawn_swordsmans){
+        if(spawned_enemy_count >= swordsmans_spawn_start_value && !we_can_spawn_swordsmans){
             we_can_spawn_swordsmans = true;
             Debug.Log("StartSpawnSwordsmans_1");
             StartSpawnSwordsmans();
