@@ -138,20 +138,20 @@ public class E_EnergyShield : MonoBehaviour
 	void GetAngle (Vector3 a)
 	{
         Vector3 v_local = transform.InverseTransformPoint(a);
-		float rad = Vector3.Angle(v_local, new Vector3(1,0,0));
+		float angle = Vector3.Angle(v_local, new Vector3(1,0,0));
 		if(v_local.y > 0)
-			rad *= -1;
+			angle *= -1;
 
         if (is_reflects_arrows)
         {
             var main = EffectOnCollision_2.main;
-            main.startRotation = rad * Mathf.Deg2Rad;
+            main.startRotation = angle * Mathf.Deg2Rad;
             Instantiate(EffectOnCollision_2, transform.position, EffectOnCollision_2.transform.rotation, transform);
         }
         else
         {
             var main = EffectOnCollision.main;
-            main.startRotation = rad * Mathf.Deg2Rad;
+            main.startRotation = angle * Mathf.Deg2Rad;
             Instantiate(EffectOnCollision, transform.position, EffectOnCollision.transform.rotation, transform);
         }
 	}
