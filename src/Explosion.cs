@@ -39,7 +39,7 @@ public class Explosion : MonoBehaviour
         }
         else if (is_black_hole_explosion)
         {
-            DoExplosionDamage2(6f);
+            DoBlackHoleExplosionDamage(6f);
             return;
         }
 
@@ -125,7 +125,7 @@ public class Explosion : MonoBehaviour
         SoundEffects.instance.PlayFreezeAreaSound();
         // Freezing reaches radius 8 but black-hole damage only radius 1, and that call also plays
         // the black hole sound.
-        DoExplosionDamage2(1f);
+        DoBlackHoleExplosionDamage(1f);
 
     }
 
@@ -152,7 +152,7 @@ public class Explosion : MonoBehaviour
 
     }
 
-    private void DoExplosionDamage2(float radius)
+    private void DoBlackHoleExplosionDamage(float radius)
     {
 
         Collider2D[] collider2DArray = Physics2D.OverlapCircleAll(transform.position, radius);
