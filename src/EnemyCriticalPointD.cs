@@ -57,7 +57,7 @@ public class EnemyCriticalPointD : MonoBehaviour {
 	
 	private void SpawnBlood(Transform blade, float arrow_z)
 	{
-		GameObject particles = (GameObject)Instantiate(blood_particles[Random.Range(0, blood_particles.Length)], blade.position, this.transform.rotation);
+		GameObject particles = Instantiate(blood_particles[Random.Range(0, blood_particles.Length)], blade.position, this.transform.rotation);
 		// Blood is tilted by the arrow's z angle and parented so it moves with this part.
 		particles.transform.rotation = Quaternion.Euler(arrow_z, -90, 0);
 		

@@ -264,7 +264,7 @@ public class EnemySpawner : MonoBehaviour
 
     void StartSpawnSwordsmans(){
         Debug.Log("StartSpawnSwordsmans_2");
-        Invoke("SpawnSwordsman", (float)UnityEngine.Random.Range(5, 15));
+        Invoke("SpawnSwordsman", UnityEngine.Random.Range(5, 15));
     }
 
     void SpawnSwordsman(){
@@ -310,7 +310,7 @@ public class EnemySpawner : MonoBehaviour
             }
         }
 
-        Invoke("SpawnSwordsman", (float)UnityEngine.Random.Range(5, 15));
+        Invoke("SpawnSwordsman", UnityEngine.Random.Range(5, 15));
 
     }
 

@@ -101,12 +101,12 @@ public class Shield : MonoBehaviour
         swordsman_script.BreakShield();
 
         Vector2 spawn_position = new Vector2(transform.position.x - 0.5f, transform.position.y);
-        GameObject part_inst = (GameObject)Instantiate(part_1, spawn_position, transform.rotation);
+        GameObject part_inst = Instantiate(part_1, spawn_position, transform.rotation);
 
         Instantiate(Effects.instance.small_fire, part_inst.transform.position, part_inst.transform.rotation, part_inst.transform);
 
         spawn_position = new Vector2(transform.position.x + 0.5f, transform.position.y);
-        part_inst = (GameObject)Instantiate(part_2, spawn_position, transform.rotation);
+        part_inst = Instantiate(part_2, spawn_position, transform.rotation);
 
         Instantiate(Effects.instance.small_fire, part_inst.transform.position, part_inst.transform.rotation, part_inst.transform);
 
