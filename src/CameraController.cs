@@ -16,11 +16,9 @@ public class CameraController : MonoBehaviour
     {
         // The integer Random.Range excludes its maximum, so the index is always valid. An empty
         // colors array throws.
-        int RND= Random.Range(0, colors.Length);
+        color_id = Random.Range(0, colors.Length);
 
-        color_id = RND;
-
-        cam.backgroundColor = colors[RND];
+        cam.backgroundColor = colors[color_id];
 
         ChangeOrientation();        
         

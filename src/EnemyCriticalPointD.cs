@@ -61,8 +61,7 @@ public class EnemyCriticalPointD : MonoBehaviour {
 		// Blood is tilted by the arrow's z angle and parented so it moves with this part.
 		particles.transform.rotation = Quaternion.Euler(arrow_z, -90, 0);
 		
-		Transform target = this.transform;
-		particles.transform.SetParent(target);
+		particles.transform.SetParent(this.transform);
 		
 	}
 	

@@ -161,8 +161,7 @@ public class PlayerHPD : MonoBehaviour {
 		//если попадание в голову в режиме с двумя игроками
 		if(use_in_two_players_mode == true && body_part.name == "head")
 		{
-			Vector2 blood_spawn_pos = new Vector2(body_part.position.x - 3f, body_part.position.y + 1f);
-			Effects.instance.ShowHeadShotEffect(blood_spawn_pos);
+			Effects.instance.ShowHeadShotEffect(new Vector2(body_part.position.x - 3f, body_part.position.y + 1f));
 		}
 
 
