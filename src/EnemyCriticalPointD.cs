@@ -30,7 +30,7 @@ public class EnemyCriticalPointD : MonoBehaviour {
 		// enemy.
 		if(hp.hp <= damage && hp.hp > 0)
 		{	
-			ShowDamegeEffect();
+			ShowDamageEffect();
 		}
 		
 		hp.TakeDamage(damage, damage_type);	
@@ -57,16 +57,15 @@ public class EnemyCriticalPointD : MonoBehaviour {
 	
 	private void SpawnBlood(Transform blade, float arrow_z)
 	{
-		GameObject particles = (GameObject)Instantiate(blood_particles[Random.Range(0, blood_particles.Length)], blade.position, this.transform.rotation);
+		GameObject particles = Instantiate(blood_particles[Random.Range(0, blood_particles.Length)], blade.position, this.transform.rotation);
 		// Blood is tilted by the arrow's z angle and parented so it moves with this part.
 		particles.transform.rotation = Quaternion.Euler(arrow_z, -90, 0);
 		
-		Transform target = this.transform;
-		particles.transform.SetParent(target);
+		particles.transform.SetParent(this.transform);
 		
 	}
 	
-	private void ShowDamegeEffect()
+	private void ShowDamageEffect()
 	{	
 		if(show_damage_effect == false)
 			return;
