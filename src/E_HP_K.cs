@@ -20,7 +20,7 @@ public class E_HP_K : MonoBehaviour {
     private SwordsmanMove swordsman_move;
     private E_Dead_K e_dead;
 
-    private float birning_time;
+    private float burning_time;
     private float freezing_time;
     private float poisoning_time;
 
@@ -99,9 +99,9 @@ public class E_HP_K : MonoBehaviour {
         {
             // Burn damage is read from the player's own Current_Weapon instance, not from the
             // shooter's.
-            if (birning_time > 0)
+            if (burning_time > 0)
             {
-                birning_time -= Time.deltaTime;
+                burning_time -= Time.deltaTime;
 
                 if (transform.GetComponent<Player_Aiming_K>())
                 {
@@ -258,12 +258,12 @@ public class E_HP_K : MonoBehaviour {
 
         if (transform.GetComponent<Player_Aiming_K>())
         {
-            birning_time = Current_Weapon_Player_One_K.instance.fire_damage_duration;
+            burning_time = Current_Weapon_Player_One_K.instance.fire_damage_duration;
         }
         else
         if (transform.GetComponent<Player_Two_Aiming_K>())
         {
-            birning_time = Current_Weapon_Player_Two_K.instance.fire_damage_duration;
+            burning_time = Current_Weapon_Player_Two_K.instance.fire_damage_duration;
         }
     }
 

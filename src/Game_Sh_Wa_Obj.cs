@@ -15,7 +15,7 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
     private Image image_wait;
 
     float b;
-    bool status_acces_fire = false;
+    bool status_access_fire = false;
     public void Start_Status(bool st)
     {
         Debug.Log("Создался новый обект для ожидания ");
@@ -27,13 +27,13 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
         {
             text_wait.text = "Fire";
             image_wait.color = Color.green;
-            status_acces_fire = true;
+            status_access_fire = true;
         }
         else 
         {
             text_wait.text = "Wait";
             image_wait.color = Color.red;
-            status_acces_fire = false;
+            status_access_fire = false;
         }
         StartCoroutine(Wait(ver));
     }
@@ -67,7 +67,7 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
                 break;
             }
         }
-        if (status_acces_fire)
+        if (status_access_fire)
         {
             if (Shoot_or_Wait.size >= 0.99f)
             {
@@ -79,7 +79,7 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
         }
         b = 0;
         Shoot_or_Wait.size = 0;
-        status_acces_fire = false;
+        status_access_fire = false;
         Destroy_this_obj();
     }
     public void Destroy_this_obj()

@@ -49,7 +49,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     private byte messageVersion;  // протокол версии сообщений
     private List<byte> _updateMessage;
     public float lastUpdateTime;
-    private bool status_Multiplaer;   // Подключены ли к игре по сети
+    private bool status_Multiplayer;   // Подключены ли к игре по сети
 
     // Версия протокола и длины сообщений
     private byte _protocolVersion = 3;
@@ -58,7 +58,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     private int _update_hand = 10;
     private int _fire = 18;
     private int _status_chit = 3;
-    private int _status_dead_aenemy = 2;
+    private int _status_dead_enemy = 2;
     private int _status_update_for_future = 2;
     private int _send_ping = 3;
     private int _new_pers = 3;
@@ -393,7 +393,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                 Debug.Log("<<<<<<<<<<<<<< Мы подключильсь к комнате !  ( OnRoomConnected ) >>>>>>>>>>>>>>>");
                 SELNONO_ScenesLoader.Instance.Load_Scene("MainGame_2", false); // Грузим игровую сцену мяу =^..^=
 
-                status_Multiplaer = true; //Игрока подключили ставим статус true
+                status_Multiplayer = true; //Игрока подключили ставим статус true
 
                 lastUpdateTime = Time.time;
 
@@ -485,7 +485,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
         foreach (string participantID in participantIds)
         {
             Debug.Log("<<<<<<<<<<<<<< Ктото покинул комнату  ( OnPeersDisconnected ) >>>>>>>>>>>>>>>");
-            status_Multiplaer = false; //Отключили меня
+            status_Multiplayer = false; //Отключили меня
             Game_Controller.Instance.Leave_Game_happened(participantID);
         }
     }
@@ -580,7 +580,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                 Debug.Log("<<<<<<<<<<<<<< ОШИБКА РАСПАКОВКИ  ( Rotate hand 'R' ) " + ex + " >>>>>>>>>>>>>>>");
             }
         }
-        else if (messageCode == 'D' && data.Length == _status_dead_aenemy && messageVersion == _protocolVersion)
+        else if (messageCode == 'D' && data.Length == _status_dead_enemy && messageVersion == _protocolVersion)
         {
             try
             {
@@ -621,7 +621,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                 Debug.Log("<<<<<<<<<<<<<< ОШИБКА РАСПАКОВКИ  ( Wait 'I' ) " + ex + " >>>>>>>>>>>>>>>");
             }
         }
-        else if (messageCode == 'C' && data.Length == _status_dead_aenemy && messageVersion == _protocolVersion)
+        else if (messageCode == 'C' && data.Length == _status_dead_enemy && messageVersion == _protocolVersion)
         {
             try
             {
@@ -668,14 +668,14 @@ public class MultiplayerController : RealTimeMultiplayerListener
 
 
     // Поворот руки и запуск стрелы
-    public void Send_Rot_Ruka(float angle_default, float distance_defoult)
+    public void Send_Rot_Ruka(float angle_default, float distance_default)
     {
         float _angle_default = angle_default;
-        float _distance_default = distance_defoult;
+        float _distance_default = distance_default;
 
 
         //Создаем динамический массив
-        if (status_Multiplaer)
+        if (status_Multiplayer)
         {
             List<byte> _messege_rot_Ruka = new List<byte>(_update_hand);
 
@@ -701,7 +701,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
 
 
         //Создаем динамический массив
-        if (status_Multiplaer)
+        if (status_Multiplayer)
         {
             List<byte> _messege_fire_strela = new List<byte>(_fire);
 
@@ -726,7 +726,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Сообщение о смерти
     public void Send_Dead_Enemy_inet()
     {
-        List<byte> _update_HP_net = new List<byte>(_status_dead_aenemy);
+        List<byte> _update_HP_net = new List<byte>(_status_dead_enemy);
 
         _update_HP_net.Add(_protocolVersion);   // Добавляем версию сообщения
         _update_HP_net.Add((byte)'D');   // Код сообшения смерти (Dead_Enemy_inet)
@@ -761,7 +761,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Сообщение о попадании стрелы в голову (C)
     public void M_Send_Confirmation_Dead()
     {
-        List<byte> _update_AR_Confirmation_Dead_ = new List<byte>(_status_dead_aenemy);
+        List<byte> _update_AR_Confirmation_Dead_ = new List<byte>(_status_dead_enemy);
 
         _update_AR_Confirmation_Dead_.Add(_protocolVersion);   // Добавляем версию сообщения
         _update_AR_Confirmation_Dead_.Add((byte)'C');   // Код сообшения

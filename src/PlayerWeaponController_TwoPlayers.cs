@@ -49,7 +49,7 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
     private float change_anim_length;
 
     
-    private bool enegry_shield_is_deactivated;
+    private bool energy_shield_is_deactivated;
 
 
     private Vector3 screen;
@@ -515,9 +515,9 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
     public void DeactivateEnergyShield()
     {
         // The shield is shut down at most once, however often this is called.
-        if (!enegry_shield_is_deactivated)
+        if (!energy_shield_is_deactivated)
         {
-            enegry_shield_is_deactivated = true;
+            energy_shield_is_deactivated = true;
             energy_shield.Deactivate();
         }
     }

@@ -54,7 +54,7 @@ public class Ruka_Controller : MonoBehaviour
 
     private Vector3 default_position = new Vector3(1.86f, 0.01f, 0);
 
-    private bool rotete_stat= true;
+    private bool rotate_stat= true;
 
     // Update is called once per frame
 
@@ -78,7 +78,7 @@ public class Ruka_Controller : MonoBehaviour
         {
             start_pos_1 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-            rotete_stat = true;
+            rotate_stat = true;
             
             stat_shit = true;
 
@@ -88,7 +88,7 @@ public class Ruka_Controller : MonoBehaviour
         {
             if (default_strela != null)
             {
-                rotete_stat = false;
+                rotate_stat = false;
 
                 // The shot fires 0.12 s after release and reads the pointer again then, so drag
                 // length and the cancel check use that later position. Aiming stays frozen
@@ -207,7 +207,7 @@ public class Ruka_Controller : MonoBehaviour
         MultiplayerController.Instance.Fire_strela(angle_fin, dist_add_force, force_vect.x, force_vect.y);
         Game_Controller.Instance.Start_Turn(false);
 
-        rotete_stat = true;
+        rotate_stat = true;
 
         DOVirtual.DelayedCall(0.3f, () => {
 
@@ -240,7 +240,7 @@ public class Ruka_Controller : MonoBehaviour
 
         angle -= minus_ang;
 
-        if (rotete_stat)
+        if (rotate_stat)
         {
             if (minus_ang == 0)
             {

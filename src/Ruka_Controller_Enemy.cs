@@ -23,7 +23,7 @@ public class Ruka_Controller_Enemy : MonoBehaviour
 
     public float lastUpdateTime { get { return _lastUpdateTime; } }
     private float _lastUpdateTime;
-    bool Status_ubdate_rot = true;
+    bool Status_update_rot = true;
 
     void Awake()
     {
@@ -38,7 +38,7 @@ public class Ruka_Controller_Enemy : MonoBehaviour
     }
     void Update()
     {
-        if (Status_ubdate_rot)
+        if (Status_update_rot)
         {
             float progress = (Time.time - _lastUpdateTime) / _timePerUpdate;
             if (progress <= 1.0f)
@@ -53,7 +53,7 @@ public class Ruka_Controller_Enemy : MonoBehaviour
         {
 
             gameObject.GetComponent<AudioSource>().PlayOneShot(fire);
-            Status_ubdate_rot = false;
+            Status_update_rot = false;
 
             gameObject.transform.localRotation = Quaternion.Euler(0, 0, angle);
 
@@ -64,7 +64,7 @@ public class Ruka_Controller_Enemy : MonoBehaviour
 
             default_strela = null;
 
-            Status_ubdate_rot = true;
+            Status_update_rot = true;
             DOVirtual.DelayedCall(0.5f, () => Create_new_Strela());
 
         }
