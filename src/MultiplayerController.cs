@@ -670,8 +670,6 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Поворот руки и запуск стрелы
     public void Send_Rot_Ruka(float angle_default, float distance_default)
     {
-        float _angle_default = angle_default;
-        float _distance_default = distance_default;
 
 
         //Создаем динамический массив
@@ -681,8 +679,8 @@ public class MultiplayerController : RealTimeMultiplayerListener
 
             _messege_rot_Ruka.Add(_protocolVersion);   // Добавляем версию сообщения
             _messege_rot_Ruka.Add((byte)'R');   // Код сообшения (Rotate_Ruka)
-            _messege_rot_Ruka.AddRange(BitConverter.GetBytes(_angle_default));       // Угол стрелы перед запуском
-            _messege_rot_Ruka.AddRange(BitConverter.GetBytes(_distance_default));    // Расстояние угла стрелы перед запуском
+            _messege_rot_Ruka.AddRange(BitConverter.GetBytes(angle_default));       // Угол стрелы перед запуском
+            _messege_rot_Ruka.AddRange(BitConverter.GetBytes(distance_default));    // Расстояние угла стрелы перед запуском
 
             byte[] toSend = _messege_rot_Ruka.ToArray();
 
@@ -696,8 +694,6 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Стреляем из лука
     public void Fire_strela(float angle, float distance, float force_x, float force_y)
     {
-        float _force_ForceX = force_x;
-        float _force_ForceY = force_y;
 
 
         //Создаем динамический массив
@@ -710,8 +706,8 @@ public class MultiplayerController : RealTimeMultiplayerListener
             _messege_fire_strela.AddRange(BitConverter.GetBytes(angle));       // Угол перед запуском стрелы (который float)
             _messege_fire_strela.AddRange(BitConverter.GetBytes(distance));    // distance  расстояние перед запуском стрелы
 
-            _messege_fire_strela.AddRange(BitConverter.GetBytes(_force_ForceX));    // Сила по x стрелы
-            _messege_fire_strela.AddRange(BitConverter.GetBytes(_force_ForceY));    // Сила по y стрелы
+            _messege_fire_strela.AddRange(BitConverter.GetBytes(force_x));    // Сила по x стрелы
+            _messege_fire_strela.AddRange(BitConverter.GetBytes(force_y));    // Сила по y стрелы
 
 
             byte[] toSend = _messege_fire_strela.ToArray();
