@@ -31,7 +31,7 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
     private PlayerAimingShuriken_TwoPLayers player_aiming_shuriken;
 
     private bool first_weapon_was_saved;
-    private bool qqq;
+    private bool bow_switch_pending;
 
     public Transform body;
     public Transform head;
@@ -208,7 +208,7 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
         // CanChangeWeaponType replays the switch when the cooldown ends.
         if (!can_change_weapon_type)
         {
-            qqq = true;
+            bow_switch_pending = true;
             current_weapon_type = weapons_type.bow;
             return;
         }
@@ -226,7 +226,7 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
         // any pending bow switch and animates only if the type really differs.
         if (first_weapon_was_saved)
         {
-            qqq = false;
+            bow_switch_pending = false;
 
             first_weapon_was_saved = false;
             if (current_weapon_type != first_weapons_type)
@@ -311,11 +311,11 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
 
                 angle = 0;
 
-                float qqq = angle > 65f ? 35f : angle < -60f ? -60f : angle;
-                body.DORotate(new Vector3(0f, 0f, qqq), change_anim_length);
+                float rotation_z = angle > 65f ? 35f : angle < -60f ? -60f : angle;
+                body.DORotate(new Vector3(0f, 0f, rotation_z), change_anim_length);
 
-                qqq = angle > 25f ? 25f : angle < -25f ? -25f : angle;
-                head.DORotate(new Vector3(0f, 0f, qqq), change_anim_length);
+                rotation_z = angle > 25f ? 25f : angle < -25f ? -25f : angle;
+                head.DORotate(new Vector3(0f, 0f, rotation_z), change_anim_length);
             }
             else if (player_weapons.player_have_shuriken || player_weapons.player_have_axe)
             {
@@ -323,11 +323,11 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
 
                 angle = 0;
 
-                float qqq = angle > 65f ? 35f : angle < -60f ? -60f : angle;
-                body.DORotate(new Vector3(0f, 0f, qqq), change_anim_length);
+                float rotation_z = angle > 65f ? 35f : angle < -60f ? -60f : angle;
+                body.DORotate(new Vector3(0f, 0f, rotation_z), change_anim_length);
 
-                qqq = angle > 25f ? 25f : angle < -25f ? -25f : angle;
-                head.DORotate(new Vector3(0f, 0f, qqq), change_anim_length);
+                rotation_z = angle > 25f ? 25f : angle < -25f ? -25f : angle;
+                head.DORotate(new Vector3(0f, 0f, rotation_z), change_anim_length);
             }
         }
 
@@ -340,9 +340,9 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
     {
         can_change_weapon_type = true;
 
-        if (qqq)
+        if (bow_switch_pending)
         {
-            qqq = false;
+            bow_switch_pending = false;
             SwitchWeapon();
         }
     }
