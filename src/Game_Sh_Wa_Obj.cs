@@ -14,16 +14,16 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
     [SerializeField]
     private Image image_wait;
 
-    float b;
+    float next_size;
     bool status_access_fire = false;
     public void Start_Status(bool st)
     {
         Debug.Log("Создался новый обект для ожидания ");
         Set_Task_Wait(st);
     }
-    public void Set_Task_Wait(bool ver)
+    public void Set_Task_Wait(bool my_turn)
     {
-        if (ver) // Прицельный выстрел
+        if (my_turn) // Прицельный выстрел
         {
             text_wait.text = "Fire";
             image_wait.color = Color.green;
@@ -35,7 +35,7 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
             image_wait.color = Color.red;
             status_access_fire = false;
         }
-        StartCoroutine(Wait(ver));
+        StartCoroutine(Wait(my_turn));
     }
     IEnumerator Wait(bool st)
     {
@@ -56,8 +56,8 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
         {
             yield return new WaitForSeconds(coroutine_time);
 
-            b = Shoot_or_Wait.size;
-            if ((b += 0.01f) != 1)
+            next_size = Shoot_or_Wait.size;
+            if ((next_size += 0.01f) != 1)
             {
                 Shoot_or_Wait.size += 0.01f;
             }
@@ -77,7 +77,7 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
                 }
             }
         }
-        b = 0;
+        next_size = 0;
         Shoot_or_Wait.size = 0;
         status_access_fire = false;
         Destroy_this_obj();

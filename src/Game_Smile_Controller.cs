@@ -15,13 +15,13 @@ public class Game_Smile_Controller : MonoBehaviour
     }
 
 
-    public void Show_smile(bool who)
+    public void Show_smile(bool i_won)
     {
         int rand_i = Random.Range(0, mas_smiles.Length);
 
         Particle_for_smile.SetActive(true);
 
-        if (who)
+        if (i_won)
         {
             Particle_for_smile.transform.localPosition = new Vector3(
                 0,

@@ -557,8 +557,8 @@ public class MultiplayerController : RealTimeMultiplayerListener
             try
             {
 
-                float _tmpx = BitConverter.ToSingle(data, 2);
-                float _tmpy = BitConverter.ToSingle(data, 6);
+                float angle = BitConverter.ToSingle(data, 2);
+                float distance = BitConverter.ToSingle(data, 6);
 
                 if (GetMyParticipantId() != senderId)
                 {
@@ -566,12 +566,12 @@ public class MultiplayerController : RealTimeMultiplayerListener
                     if (Status_Scene.Inst.new_enemy_gameObj == null)
                     {
                         lastUpdateTime = Time.time;
-                        Game_EnemyReceiver.Instance.SetHands(_tmpx, _tmpy);
+                        Game_EnemyReceiver.Instance.SetHands(angle, distance);
                     }
                     else
                     {
                         lastUpdateTime = Time.time;
-                        Status_Scene.Inst.new_enemy_gameObj.GetComponent<Game_EnemyReceiver>().SetHands(_tmpx, _tmpy);
+                        Status_Scene.Inst.new_enemy_gameObj.GetComponent<Game_EnemyReceiver>().SetHands(angle, distance);
                     }
                 }
             }
@@ -606,13 +606,13 @@ public class MultiplayerController : RealTimeMultiplayerListener
         {
             try
             {
-                byte tmp = data[2];
+                byte turn_order = data[2];
 
-                if (tmp == 0 || tmp == 1)
+                if (turn_order == 0 || turn_order == 1)
                 {
-                    if (tmp != Game_Controller.Instance.A_my_number_order_goog_mas)
+                    if (turn_order != Game_Controller.Instance.A_my_number_order_goog_mas)
                     {
-                        Debug.Log(" --- 1 ----  Получил сообщение от опонента мое-" + Game_Controller.Instance.A_my_number_order_goog_mas + "Опонента -" + tmp);
+                        Debug.Log(" --- 1 ----  Получил сообщение от опонента мое-" + Game_Controller.Instance.A_my_number_order_goog_mas + "Опонента -" + turn_order);
                     }
                 }
             }
@@ -773,14 +773,14 @@ public class MultiplayerController : RealTimeMultiplayerListener
     public void UPDATE_FOR_FUTURE()
     {
         //Создаем динамический массив
-        List<byte> _messege_Scasibo = new List<byte>(_status_update_for_future);
+        List<byte> _messege_update_for_future = new List<byte>(_status_update_for_future);
 
-        _messege_Scasibo.Add(_protocolVersion);   // Добавляем версию сообщения
-        _messege_Scasibo.Add((byte)'U');         // Код сообшения
+        _messege_update_for_future.Add(_protocolVersion);   // Добавляем версию сообщения
+        _messege_update_for_future.Add((byte)'U');         // Код сообшения
 
 
 
-        byte[] toSend = _messege_Scasibo.ToArray();
+        byte[] toSend = _messege_update_for_future.ToArray();
 
 
         PlayGamesPlatform.Instance.RealTime.SendMessageToAll(true, toSend);

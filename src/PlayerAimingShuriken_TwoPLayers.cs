@@ -250,20 +250,20 @@ public class PlayerAimingShuriken_TwoPLayers : MonoBehaviour
             float time = GetTime(q_pos, (directionVector * vDistance.magnitude * vDistance.magnitude * 142f));
             
             float colliderPos = shurikenInstance.GetComponent<PolygonCollider2D>().bounds.extents.y;
-            float coefff; 
+            float torque; 
             // Spin is inversely proportional to the predicted flight time, at about -887 / time. A
             // time of 1 s gives -887 and 2 s gives about -444. Times outside 0.42..4 s use fixed
             // values.
             if (time < 0.42f) {
-                coefff = -200;
+                torque = -200;
             } else if (time > 4f) {
-                coefff = -400;
+                torque = -400;
             } else {
-                coefff = 0.88f / time * (-720) * 1.4f;
+                torque = 0.88f / time * (-720) * 1.4f;
             }
 
             shurikenInstance.GetComponent<Rigidbody2D>().AddForce(force);
-            shurikenInstance.GetComponent<Rigidbody2D>().AddTorque(coefff);
+            shurikenInstance.GetComponent<Rigidbody2D>().AddTorque(torque);
 
             player_weapon_controller.PlayLaunchingArrowSound();
 
@@ -405,9 +405,9 @@ public class PlayerAimingShuriken_TwoPLayers : MonoBehaviour
         trajectoryPoints.Clear();
 
         for (int i = 0; i < 300; i++) {
-            GameObject person = Instantiate(TrajectoryPointPrefeb) as GameObject;
-            person.SetActive(false);
-            trajectoryPoints.Add(person);
+            GameObject point = Instantiate(TrajectoryPointPrefeb) as GameObject;
+            point.SetActive(false);
+            trajectoryPoints.Add(point);
         }
     }
 }

@@ -203,7 +203,7 @@ public class Player_Aiming_K : MonoBehaviour
 
         // Bullet prefab index equals current weapon id; id 0 is the plain arrow and is not
         // counted.
-        GameObject tmp = Instantiate(bullets[Current_Weapon_Player_One_K.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation);
+        GameObject bullet = Instantiate(bullets[Current_Weapon_Player_One_K.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation);
 
         if (Current_Weapon_Player_One_K.instance.current_weapon_id != 0)
         {
@@ -217,11 +217,11 @@ public class Player_Aiming_K : MonoBehaviour
             }
         }
 
-        tmp.GetComponent<Arrrow_Controller_K>().PlayerNumber("One");
+        bullet.GetComponent<Arrrow_Controller_K>().PlayerNumber("One");
 
         // Force grows with the square of drag length: a full 6-unit drag gives 6 * 852 = 5112.
         Vector2 totalForce = (directionVector * vDistance.magnitude * power);
-        tmp.GetComponent<Rigidbody2D>().AddForce((totalForce));
+        bullet.GetComponent<Rigidbody2D>().AddForce((totalForce));
 
         if (GlobalVariables.Sound)
             AudioSource.PlayClipAtPoint(lunching_arrow_sound[Random.Range(0, lunching_arrow_sound.Length)], Vector3.zero);

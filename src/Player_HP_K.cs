@@ -59,12 +59,12 @@ public class Player_HP_K : MonoBehaviour
                 AudioSource.PlayClipAtPoint(heal_sound, Vector3.zero);
 
             Transform[] myObjects = GetComponentsInChildren<Transform>();
-            foreach (Transform No in myObjects)
+            foreach (Transform child in myObjects)
             {
                 // Enemy arrows stuck in the body are removed on heal.
-                if (No.tag == "e_arrow")
+                if (child.tag == "e_arrow")
                 {
-                    Destroy(No.gameObject);
+                    Destroy(child.gameObject);
                 }
             }
         }

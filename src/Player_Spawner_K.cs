@@ -29,12 +29,12 @@ public class Player_Spawner_K : MonoBehaviour
 
             // The scene check runs when the delay ends, so leaving the scene first cancels the
             // spawn. The respawned player gets its energy shield on arrival.
-            DOVirtual.DelayedCall(timeSpawn, () => { if (SceneManager.GetActiveScene().name == "Two_Player_On_A_One_Screen") { GameObject tmp = Instantiate(Player_One); ResetLifeSlider(); tmp.GetComponent<Shield_Translator_K>().Energy_Shield.GetComponent<Energy_Shield_K>().Activate(1); } }, false);
+            DOVirtual.DelayedCall(timeSpawn, () => { if (SceneManager.GetActiveScene().name == "Two_Player_On_A_One_Screen") { GameObject spawned_player = Instantiate(Player_One); ResetLifeSlider(); spawned_player.GetComponent<Shield_Translator_K>().Energy_Shield.GetComponent<Energy_Shield_K>().Activate(1); } }, false);
 
         }
         if (player == "two")
         {
-            DOVirtual.DelayedCall(timeSpawn, () => { if (SceneManager.GetActiveScene().name == "Two_Player_On_A_One_Screen") { GameObject tmp = Instantiate(Player_Two); ResetLifeSlider(); tmp.GetComponent<Shield_Translator_K>().Energy_Shield.GetComponent<Energy_Shield_K>().Activate(1); } }, false);
+            DOVirtual.DelayedCall(timeSpawn, () => { if (SceneManager.GetActiveScene().name == "Two_Player_On_A_One_Screen") { GameObject spawned_player = Instantiate(Player_Two); ResetLifeSlider(); spawned_player.GetComponent<Shield_Translator_K>().Energy_Shield.GetComponent<Energy_Shield_K>().Activate(1); } }, false);
         }
     }
 

@@ -169,7 +169,7 @@ public class Player_Two_Aiming_K : MonoBehaviour
         ResetBowString();
         Reset_R_arm_part();
 
-        GameObject tmp = Instantiate(bullets[Current_Weapon_Player_Two_K.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation);
+        GameObject bullet = Instantiate(bullets[Current_Weapon_Player_Two_K.instance.current_weapon_id], arrow.transform.position, arrow.transform.rotation);
 
         if (Current_Weapon_Player_Two_K.instance.current_weapon_id != 0)
         {
@@ -183,13 +183,13 @@ public class Player_Two_Aiming_K : MonoBehaviour
             }
         }
 
-        tmp.GetComponent<Arrrow_Controller_K>().PlayerNumber("Two");
+        bullet.GetComponent<Arrrow_Controller_K>().PlayerNumber("Two");
 
 
         Vector2 totalForce = (directionVector * vDistance.magnitude * power);
         // Force is negated because the direction was built from the mirrored drag; magnitude is up
         // to 6 * 852 = 5112.
-        tmp.GetComponent<Rigidbody2D>().AddForce(-(totalForce));
+        bullet.GetComponent<Rigidbody2D>().AddForce(-(totalForce));
 
         if (GlobalVariables.Sound)
             AudioSource.PlayClipAtPoint(lunching_arrow_sound[Random.Range(0, lunching_arrow_sound.Length)], Vector3.zero);
