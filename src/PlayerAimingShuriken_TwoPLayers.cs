@@ -405,7 +405,7 @@ public class PlayerAimingShuriken_TwoPLayers : MonoBehaviour
         trajectoryPoints.Clear();
 
         for (int i = 0; i < 300; i++) {
-            GameObject point = Instantiate(TrajectoryPointPrefeb) as GameObject;
+            GameObject point = Instantiate(TrajectoryPointPrefeb);
             point.SetActive(false);
             trajectoryPoints.Add(point);
         }

@@ -64,7 +64,7 @@ public class PlayerEquipment_TwoPlayers : MonoBehaviour
 
     void PutHatOnHead()
     {
-        GameObject h = Instantiate(player_helmet, (Vector2)(-20 * Vector2.one), transform.rotation, player_head);
+        GameObject h = Instantiate(player_helmet, -20 * Vector2.one, transform.rotation, player_head);
         h.transform.localPosition = player_helmet_coords;
         h.GetComponent<HelmetController>().is_on_player = true;
         player_hp.helmet = h.GetComponent<HelmetController>();
