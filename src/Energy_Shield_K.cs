@@ -108,9 +108,9 @@ public class Energy_Shield_K : MonoBehaviour {
         if (localPos.y > 0) {
           angle = angle * -1;
         }
-        // startRotation is in radians, so 0.017453292 turns degrees into radians. For example, 90
+        // startRotation is in radians, so Mathf.Deg2Rad turns degrees into radians. For example, 90
         // degrees becomes about 1.571.
-        EffectOnCollision.startRotation = angle * 0.017453292f;
+        EffectOnCollision.startRotation = angle * Mathf.Deg2Rad;
         Instantiate (EffectOnCollision, transform.position, EffectOnCollision.transform.rotation, transform);
     }
 
