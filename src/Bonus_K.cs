@@ -95,7 +95,7 @@ public class Bonus_K : MonoBehaviour
         {
             if (k == 0)
             {
-                energy_shield_One_Player.GetComponent<Energy_Shield_K>().Activate(5);
+                energy_shield_One_Player.GetComponent<Energy_Shield_K>().Activate(Energy_Shield_K.life_time);
             }
             else if (k == 1)
             {
@@ -112,7 +112,7 @@ public class Bonus_K : MonoBehaviour
         {
             if (k == 0)
             {
-                energy_shield_Two_Player.GetComponent<Energy_Shield_K>().Activate(5);
+                energy_shield_Two_Player.GetComponent<Energy_Shield_K>().Activate(Energy_Shield_K.life_time);
             }
             else if (k == 1)
             {
