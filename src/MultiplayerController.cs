@@ -49,7 +49,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     private byte messageVersion;  // протокол версии сообщений
     private List<byte> _updateMessage;
     public float lastUpdateTime;
-    private bool status_Multiplaer;   // Подключены ли к игре по сети
+    private bool status_Multiplayer;   // Подключены ли к игре по сети
 
     // Версия протокола и длины сообщений
     private byte _protocolVersion = 3;
@@ -58,7 +58,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     private int _update_hand = 10;
     private int _fire = 18;
     private int _status_chit = 3;
-    private int _status_dead_aenemy = 2;
+    private int _status_dead_enemy = 2;
     private int _status_update_for_future = 2;
     private int _send_ping = 3;
     private int _new_pers = 3;
@@ -393,7 +393,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                 Debug.Log("<<<<<<<<<<<<<< Мы подключильсь к комнате !  ( OnRoomConnected ) >>>>>>>>>>>>>>>");
                 SELNONO_ScenesLoader.Instance.Load_Scene("MainGame_2", false); // Грузим игровую сцену мяу =^..^=
 
-                status_Multiplaer = true; //Игрока подключили ставим статус true
+                status_Multiplayer = true; //Игрока подключили ставим статус true
 
                 lastUpdateTime = Time.time;
 
@@ -485,7 +485,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
         foreach (string participantID in participantIds)
         {
             Debug.Log("<<<<<<<<<<<<<< Ктото покинул комнату  ( OnPeersDisconnected ) >>>>>>>>>>>>>>>");
-            status_Multiplaer = false; //Отключили меня
+            status_Multiplayer = false; //Отключили меня
             Game_Controller.Instance.Leave_Game_happened(participantID);
         }
     }
@@ -557,8 +557,8 @@ public class MultiplayerController : RealTimeMultiplayerListener
             try
             {
 
-                float _tmpx = BitConverter.ToSingle(data, 2);
-                float _tmpy = BitConverter.ToSingle(data, 6);
+                float angle = BitConverter.ToSingle(data, 2);
+                float distance = BitConverter.ToSingle(data, 6);
 
                 if (GetMyParticipantId() != senderId)
                 {
@@ -566,12 +566,12 @@ public class MultiplayerController : RealTimeMultiplayerListener
                     if (Status_Scene.Inst.new_enemy_gameObj == null)
                     {
                         lastUpdateTime = Time.time;
-                        Game_EnemyReceiver.Instance.SetHands(_tmpx, _tmpy);
+                        Game_EnemyReceiver.Instance.SetHands(angle, distance);
                     }
                     else
                     {
                         lastUpdateTime = Time.time;
-                        Status_Scene.Inst.new_enemy_gameObj.GetComponent<Game_EnemyReceiver>().SetHands(_tmpx, _tmpy);
+                        Status_Scene.Inst.new_enemy_gameObj.GetComponent<Game_EnemyReceiver>().SetHands(angle, distance);
                     }
                 }
             }
@@ -580,7 +580,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                 Debug.Log("<<<<<<<<<<<<<< ОШИБКА РАСПАКОВКИ  ( Rotate hand 'R' ) " + ex + " >>>>>>>>>>>>>>>");
             }
         }
-        else if (messageCode == 'D' && data.Length == _status_dead_aenemy && messageVersion == _protocolVersion)
+        else if (messageCode == 'D' && data.Length == _status_dead_enemy && messageVersion == _protocolVersion)
         {
             try
             {
@@ -606,13 +606,13 @@ public class MultiplayerController : RealTimeMultiplayerListener
         {
             try
             {
-                byte tmp = data[2];
+                byte turn_order = data[2];
 
-                if (tmp == 0 || tmp == 1)
+                if (turn_order == 0 || turn_order == 1)
                 {
-                    if (tmp != Game_Controller.Instance.A_my_number_order_goog_mas)
+                    if (turn_order != Game_Controller.Instance.A_my_number_order_goog_mas)
                     {
-                        Debug.Log(" --- 1 ----  Получил сообщение от опонента мое-" + Game_Controller.Instance.A_my_number_order_goog_mas + "Опонента -" + tmp);
+                        Debug.Log(" --- 1 ----  Получил сообщение от опонента мое-" + Game_Controller.Instance.A_my_number_order_goog_mas + "Опонента -" + turn_order);
                     }
                 }
             }
@@ -621,7 +621,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
                 Debug.Log("<<<<<<<<<<<<<< ОШИБКА РАСПАКОВКИ  ( Wait 'I' ) " + ex + " >>>>>>>>>>>>>>>");
             }
         }
-        else if (messageCode == 'C' && data.Length == _status_dead_aenemy && messageVersion == _protocolVersion)
+        else if (messageCode == 'C' && data.Length == _status_dead_enemy && messageVersion == _protocolVersion)
         {
             try
             {
@@ -668,21 +668,19 @@ public class MultiplayerController : RealTimeMultiplayerListener
 
 
     // Поворот руки и запуск стрелы
-    public void Send_Rot_Ruka(float angle_default, float distance_defoult)
+    public void Send_Rot_Ruka(float angle_default, float distance_default)
     {
-        float _angle_default = angle_default;
-        float _distance_default = distance_defoult;
 
 
         //Создаем динамический массив
-        if (status_Multiplaer)
+        if (status_Multiplayer)
         {
             List<byte> _messege_rot_Ruka = new List<byte>(_update_hand);
 
             _messege_rot_Ruka.Add(_protocolVersion);   // Добавляем версию сообщения
             _messege_rot_Ruka.Add((byte)'R');   // Код сообшения (Rotate_Ruka)
-            _messege_rot_Ruka.AddRange(BitConverter.GetBytes(_angle_default));       // Угол стрелы перед запуском
-            _messege_rot_Ruka.AddRange(BitConverter.GetBytes(_distance_default));    // Расстояние угла стрелы перед запуском
+            _messege_rot_Ruka.AddRange(BitConverter.GetBytes(angle_default));       // Угол стрелы перед запуском
+            _messege_rot_Ruka.AddRange(BitConverter.GetBytes(distance_default));    // Расстояние угла стрелы перед запуском
 
             byte[] toSend = _messege_rot_Ruka.ToArray();
 
@@ -696,12 +694,10 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Стреляем из лука
     public void Fire_strela(float angle, float distance, float force_x, float force_y)
     {
-        float _force_ForceX = force_x;
-        float _force_ForceY = force_y;
 
 
         //Создаем динамический массив
-        if (status_Multiplaer)
+        if (status_Multiplayer)
         {
             List<byte> _messege_fire_strela = new List<byte>(_fire);
 
@@ -710,8 +706,8 @@ public class MultiplayerController : RealTimeMultiplayerListener
             _messege_fire_strela.AddRange(BitConverter.GetBytes(angle));       // Угол перед запуском стрелы (который float)
             _messege_fire_strela.AddRange(BitConverter.GetBytes(distance));    // distance  расстояние перед запуском стрелы
 
-            _messege_fire_strela.AddRange(BitConverter.GetBytes(_force_ForceX));    // Сила по x стрелы
-            _messege_fire_strela.AddRange(BitConverter.GetBytes(_force_ForceY));    // Сила по y стрелы
+            _messege_fire_strela.AddRange(BitConverter.GetBytes(force_x));    // Сила по x стрелы
+            _messege_fire_strela.AddRange(BitConverter.GetBytes(force_y));    // Сила по y стрелы
 
 
             byte[] toSend = _messege_fire_strela.ToArray();
@@ -726,7 +722,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Сообщение о смерти
     public void Send_Dead_Enemy_inet()
     {
-        List<byte> _update_HP_net = new List<byte>(_status_dead_aenemy);
+        List<byte> _update_HP_net = new List<byte>(_status_dead_enemy);
 
         _update_HP_net.Add(_protocolVersion);   // Добавляем версию сообщения
         _update_HP_net.Add((byte)'D');   // Код сообшения смерти (Dead_Enemy_inet)
@@ -761,7 +757,7 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Сообщение о попадании стрелы в голову (C)
     public void M_Send_Confirmation_Dead()
     {
-        List<byte> _update_AR_Confirmation_Dead_ = new List<byte>(_status_dead_aenemy);
+        List<byte> _update_AR_Confirmation_Dead_ = new List<byte>(_status_dead_enemy);
 
         _update_AR_Confirmation_Dead_.Add(_protocolVersion);   // Добавляем версию сообщения
         _update_AR_Confirmation_Dead_.Add((byte)'C');   // Код сообшения
@@ -777,14 +773,14 @@ public class MultiplayerController : RealTimeMultiplayerListener
     public void UPDATE_FOR_FUTURE()
     {
         //Создаем динамический массив
-        List<byte> _messege_Scasibo = new List<byte>(_status_update_for_future);
+        List<byte> _messege_update_for_future = new List<byte>(_status_update_for_future);
 
-        _messege_Scasibo.Add(_protocolVersion);   // Добавляем версию сообщения
-        _messege_Scasibo.Add((byte)'U');         // Код сообшения
+        _messege_update_for_future.Add(_protocolVersion);   // Добавляем версию сообщения
+        _messege_update_for_future.Add((byte)'U');         // Код сообшения
 
 
 
-        byte[] toSend = _messege_Scasibo.ToArray();
+        byte[] toSend = _messege_update_for_future.ToArray();
 
 
         PlayGamesPlatform.Instance.RealTime.SendMessageToAll(true, toSend);
