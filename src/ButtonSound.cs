@@ -5,7 +5,7 @@ using UnityEngine;
 public class ButtonSound : MonoBehaviour
 {
     string target;
-    float clip_durection;
+    float clip_duration;
 
     public AudioSource click_sound;
 
@@ -13,7 +13,7 @@ public class ButtonSound : MonoBehaviour
     {
         // A clip must be assigned. Its length is read once and used as the delay before loading or
         // quitting.
-        clip_durection = click_sound.clip.length;
+        clip_duration = click_sound.clip.length;
     }
 
     public void PlaySound()
@@ -32,7 +32,7 @@ public class ButtonSound : MonoBehaviour
         target = scene_to_load;
 
         // Realtime wait, so the load still happens while timeScale is 0.
-        StartCoroutine(WaitSomeTime(clip_durection));
+        StartCoroutine(WaitSomeTime(clip_duration));
 
 
     }
@@ -76,7 +76,7 @@ public class ButtonSound : MonoBehaviour
 
         PlaySound();
         // Invoke runs in scaled time, so with timeScale at 0 the quit waits until time resumes.
-        Invoke("ExitGame", clip_durection);
+        Invoke("ExitGame", clip_duration);
     }
     void ExitGame()
     {
