@@ -273,7 +273,7 @@ public class HelmetsPanel : MonoBehaviour
         {
             if (Player_statistics.total_headshots_count >= target_headshots_values[i] || GlobalVariables.IsDebug)
             {
-                UnLock_headshotss(i);
+                UnLock_headshots(i);
             }
             else
             {
@@ -287,7 +287,7 @@ public class HelmetsPanel : MonoBehaviour
         int helmet_id = lock_headshots_slots[id].gameObject.name.CleanInt();
         if (PlayerPrefs.GetInt("helmet_" + helmet_id) == 1)
         {
-            UnLock_headshotss(id);
+            UnLock_headshots(id);
         }
         else
         {
@@ -299,7 +299,7 @@ public class HelmetsPanel : MonoBehaviour
         }
     }
 
-    void UnLock_headshotss(int id)
+    void UnLock_headshots(int id)
     {
         lock_headshots_slots[id].transform.GetChild(6).gameObject.SetActive(false);
         lock_headshots_slots[id].transform.GetChild(5).gameObject.SetActive(false);
