@@ -56,7 +56,7 @@ public class Main_UI_Button_Controller : MonoBehaviour {
         if (hasFocus)
         {
             Debug.Log("<<<<<<<<<<<<    ФОКУС ПОЯВИЛСЯ >>>>>>>>>>>>>");
-            StartCoroutine(Is_Active_Waiting_Panel_Afier());
+            StartCoroutine(Is_Active_Waiting_Panel_After());
         }
         else
         {
@@ -64,7 +64,7 @@ public class Main_UI_Button_Controller : MonoBehaviour {
         }
     }
 ////////////////////////////   крутит плашку подмены ждя >>>>>>>>>>
-    IEnumerator Is_Active_Waiting_Panel_Afier()
+    IEnumerator Is_Active_Waiting_Panel_After()
     {
         Canvas_Invitation_Controller.Instance.Show_plashka_waiting(true);
 
