@@ -58,10 +58,10 @@ public class DailyReward : MonoBehaviour
 
         _day = thisDay;
 
-        var ms = true;
+        var showMoney = true;
 
         if (!string.IsNullOrEmpty(ItemId))
-            ms = PlayerPrefs.GetInt(ItemId) == 1;
+            showMoney = PlayerPrefs.GetInt(ItemId) == 1;
 
         if (thisDay < RewardingDay)
         {
@@ -71,7 +71,7 @@ public class DailyReward : MonoBehaviour
 
             if (!string.IsNullOrEmpty(ItemId) && Storage.GetBool("itemDay_" + _day))
             {
-                ms = false;
+                showMoney = false;
             }
         }
         else if (thisDay > RewardingDay)
@@ -88,7 +88,7 @@ public class DailyReward : MonoBehaviour
             Current = this;
         }
 
-        if (ms)
+        if (showMoney)
         {
             MoneyReward.SetActive(true);
             ItemReward.SetActive(false);
