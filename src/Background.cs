@@ -47,7 +47,7 @@ public class Background : MonoBehaviour {
     public void SetBackground() {
         // On screens of aspect 1.37 or less, such as 4:3 = 1.33, the backdrop is raised and scaled
         // by 1.3.
-        if ((float)Screen.width / (float)Screen.height <= 1.37f) {
+        if ((float)Screen.width / Screen.height <= 1.37f) {
             transform.position = new Vector3(0, 2f, 0);
             transform.localScale = new Vector3(1.3f, 1.3f, 0);
         }

@@ -167,7 +167,7 @@ namespace Managers
                 stMin = "0" + mins;
 
             if (secds < 10)
-                stSecds = "0" + Mathf.RoundToInt(secds);
+                stSecds = "0" + secds;
 
             return stMin + ":" + stSecds;
         }
