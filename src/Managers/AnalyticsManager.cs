@@ -12,8 +12,8 @@ namespace Managers
 {
     public class AnalyticsManager : Manager
     {
-        private static int _moneySpendedSession;
-        private static int _moneySpendedTotal;
+        private static int _moneySpentSession;
+        private static int _moneySpentTotal;
         private static int _moneyEarnedSession;
         private static int _gamesPlayedSession;
         private static int _moneyCached;
@@ -31,7 +31,7 @@ namespace Managers
         {
             base.Init();
 
-            _moneySpendedTotal = Storage.HasKey("mnspnd") ? Storage.GetInt("mnspnd") : 0;
+            _moneySpentTotal = Storage.HasKey("mnspnd") ? Storage.GetInt("mnspnd") : 0;
             moneyEarnedTotal = Storage.HasKey("mnernd") ? Storage.GetInt("mnernd") : 0;
             GamesPlayedTotal = Storage.HasKey("gmspld") ? Storage.GetInt("gmspld") : 0;
             _statisticsWatched = Storage.HasKey("stwchd");
@@ -53,7 +53,7 @@ namespace Managers
         private void MoneyChangedHandle()
         {
             if (_moneyCached > ItemsManager.money)
-                MoneySpended(_moneyCached - ItemsManager.money);
+                MoneySpent(_moneyCached - ItemsManager.money);
             else
                 MoneyEarned(ItemsManager.money - _moneyCached);
 
@@ -124,7 +124,7 @@ namespace Managers
         {
             SendToGoogle("ItemBought: " + outfit.Name + 
                 " (M.earned:" + MoneyString(moneyEarnedTotal) + 
-                "), (M.spended:" + MoneyString(_moneySpendedTotal) + 
+                "), (M.spended:" + MoneyString(_moneySpentTotal) + 
                 "), (Kills:" + StatisticsManager.totalKills + 
                 "), (Games:" + GamesPlayedTotal + ")");
         }
@@ -133,7 +133,7 @@ namespace Managers
         {
             SendToGoogle("200Coins for Ads: (M.current:" + MoneyString(ItemsManager.money) +
                          "), (M.earned:" + MoneyString(moneyEarnedTotal) + 
-                         "), (M.spended:" + MoneyString(_moneySpendedTotal) + 
+                         "), (M.spended:" + MoneyString(_moneySpentTotal) + 
                          "), (Kills:" + StatisticsManager.totalKills +
                          "), (Games:" + GamesPlayedTotal + ")");
         }
@@ -143,7 +143,7 @@ namespace Managers
             SendToGoogle("BuyСoins: " + MoneyString(amount) +
                          " (M.current:" + MoneyString(ItemsManager.money) + 
                          "), (M.earned:" + MoneyString(moneyEarnedTotal) + 
-                         "), (M.spended:" + MoneyString(_moneySpendedTotal) + 
+                         "), (M.spended:" + MoneyString(_moneySpentTotal) + 
                          "), (Kills:" + StatisticsManager.totalKills +
                          "), (Games:" + GamesPlayedTotal + ")");
         }
@@ -153,7 +153,7 @@ namespace Managers
             SendToGoogle("Exit: (Games: S:"     + _gamesPlayedSession +  ", T:" + GamesPlayedTotal + 
                          "), (Kills: S:"        + _enemyKilledSession +  ", T:" + StatisticsManager.totalKills + 
                          "), (MnyEarn: S:"      + MoneyString(_moneyEarnedSession) +  ", T:" + MoneyString(moneyEarnedTotal) + 
-                         "), (MnySpnd: S:"      + MoneyString(_moneySpendedSession) + ", T:" + MoneyString(_moneySpendedTotal) + 
+                         "), (MnySpnd: S:"      + MoneyString(_moneySpentSession) + ", T:" + MoneyString(_moneySpentTotal) + 
                          "), )");
         }
 
@@ -165,10 +165,10 @@ namespace Managers
             Storage.SetInt("gmspld", GamesPlayedTotal);
         }
 
-        private static void MoneySpended(int amount)
+        private static void MoneySpent(int amount)
         {
-            _moneySpendedTotal += amount;
-            _moneySpendedSession += amount;
+            _moneySpentTotal += amount;
+            _moneySpentSession += amount;
         }
 
         public static void MoneyEarned(int amount)
@@ -220,7 +220,7 @@ namespace Managers
         private void SaveMoneyData()
         {
             Storage.SetInt("mnernd", moneyEarnedTotal);
-            Storage.SetInt("mnspnd", _moneySpendedTotal);
+            Storage.SetInt("mnspnd", _moneySpentTotal);
         }
 
         public static void SendDeviceInfo()
