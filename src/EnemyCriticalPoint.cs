@@ -19,7 +19,7 @@ public class EnemyCriticalPoint : MonoBehaviour
         if (hp.hp <= damage && hp.hp > 0)
         {
             // Хрясь
-            ShowDamegeEffect();
+            ShowDamageEffect();
         }
 
         hp.TakeDamage(damage);
@@ -38,7 +38,7 @@ public class EnemyCriticalPoint : MonoBehaviour
         blood.transform.SetParent(transform);
 
     }
-    void ShowDamegeEffect()
+    void ShowDamageEffect()
     {
         if (!show_damage_effect) return;
         // 1. Найти удачное место на экране с разумной эвристикой.
