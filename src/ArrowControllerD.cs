@@ -236,7 +236,7 @@ public class ArrowControllerD : MonoBehaviour {
         }
 
         if (damage_type == 4) {
-            SpawnExplotion(hit.point);
+            SpawnExplosion(hit.point);
             return;
         }
 
@@ -301,7 +301,7 @@ public class ArrowControllerD : MonoBehaviour {
             if (gameObject.CompareTag("Arrow")) {
                 return;
             }
-            SpawnExplotion(hit.point);
+            SpawnExplosion(hit.point);
             Stack();
 
             hit.collider.GetComponent<HelmetController>().TakeHit(hit.point, rgb.velocity.x);
@@ -323,7 +323,7 @@ public class ArrowControllerD : MonoBehaviour {
         }
 
         else {
-            SpawnExplotion(hit.point);
+            SpawnExplosion(hit.point);
             Stack();
 
 
@@ -360,7 +360,7 @@ public class ArrowControllerD : MonoBehaviour {
    
 
     /// <summary>
-    /// Type 4 explodes at the contact point first; SpawnExplotion destroys this arrow.
+    /// Type 4 explodes at the contact point first; SpawnExplosion destroys this arrow.
     /// </summary>
     void ImpactWithShield(RaycastHit2D hit) {
 
@@ -369,7 +369,7 @@ public class ArrowControllerD : MonoBehaviour {
         }
 
 
-        SpawnExplotion(hit.point);
+        SpawnExplosion(hit.point);
 
 
         // A spear breaks a shield whose hp is at most twice its damage, then keeps flying without
@@ -446,7 +446,7 @@ public class ArrowControllerD : MonoBehaviour {
     /// <summary>
     /// Runs at most once, only for type 4. Setting isStack keeps OnDestroy from counting a miss.
     /// </summary>
-    void SpawnExplotion(Vector2 pos) {
+    void SpawnExplosion(Vector2 pos) {
         if (damage_type == 4 && !isStack) {
             Instantiate(explosion, pos, transform.rotation);
             isStack = true;

@@ -112,7 +112,7 @@ public class Arrrow_Controller_K : MonoBehaviour
                 
                 // Explosive arrows (type 4) blow up here and set isStack themselves, so the
                 // sticking block after is skipped.
-                SpawnExplotion(hits[i].point);
+                SpawnExplosion(hits[i].point);
                 if (!isStack)
                 {
                     isStack = true;
@@ -130,7 +130,7 @@ public class Arrrow_Controller_K : MonoBehaviour
             else if (hits[i].collider.tag == "Player")
             {   
                 
-                SpawnExplotion(hits[i].point);
+                SpawnExplosion(hits[i].point);
                 if (!isStack)
                 {
                     isStack = true;
@@ -159,7 +159,7 @@ public class Arrrow_Controller_K : MonoBehaviour
             if (hits[i].collider == null) { continue; }
             if (hits[i].collider.name == "Helmet")
             {
-                SpawnExplotion(hits[i].point);
+                SpawnExplosion(hits[i].point);
                 if (!isStack)
                 {
                     isStack = true;
@@ -178,7 +178,7 @@ public class Arrrow_Controller_K : MonoBehaviour
             {
                 
                 
-                SpawnExplotion(hits[i].point);
+                SpawnExplosion(hits[i].point);
                 if (!isStack)
                 {
                     isStack = true;
@@ -202,7 +202,7 @@ public class Arrrow_Controller_K : MonoBehaviour
             {   
                 
                 
-                SpawnExplotion(hits[i].point);
+                SpawnExplosion(hits[i].point);
                 if (!isStack)
                 {
                     isStack = true;
@@ -234,7 +234,7 @@ public class Arrrow_Controller_K : MonoBehaviour
                 if (hits[i].collider.name == "Helmet")
                 {   
                     
-                    SpawnExplotion(hits[i].point);
+                    SpawnExplosion(hits[i].point);
                     if (!isStack)
                     {
                         isStack = true;
@@ -264,7 +264,7 @@ public class Arrrow_Controller_K : MonoBehaviour
                 {
                     
                     
-                    SpawnExplotion(hits[i].point);
+                    SpawnExplosion(hits[i].point);
                     if (!isStack)
                     {
                         isStack = true;
@@ -290,7 +290,7 @@ public class Arrrow_Controller_K : MonoBehaviour
         isStack = value;
     }
 
-    void SpawnExplotion(Vector2 pos)
+    void SpawnExplosion(Vector2 pos)
     {
         // Only type 4 explodes, and only once.
         if(damage_type != 4 || isStack) {return;}

@@ -173,7 +173,7 @@ public class ShurikenController : MonoBehaviour {
         if (isStack) return;
         if (damage_type == 4)
         {
-            SpawnExplotion(hit.point);
+            SpawnExplosion(hit.point);
             return;
         }
         if (damage_type != 6)
@@ -262,7 +262,7 @@ public class ShurikenController : MonoBehaviour {
                 return;
             }            
             
-            SpawnExplotion(hit.point);
+            SpawnExplosion(hit.point);
             Stack();
             hit.collider.GetComponent<HelmetController>().TakeHit(hit.point, rgb.velocity.x);
             StartCoroutine(TransferArrowImpact(hit.transform.GetComponent<Rigidbody2D>(), rgb.velocity * 30, hit.collider.name));
@@ -279,7 +279,7 @@ public class ShurikenController : MonoBehaviour {
         else
         {
             //enemies helmet
-            SpawnExplotion(hit.point);
+            SpawnExplosion(hit.point);
             Stack();
             hit.collider.GetComponent<HelmetController>().TakeHit(hit.point, rgb.velocity.x);
             StartCoroutine(TransferArrowImpact(hit.transform.GetComponent<Rigidbody2D>(), rgb.velocity * 30, hit.collider.name));
@@ -318,7 +318,7 @@ public class ShurikenController : MonoBehaviour {
         {
             return;
         }
-        SpawnExplotion(hit.point);
+        SpawnExplosion(hit.point);
 
         if (is_heavy_shuriken && hit.collider.GetComponent<Shield>().hp <= damage * 2)
         {
@@ -366,7 +366,7 @@ public class ShurikenController : MonoBehaviour {
         isStack = value;
     }
 
-    void SpawnExplotion(Vector2 pos)
+    void SpawnExplosion(Vector2 pos)
     {
         if (damage_type != 4 || isStack)
         {
