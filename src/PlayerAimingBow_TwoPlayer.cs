@@ -176,7 +176,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour
 
     void Rotating()
     {
-        angle = Mathf.Atan2(fingerVector.y, fingerVector.x) * 57.29578f;//Rad2Deg;
+        angle = Mathf.Atan2(fingerVector.y, fingerVector.x) * Mathf.Rad2Deg;
 
         // The aim is limited to -60..65 degrees, and the head turns at most ±25 degrees of that.
         if(angle > 65f)
@@ -206,7 +206,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour
         // angle, and required_angle is the third angle. For example, k = 0.5 and angle = 30 give D
         // = 0.25, deg ≈ 14.5 and required_angle ≈ 135.5, which becomes 225.5 after adding 90.
         D = k * Mathf.Sin(angle * Mathf.Deg2Rad);
-        deg = Mathf.Asin(D) * 57.29578f;
+        deg = Mathf.Asin(D) * Mathf.Rad2Deg;
         required_angle = 180f - deg - angle;
 
         required_angle = required_angle + 90f;
@@ -218,7 +218,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour
 
     void Rotating2()
     {
-        angle = Mathf.Atan2(fingerVector.y, fingerVector.x) * 57.29578f;//Rad2Deg;
+        angle = Mathf.Atan2(fingerVector.y, fingerVector.x) * Mathf.Rad2Deg;
         // Player 2 negates the angle and rotates about Vector3.back, which mirrors the pose.
         // directionVector is flipped at the end so shots travel toward the other side.
         angle = -angle;
@@ -248,7 +248,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour
         R_arm.rotation = Quaternion.AngleAxis(angle + 90f, Vector3.back);
 
         D = k * Mathf.Sin(angle * Mathf.Deg2Rad);
-        deg = Mathf.Asin(D) * 57.29578f;
+        deg = Mathf.Asin(D) * Mathf.Rad2Deg;
         required_angle = 180f - deg - angle;
 
         required_angle = required_angle + 90f;

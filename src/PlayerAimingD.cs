@@ -168,7 +168,7 @@ public class PlayerAimingD : MonoBehaviour
     {  
         // Radians to degrees; the angle is then held between -60 and 65 so the arms never turn
         // past what the sprites allow.
-        angle = Mathf.Atan2(fingerVector.y, fingerVector.x) * 57.29578f;
+        angle = Mathf.Atan2(fingerVector.y, fingerVector.x) * Mathf.Rad2Deg;
         //Ограничение угла
         if (angle > 65) { angle = 65; }
         else if (angle < -60) { angle = -60; }
@@ -194,7 +194,7 @@ public class PlayerAimingD : MonoBehaviour
         D = k * Mathf.Sin(angle * Mathf.Deg2Rad);
         // The left arm angle comes from a law-of-sines step over the right arm, left arm and bow
         // point, so the bow stays between both hands.
-        deg = Mathf.Asin(D) * 57.29578f;
+        deg = Mathf.Asin(D) * Mathf.Rad2Deg;
         required_angle = 180 - deg - angle;
         required_angle = required_angle+90;
 

@@ -359,7 +359,7 @@ public class PlayerAimingShuriken_TwoPLayers : MonoBehaviour
         // The applied force is divided by 202 to give a speed. The cap force of 5112 gives about
         // 25.3 units/s.
         float second_per_unit = pVelocity.magnitude / 202f;
-        float angle = 57.29578f * Mathf.Atan2(pVelocity.y, pVelocity.x);
+        float angle = Mathf.Rad2Deg * Mathf.Atan2(pVelocity.y, pVelocity.x);
         float fTime = 0;
 
         fTime += 0.1f;

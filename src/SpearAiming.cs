@@ -132,8 +132,8 @@ public class SpearAiming : MonoBehaviour {
 	
 	private void Rotating()
 	{
-		// 57.2957795 is degrees per radian. Aim is limited to between -60 and 65 degrees.
-		angle = Mathf.Atan2(fingerVector.y, fingerVector.x) * 57.2957795f;
+		// Aim is limited to between -60 and 65 degrees.
+		angle = Mathf.Atan2(fingerVector.y, fingerVector.x) * Mathf.Rad2Deg;
              
         if (angle > 65) angle = 65;
         else if (angle < -60) angle = -60;
