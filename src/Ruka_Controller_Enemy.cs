@@ -93,18 +93,18 @@ public class Ruka_Controller_Enemy : MonoBehaviour
             schit.SetActive(false);
         }
     }
-    float Normalize_andle(float angle)
+    float Normalize_angle(float angle)
     {
-        float andle = 0;
+        float normalized = 0;
 
         if (angle < 180)// 1 -> 0
         {
-            andle = 180 - angle + gameObject.transform.localEulerAngles.z;
+            normalized = 180 - angle + gameObject.transform.localEulerAngles.z;
         }
         else// 0 -> 1
         {
-            andle = gameObject.transform.localEulerAngles.z - (angle - 180);
+            normalized = gameObject.transform.localEulerAngles.z - (angle - 180);
         }
-        return andle;
+        return normalized;
     }
 }
