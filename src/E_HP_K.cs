@@ -253,7 +253,7 @@ public class E_HP_K : MonoBehaviour {
         Debug.Log("BurnEnemy");
 
         if (current_state == states.poisoned)
-            Destroy(poison);
+            UnPoisonEnemy();
         current_state = states.on_fire;
 
         if (transform.GetComponent<Player_Aiming_K>())
@@ -297,7 +297,7 @@ public class E_HP_K : MonoBehaviour {
 		 Debug.Log("FreezeEnemy");
 
         if (current_state == states.poisoned)
-            Destroy(poison);
+            UnPoisonEnemy();
         current_state = states.frozen;
 
         if (transform.GetComponent<Player_Aiming_K>())
@@ -380,7 +380,7 @@ public class E_HP_K : MonoBehaviour {
 
 
         if (current_state == states.poisoned)
-            Destroy(poison);
+            UnPoisonEnemy();
         current_state = states.poisoned;
 
         if (transform.GetComponent<Player_Aiming_K>())

@@ -248,9 +248,7 @@ public class PlayerHPD : MonoBehaviour {
 		}
 
 		if(current_state == states.poisoned)
-		{
-			Destroy(poison);
-		}
+			UnPoisonEnemy();
 		current_state = states.on_fire;
 		burning_time = 2f;
 	}
@@ -262,9 +260,7 @@ public class PlayerHPD : MonoBehaviour {
 			return;
 		}
 		if(current_state == states.poisoned)
-		{
-			Destroy(poison);
-		}
+			UnPoisonEnemy();
 		current_state = states.on_fire;
 		burning_time = 2f;
 
@@ -306,9 +302,7 @@ public class PlayerHPD : MonoBehaviour {
 	void FreezeEnemy()
 	{
 		if(current_state == states.poisoned)
-		{
-			Destroy(poison);
-		}
+			UnPoisonEnemy();
 		current_state = states.frozen;
 
 		freezing_time = 2f;
