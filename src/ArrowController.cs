@@ -193,7 +193,7 @@ public class ArrowController : MonoBehaviour
     }
     void OnDestroy()
     {
-        if (delayed_destroy != null) delayed_destroy.Kill();
+        delayed_destroy.Kill();
     }
     void Kill_arrow()
     {

@@ -47,7 +47,7 @@ public class Strela_Controller : MonoBehaviour
     }
     void OnDestroy()
     {
-        if (delayed_destroy != null) delayed_destroy.Kill();
+        delayed_destroy.Kill();
     }
     private void FixedUpdate()
     {
