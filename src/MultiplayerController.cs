@@ -670,8 +670,6 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Поворот руки и запуск стрелы
     public void Send_Rot_Ruka(float angle_default, float distance_default)
     {
-
-
         //Создаем динамический массив
         if (status_Multiplayer)
         {
@@ -694,8 +692,6 @@ public class MultiplayerController : RealTimeMultiplayerListener
     // Стреляем из лука
     public void Fire_strela(float angle, float distance, float force_x, float force_y)
     {
-
-
         //Создаем динамический массив
         if (status_Multiplayer)
         {

@@ -280,7 +280,6 @@ public class Unity_SavedGame : MonoBehaviour
         byteList.Add((byte)'A');  // 1 Метка
         byteList.AddRange(BitConverter.GetBytes(count_coins)); // монеты COINS  4 байта
 
-
         return byteList.ToArray();
     }
 
