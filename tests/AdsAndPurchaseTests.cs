@@ -15,11 +15,11 @@ public class AdsAndPurchaseTests : GameTest
         Assert.Equal(200, PlayerInventory.money_count);
         Assert.NotNull(Find("YouGotWindow"));
         Assert.Null(Find("WatchAd"));
-        Assert.StartsWith("Next Ad in:\n04:5", Find("WatchAdTimer").GetComponent<Text>().text);
+        Assert.StartsWith("Next Ad in:\n04:5", Text("WatchAdTimer"));
         Run("wait 3.1", "tap Close", "tap CoinsShopButton");
         Assert.Null(Find("YouGotWindow"));
         Assert.Null(Find("WatchAd"));
-        Assert.StartsWith("Next Ad in:\n04:5", Find("WatchAdTimer").GetComponent<Text>().text);
+        Assert.StartsWith("Next Ad in:\n04:5", Text("WatchAdTimer"));
     }
 
     [Fact]
@@ -115,13 +115,13 @@ public class AdsAndPurchaseTests : GameTest
     {
         Menu();
         OpenIAB.TestPaid = true;
-        var hunter = Find("PackName").GetComponent<Text>().text == "Hunter pack";
+        var hunter = Text("PackName") == "Hunter pack";
         Run("tap PacksButton", "tap BuyPack");
         Assert.Equal(hunter ? 1000 : 2000, PlayerInventory.money_count);
         Assert.Equal(1, PlayerPrefs.GetInt(hunter ? "bow_3" : "spear_4"));
         Assert.Equal(hunter ? 5 : 8, PlayerInventory.current_helmet_id);
         Assert.Null(Find("BuyPack"));
-        Assert.Equal(hunter ? "Warrior pack" : "Hunter pack", Find("PackName").GetComponent<Text>().text);
+        Assert.Equal(hunter ? "Warrior pack" : "Hunter pack", Text("PackName"));
         Assert.Empty(Engine.Errors);
     }
 }

@@ -317,7 +317,7 @@ public class LevelArsenalTests : GameTest
         int money = PlayerInventory.money_count, coins = GameInventoryPanel.coinsCollected;
         Run("tap DoubleReward", "tap OK", "wait 1.5");
         Assert.Equal(money + coins, PlayerInventory.money_count);
-        Assert.Equal((2 * coins).ToString(), Find("DoubleCoins").GetComponent<Text>().text);
+        Assert.Equal((2 * coins).ToString(), Text("DoubleCoins"));
         Assert.Empty(Engine.Errors);
     }
 

@@ -26,7 +26,7 @@ public class OnlineTests : GameTest
     {
         InMatch();
         Assert.Equal("MainGame_2", Scene);
-        Assert.Equal("Fire", Find("text_wait").GetComponent<Text>().text);
+        Assert.Equal("Fire", Text("text_wait"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -37,7 +37,7 @@ public class OnlineTests : GameTest
         string sent = Logged("drag 400 590 100 590", "wait 0.5");
         Assert.Contains("sent reliable: O 180.7", sent);
         Assert.Contains("sent reliable: I 1", sent);
-        Assert.Equal("Wait", Find("text_wait").GetComponent<Text>().text);
+        Assert.Equal("Wait", Text("text_wait"));
         Assert.Equal(0.5f, Bar("Live_Scrol_Enemy"));
     }
 
@@ -46,7 +46,7 @@ public class OnlineTests : GameTest
     {
         InMatch();
         string sent = Logged("drag 400 590 100 590", "wait 0.5", "drag 400 590 100 590", "wait 0.5");
-        Assert.Equal("1", Find("Text_Score_Left").GetComponent<Text>().text);
+        Assert.Equal("1", Text("Text_Score_Left"));
         Assert.Contains("sent reliable: D", sent);
     }
 
@@ -58,7 +58,7 @@ public class OnlineTests : GameTest
         Assert.InRange(Find("Archer_Right_Full").GetComponentInChildren<Ruka_Controller_Enemy>().transform.localEulerAngles.z, 169f, 172f);
         Run("opponent O 179 5 5600 0", "wait 1");
         Assert.Equal(0.5f, Bar("Live_Scrol_Player"));
-        Assert.Equal("Fire", Find("text_wait").GetComponent<Text>().text);
+        Assert.Equal("Fire", Text("text_wait"));
     }
 
     [Fact]
@@ -67,15 +67,15 @@ public class OnlineTests : GameTest
         InMatch();
         var dead = Find("Archer_Left_Full");
         Run("drag 400 590 100 590", "opponent D", "wait 1");
-        Assert.Equal("1", Find("Text_Score_Right").GetComponent<Text>().text);
+        Assert.Equal("1", Text("Text_Score_Right"));
         Assert.NotNull(Find("Particle_for_smile"));
         Assert.DoesNotContain("left the room", Logged("wait 2.1"));
         Assert.NotSame(dead, Find("Archer_Left_Full"));
         Assert.Equal(1f, Bar("Live_Scrol_Player"));
         Assert.Equal(1f, Bar("Live_Scrol_Enemy"));
-        Assert.Equal("Fire", Find("text_wait").GetComponent<Text>().text);
+        Assert.Equal("Fire", Text("text_wait"));
         Run("opponent D", "wait 1");
-        Assert.Equal("2", Find("Text_Score_Right").GetComponent<Text>().text);
+        Assert.Equal("2", Text("Text_Score_Right"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -95,7 +95,7 @@ public class OnlineTests : GameTest
         Run("opponent U");
         Assert.Null(Find("Massage_Panel"));
         Run("opponent U4");
-        Assert.Equal("Update the app to play online", Find("Text_Massage").GetComponent<Text>().text);
+        Assert.Equal("Update the app to play online", Text("Text_Massage"));
     }
 
     [Fact]
@@ -113,13 +113,13 @@ public class OnlineTests : GameTest
         Run("wait 1", "tap Button_Multiplaer", "wait 1", "opponent invite Bob", "wait 2.5");
         Assert.Null(Find("Text_inviter"));
         Run("wait 0.5");
-        Assert.Equal("Bob", Find("Text_inviter").GetComponent<Text>().text);
+        Assert.Equal("Bob", Text("Text_inviter"));
         Assert.Contains("invitation inv_Bob declined", Logged("tap Button_Close_invitation"));
         Run("opponent invite Ann", "wait 3", "tap Button_Accept", "wait 1");
         Assert.Equal("MainGame_2", Scene);
         Assert.Contains("invitation inv_Cid declined", Logged("opponent invite Cid"));
         Run("opponent leave");
-        Assert.Equal("Opponent left the game", Find("Text_Massage").GetComponent<Text>().text);
+        Assert.Equal("Opponent left the game", Text("Text_Massage"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -141,6 +141,6 @@ public class OnlineTests : GameTest
             System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new object[] { "inv_x", null }, null);
         MultiplayerController.Instance.OnInvitationReceived(invitation, false);
         Run("wait 3.5");
-        Assert.Equal("Someone", Find("Text_inviter").GetComponent<Text>().text);
+        Assert.Equal("Someone", Text("Text_inviter"));
     }
 }
